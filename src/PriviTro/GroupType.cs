@@ -1,0 +1,16 @@
+namespace PriviTro
+{
+	/// <summary>
+	/// Normal is zero, so a default GroupType is Normal.
+	/// </summary>
+	public enum GroupType
+	{
+		Normal = 0,
+		LoggedOff = 1,
+		Sorted = 2,
+		LogonControl = 3,
+		Supervisor = 4,
+		ViewOnly = 5,
+		Special = 6,
+	}
+}

@@ -1,0 +1,9 @@
+namespace PriviTro {
+    /// <summary>
+    /// Whether a call is recorded; NoRecording is the default zero value.
+    /// </summary>
+    public enum RecordingModes {
+        NoRecording,
+        Recording
+    }
+}
