@@ -1,4 +1,3 @@
-using IpPbx.Library;
 using System;
 using System.Linq;
 
