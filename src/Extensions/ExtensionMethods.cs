@@ -13,6 +13,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml.Serialization;
 using System.Globalization;
+using Trace;
 
 namespace Extensions
 {

@@ -7,6 +7,7 @@ using SWCommonClassesClientLib;
 using Gurock.SmartInspect;
 using SWConfigDataClientLib.Proxies.Admin;
 using SWConfigDataClientLib.Proxies.Queue;
+using Trace;
 
 namespace PriviTro
 {

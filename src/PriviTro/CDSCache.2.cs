@@ -16,6 +16,7 @@ using SWConfigDataClientLib.Data;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using SWConfigDataClientLib.Collection;
+using Trace;
 
 namespace PriviTro
 {

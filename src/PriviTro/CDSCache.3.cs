@@ -11,6 +11,7 @@ using SWConfigDataClientLib.Proxies.InternalNumbers;
 using SWConfigDataClientLib.Proxies.PublicNumbers;
 using IpPbx.Srv.Control;
 using System.Threading;
+using Trace;
 
 namespace PriviTro
 {

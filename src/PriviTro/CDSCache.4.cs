@@ -7,6 +7,7 @@ using System.Timers;
 using Gurock.SmartInspect;
 
 using SWConfigDataClientLib.Proxies.Users;
+using Trace;
 
 namespace PriviTro
 {

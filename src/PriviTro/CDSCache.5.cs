@@ -13,6 +13,7 @@ using SWConfigDataClientLib.Proxies;
 using SWConfigDataClientLib.Proxies.Licensing;
 using SWConfigDataClientLib.Proxies.Files;
 using SWConfigDataClientLib.Proxies.Users;
+using Trace;
 
 // ----------------------------------------------------------------------------
 // CDS Cache

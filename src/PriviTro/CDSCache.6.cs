@@ -23,6 +23,7 @@ using SWConfigDataClientLib.Proxies.Users;
 using SWConfigDataManager.Interfaces;
 
 using SWConfigDataSharedLib.ConfigData;
+using Trace;
 
 namespace PriviTro
 {

@@ -18,6 +18,7 @@ using SWConfigDataClientLib.Proxies.AccessProfiles;
 
 using Gurock.SmartInspect;
 using System.Collections;
+using Trace;
 
 namespace PriviTro
 {

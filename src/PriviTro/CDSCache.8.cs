@@ -13,6 +13,7 @@ using Gurock.SmartInspect;
 using SWConfigDataClientLib.DBContentChangeManagement;
 using IppbxServer = SWConfigDataClientLib.Proxies.IppbxServer;
 using SWConfigDataClientLib.Proxies.Admin;
+using Trace;
 
 
 namespace PriviTro

@@ -20,6 +20,7 @@ using SWConfigDataClientLib.Proxies.AccessProfiles;
 using SWConfigDataClientLib.Proxies.Files;
 using Gurock.SmartInspect;
 using System.Threading;
+using Trace;
 
 namespace PriviTro {
     /// <summary>

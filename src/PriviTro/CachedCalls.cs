@@ -18,6 +18,7 @@ using System.Xml;
 using Extensions;
 using Gurock.SmartInspect;
 using Microsoft.Win32;
+using Trace;
 
 namespace PriviTro
 {

@@ -11,6 +11,7 @@ using Gurock.SmartInspect;
 using PriviTro;
 using IpPbxCDSShared;
 using IpPbxCDSClient;
+using Trace;
 
 namespace PriviTro
 {

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using Trace;
 
 namespace PriviTro
 {

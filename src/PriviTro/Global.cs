@@ -18,6 +18,7 @@ using SWConfigDataClientLib.Proxies.System;
 using SWConfigDataClientLib.Proxies.Users;
 using Gurock.SmartInspect;
 using System.Diagnostics.CodeAnalysis;
+using Trace;
 
 // ReSharper disable once CheckNamespace, ArrangeThisQualifier
 

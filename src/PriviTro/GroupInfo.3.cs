@@ -7,6 +7,7 @@ using IpPbxCDSClientLib;
 using IpPbxCDSSharedLib;
 using SharedExtensions;
 using PriviTro.ExternalDevicesInterop;
+using Trace;
 
 namespace PriviTro
 {

@@ -11,8 +11,7 @@ using System.Text.RegularExpressions;
 using ExtensionMethods = SharedExtensions.ExtensionMethods;
 using WaitHandlesExtensionMethods = SharedExtensions.WaitHandlesExtensionMethods;
 
-using Trace = SharedExtensions.Trace;
-using TracingExtensionMethods = SharedExtensions.Trace.TracingExtensionMethods;
+using TracingExtensionMethods = Trace.TracingExtensionMethods;
 
 using SharedExtensions;
 

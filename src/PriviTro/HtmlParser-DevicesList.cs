@@ -2,6 +2,7 @@ namespace PriviTro
 {
   using Extensions;
   using Gurock.SmartInspect;
+  using Trace;
   using PlugInInterface;
   using PlugInInterface.Definitions;
   using PlugInInterface.Enums;

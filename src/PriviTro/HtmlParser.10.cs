@@ -12,7 +12,7 @@ using Gurock.SmartInspect;
 using Microsoft.Win32;
 using SharedExtensions;
 using PriviTro.Extensions;
-using PriviTro.Trace;
+using Trace;
 
 namespace PriviTro
 {

@@ -40,7 +40,7 @@ using static System.Net.Mime.MediaTypeNames;
 using System.DirectoryServices.AccountManagement;
 using System.DirectoryServices;
 using Gurock.SmartInspect;
-using Trace = SmartInspectMapper.Trace;
+using Trace;
 using Path = System.IO.Path;
 using Environment = System.Environment;
 using PerfCounter = System.Diagnostics.PerformanceCounter;

@@ -28,6 +28,7 @@ using SharedExtensions;
 
 using Google.Cloud.TextToSpeech.V1;
 using Google.Cloud.Speech.V2;
+using Trace;
 
 
 namespace PriviTro

@@ -9,6 +9,7 @@ namespace PriviTro
   using System.Runtime.InteropServices;
   using System.Windows.Forms;
   using Gurock.SmartInspect;
+  using Trace;
   using Microsoft.Win32;
 
   public static partial class License

@@ -10,6 +10,7 @@ using System.Runtime.Caching;
 using System.Threading;
 using Extensions;
 using SWConfigDataClientLib.WCF;
+using Trace;
 
 namespace PriviTro
 {

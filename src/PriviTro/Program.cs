@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Gurock.SmartInspect;
 using Mono.Unix;
 using Mono.Unix.Native;
+using Trace;
 
 namespace PriviTro
 {
@@ -14,6 +16,11 @@ namespace PriviTro
         public static int Main(string[] args)
         {
             var stops = new Stack<Action>();
+
+            // Tracing starts first (its static constructor reads the settings and opens the logs)
+            // and is disposed last.
+            Tracing.Default.LogMessage(Level.Message, "QueueController::Program:Main:Starting");
+            stops.Push(Tracing.Dispose);
 
             Console.WriteLine("PriviTro is running. Press Ctrl+C to stop.");
             UnixSignal.WaitAny(new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) });

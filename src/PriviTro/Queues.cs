@@ -10,6 +10,7 @@ using System.Windows.Forms;                   //SortOrder
 using Gurock.SmartInspect;                    //Level
 
 using IpPbxSrvRCW;
+using Trace;
 
 namespace PriviTro
 {

@@ -11,6 +11,7 @@ using Gurock.SmartInspect;
 using PlugInInterface.Enums;
 using SharedExtensions;
 using SWConfigDataClientLib.Proxies.Users;
+using Trace;
 using Level = Gurock.SmartInspect.Level;
 
 namespace PriviTro

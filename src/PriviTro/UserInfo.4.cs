@@ -8,6 +8,7 @@ using SharedExtensions;
 
 using PlugInInterface.Definitions;
 using PlugInInterface.Enums;
+using Trace;
 
 
 

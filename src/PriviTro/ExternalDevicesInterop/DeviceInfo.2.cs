@@ -33,6 +33,7 @@ using PriviTro.EmbeddedResources;
 using PriviTro.Enums;
 using PriviTro.Extensions;
 using PriviTro.Forms.Dialogs;
+using Trace;
 
 #endregion
 

@@ -15,6 +15,7 @@ using SharedExtensions;
 using SWConfigDataClientLib.Proxies.Files;
 using PriviTro.EmbeddedResources;
 using System.Globalization;
+using Trace;
 
 namespace PriviTro.ExternalDevicesInterop
 {

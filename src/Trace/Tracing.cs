@@ -5,7 +5,8 @@ using System.Timers;
 using System.Windows.Forms;
 using Gurock.SmartInspect;
 using Microsoft.Win32;
-namespace PriviTro
+using PriviTro;
+namespace Trace
 {
     /// <summary>
     /// Keeps the service's SmartInspect logging in step with registry settings that can change
@@ -58,6 +59,18 @@ namespace PriviTro
         private static readonly SmartInspect InspectorClientLineManager;
         public static Session Controller;
         public static Session Webserver;
+        /// <summary>
+        /// The main version's names: Default is the Controller session and WebServer the Webserver
+        /// session. HtmlParser and PlugIns are further sessions of those two instances.
+        /// </summary>
+        public static Session Default => Controller;
+        public static Session WebServer => Webserver;
+        public static Session HtmlParser;
+        public static Session PlugIns;
+        /// <summary>
+        /// Lock tracing switch (registry value LogLocks), read on every reload.
+        /// </summary>
+        public static bool Locks;
         public static Session Scripting;
         public static Session ScriptingEngine;
         public static Session CallbackEngine;
@@ -140,6 +153,8 @@ namespace PriviTro
             // Initialize Sessions for tracing
             Controller = InspectorController.AddSession("Controller");
             Webserver = InspectorWebserver.AddSession("Webserver");
+            HtmlParser = InspectorWebserver.AddSession("HtmlParser");
+            PlugIns = InspectorController.AddSession("PlugIns");
             Scripting = InspectorScripting.AddSession("Scripting");
             ScriptingEngine = InspectorScriptingEngine.AddSession("ScriptingEngine");
             CallbackEngine = InspectorCallbackEngine.AddSession("CallbackEngine");
@@ -234,6 +249,7 @@ namespace PriviTro
                     // A value missing from the registry falls back to the default passed here, so
                     // a partly filled key still gives a full set of settings.
                     vTracingPath = vRegistry.GetValue("LogPath", Path.Combine(Application.StartupPath, @"Traces")).ToString();
+                    Locks = vRegistry.GetValue("LogLocks", "0").ToString() == "1";
                     // The subfolders are created only when the root folder is new. They are not
                     // added to an existing folder.
                     if (!(Directory.Exists(vTracingPath)))
@@ -484,7 +500,7 @@ namespace PriviTro
                 SiAuto.Si.Connections = "pipe(reconnect=true, reconnect.interval=10)";
                 // The error goes to the SiAuto pipe and the Windows event log, because the
                 // instances of this class may not be connected at this point.
-                ExtensionMethodsEx.TryLogException(SiAuto.Main, "QueueController::Tracing:InitTracing", exp);
+                TracingExtensionMethods.TryLogException(SiAuto.Main, "QueueController::Tracing:InitTracing", exp);
                 EventLog.WriteEntry(Application.ProductName, exp.ToString(), EventLogEntryType.Warning, 0);
             }
         }
@@ -551,7 +567,7 @@ namespace PriviTro
             }
             catch (Exception exp)
             {
-                ExtensionMethodsEx.TryLogException(Exceptions, "QueueController::Tracing:CopyLogEntry", exp);
+                TracingExtensionMethods.TryLogException(Exceptions, "QueueController::Tracing:CopyLogEntry", exp);
             }
         }
 
@@ -578,6 +594,8 @@ namespace PriviTro
 
                 Controller = null;
                 Webserver = null;
+                HtmlParser = null;
+                PlugIns = null;
                 Scripting = null;
                 ScriptingEngine = null;
                 Exceptions = null;
