@@ -1,5 +1,5 @@
 using System;
-using Extensions;
+using SharedExtensions;
 using Xunit;
 
 namespace PriviTro.Tests

@@ -136,7 +136,7 @@ namespace PriviTro
             {
                 // A thread abort is rethrown above so shutdown is not blocked. Every other error
                 // ends the check silently after logging.
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckPostProcessingInformation", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckPostProcessingInformation", exp);
             }
             finally
             {
@@ -211,7 +211,7 @@ namespace PriviTro
             }
             catch (Exception exp)
             {
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckGroupConfiguration", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckGroupConfiguration", exp);
                 return;
             }
             finally
@@ -366,12 +366,12 @@ namespace PriviTro
                 // A concurrency conflict means another writer changed the data first.
                 // NotSuccessful is returned, unlike NotOK for all other failures, so the caller
                 // can tell the two apart.
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
                 return RESULT.NotSuccessful;
             }
             catch (SWConfigDataSharedLib.Exceptions.SBaseException exp)
             {
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
                 return RESULT.NotSuccessful;
             }
             catch (Exception exp)
@@ -381,15 +381,15 @@ namespace PriviTro
                 // NotSuccessful result as the typed catches above.
                 if (exp.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SDBConcurrencyException"))
                 {
-                    ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
+                    TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
                     return RESULT.NotSuccessful;
                 }
                 if (exp.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SBaseException"))
                 {
-                    ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
+                    TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
                     return RESULT.NotSuccessful;
                 }
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUsers", exp);
                 return RESULT.NotOK;
             }
             finally
@@ -449,7 +449,7 @@ namespace PriviTro
                     catch (UserDbException exp) { if (exp.ErrorCode == UserDbException.Err.AlreadyExist) { InAdded = true; } else { throw; } }
                     catch (Exception exp)
                     {
-                        ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
+                        TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
                         return SignalRelationState.NotSet;
                     }
 
@@ -458,7 +458,7 @@ namespace PriviTro
                     catch (UserDbException exp) { if (exp.ErrorCode == UserDbException.Err.AlreadyExist) { OutAdded = true; } else { throw; } }
                     catch (Exception exp)
                     {
-                        ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
+                        TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
                         return SignalRelationState.NotSet;
                     }
 
@@ -475,28 +475,28 @@ namespace PriviTro
             }
             catch (SWConfigDataSharedLib.Exceptions.SDBConcurrencyException exp)
             {
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
                 return SignalRelationState.NotSet;
             }
             catch (SWConfigDataSharedLib.Exceptions.SBaseException exp)
             {
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
                 return SignalRelationState.NotSet;
             }
             catch (Exception exp)
             {
                 if (exp.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SDBConcurrencyException"))
                 {
-                    ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
+                    TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
                     return SignalRelationState.NotSet;
                 }
                 if (exp.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SBaseException"))
                 {
-                    ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
+                    TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
                     return SignalRelationState.NotSet;
                 }
 
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckUserSignalRelations", exp);
                 return SignalRelationState.NotSet;
             }
             finally
@@ -578,28 +578,28 @@ namespace PriviTro
             }
             catch (SWConfigDataSharedLib.Exceptions.SDBConcurrencyException exp)
             {
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
                 return RESULT.NotSuccessful;
             }
             catch (SWConfigDataSharedLib.Exceptions.SBaseException exp)
             {
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
                 return RESULT.NotSuccessful;
             }
             catch (Exception exp)
             {
                 if (exp.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SDBConcurrencyException"))
                 {
-                    ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
+                    TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
                     return RESULT.NotSuccessful;
                 }
                 if (exp.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SBaseException"))
                 {
-                    ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
+                    TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
                     return RESULT.NotSuccessful;
                 }
 
-                ExtensionMethodsEx.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
+                TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::CDSCache:CheckCallAccessProfiles", exp);
                 return RESULT.NotOK;
             }
             finally

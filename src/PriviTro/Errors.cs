@@ -438,7 +438,7 @@ namespace PriviTro
 			catch (Exception ex)
 			{
 				// The failure is only traced. No entry is stored for this call.
-				ExtensionMethodsEx.TryLogException (Tracing.Controller, "QueueController::Errors:AddError", ex);
+				TracingExtensionMethods.TryLogException(Tracing.Controller, "QueueController::Errors:AddError", ex);
 			}
         }
 

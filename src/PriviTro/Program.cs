@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Gurock.SmartInspect;
 using Mono.Unix;
 using Mono.Unix.Native;
+using SharedExtensions;
 using Trace;
 
 namespace PriviTro
@@ -26,6 +27,8 @@ namespace PriviTro
             UnixSignal.WaitAny(new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) });
 
             Console.WriteLine("PriviTro is stopping.");
+            // Worker threads waiting through WaitOrExit/SleepOrExit end first.
+            WaitHandlesExtensionMethods.ExitEvent.Set();
             while (stops.Count > 0)
                 stops.Pop()();
             Console.WriteLine("PriviTro stopped.");

@@ -11,7 +11,7 @@ using System.Security;
 using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using SWConfigDataClientLib.Proxies.Files;
-using MSVS.SharedExtensions;
+using SharedExtensions;
 using SWConfigDataClientLib.Proxies.GlobalConfig;
 using SWConfigDataClientLib.Proxies.SWUsers;
 using Trace;

@@ -15,7 +15,7 @@ using System.Xml.Serialization;
 using System.Globalization;
 using Trace;
 
-namespace Extensions
+namespace SharedExtensions
 {
     public static class ExtensionMethods
     {
@@ -218,21 +218,6 @@ namespace Extensions
         #region Extensions
 
         /// <summary>
-        /// Convert a collection of datarows to a datatable
-        /// </summary>
-        /// <param name="DataRows">A collection of datarows</param>
-        /// <param name="Table">The table providing the schema</param>
-        public static DataTable ToDataTable(this IEnumerable<DataRow> DataRows, DataTable Table)
-        {
-            var NewTable = Table.Clone();
-
-            foreach (var Row in DataRows)
-                NewTable.TryImportRow(Row, String.Empty);
-
-            return NewTable;
-        }
-
-        /// <summary>
         /// Convert a table in a HTML table
         /// </summary>
         /// <param name="Table">The table to convert</param>
@@ -279,25 +264,6 @@ namespace Extensions
             {
                 if (ExceptionDescription != String.Empty)
                     Trace.Tracing.Default.TryLogException(ExceptionDescription + ":TryImportRow", E);
-            }
-        }
-
-        /// <summary>
-        /// Evaluates wether an handle is valid or not
-        /// </summary>
-        /// <param name="handle">The handle that should be tested</param>
-        /// <param name="ExceptionDescription">The description that should appear in front of the logged exception</param>
-        public static void TrySet(this AutoResetEvent handle, string ExceptionDescription)
-        {
-            try
-            {
-                if (handle != null)
-                    handle.Set();
-            }
-            catch (Exception E)
-            {
-                if (ExceptionDescription != String.Empty)
-                    Trace.Tracing.Default.TryLogException(ExceptionDescription + ":TrySet", E);
             }
         }
 
@@ -518,6 +484,11 @@ namespace Extensions
             if (Int64.TryParse(value, out IntValue)) return true;
             return false;
         }
+
+        /// <summary>
+        /// Evaluates whether a string is a GUID, with or without braces or dashes
+        /// </summary>
+        public static bool IsGUID(this string value) => Guid.TryParse(value, out _);
 
         /// <summary>
         /// Evaluates wether a string is Base64 Encoded or not

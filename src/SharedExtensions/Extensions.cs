@@ -1,7 +1,7 @@
 using System;
 
 
-namespace Extensions
+namespace SharedExtensions
 {
 	/// <summary>
 	/// 	Represents the lock types.
