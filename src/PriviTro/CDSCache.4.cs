@@ -67,7 +67,7 @@ namespace PriviTro
                                     GroupAction.MoveDown,
                                     GroupAction.MoveUp,
                                     GroupAction.MoveBottom) &&
-                                    License.BaseMode < LicenseMode.Special.Core_Mode_Enterprise)
+                                    LicenseInfo.BaseMode < LicenseMode.Special.Core_Mode_Enterprise)
                             {
                                 lock (UpdateGroupsExecutionQueue)
                                 {

@@ -245,20 +245,20 @@ namespace PriviTro {
                 Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:Init:Product version", VelvodexWareVersion.VelvodexProductVersion);
 
                 UInt32 uiError;
-                License.SerialNumber = AdminFacade.GetServerSerialNumber(out uiError, out iError);
-                Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:Init:Serial number", License.SerialNumber);
-                License.LicensedCustomer = AdminFacade.GetCustomerInformation(out iError);
-                Tracing.Controller.LogObject(Level.Message, "QueueController::CDSCache:Init:Customer information", License.LicensedCustomer);
-                License.LicensedInformation = AdminFacade.GetLicenseInfoList(out iError);
-                foreach (SCl4LicenseInfo Info in License.LicensedInformation) {
+                LicenseInfo.SerialNumber = AdminFacade.GetServerSerialNumber(out uiError, out iError);
+                Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:Init:Serial number", LicenseInfo.SerialNumber);
+                LicenseInfo.LicensedCustomer = AdminFacade.GetCustomerInformation(out iError);
+                Tracing.Controller.LogObject(Level.Message, "QueueController::CDSCache:Init:Customer information", LicenseInfo.LicensedCustomer);
+                LicenseInfo.LicensedInformation = AdminFacade.GetLicenseInfoList(out iError);
+                foreach (SCl4LicenseInfo Info in LicenseInfo.LicensedInformation) {
                     Tracing.Controller.LogObject(Level.Message, string.Concat("QueueController::CDSCache:Init:License:", Info.FriendlyName, " Count:", Info.LicenseCount, " Serialnumber:", Info.SerialNumber), Info);
                 }
-                License.LicenseSummary = AdminFacade.GetTotalLicenseSummary(out iError);
-                Tracing.Controller.LogObject(Level.Message, "QueueController::CDSCache:Init:License summary", License.LicenseSummary);
+                LicenseInfo.LicenseSummary = AdminFacade.GetTotalLicenseSummary(out iError);
+                Tracing.Controller.LogObject(Level.Message, "QueueController::CDSCache:Init:License summary", LicenseInfo.LicenseSummary);
                 // Any value other than 1 means the ECR licences are not installed. This only
                 // records an error; initialisation still continues.
-                if (License.LicenseSummary.m_bECRLicensesInstalled != 1) {
-                    Errors.AddError("ERR:00013", null);
+                if (LicenseInfo.LicenseSummary.m_bECRLicensesInstalled != 1) {
+                    ErrorInfo.AddError("ERR:00013", null);
                 }
             }
             catch (Exception ex) {

@@ -9,19 +9,21 @@ namespace PriviTro
     /// <summary>
     /// Static list of the faults currently active, keyed by number. It holds at most one entry per
     /// number: adding the number again replaces the entry, and RemoveError clears it. Keys ignore
-    /// case. Every write locks on ErrorList itself, so any other code that enumerates or changes it
-    /// must take the same lock.
+    /// case. Every access locks the list; ErrorList hands out a copy.
     /// </summary>
-    public static class Errors
+    public static partial class ErrorInfo
     {
         //------------*** CLASS ATTRIBUTES ***------------
         // The collection of all errors
-		public static readonly Dictionary<string, ErrorInfo> ErrorList 
-			= new Dictionary<string, ErrorInfo>(StringComparer.OrdinalIgnoreCase);
+		private static readonly Dictionary<string, ErrorInfoEntry> Errors 
+			= new Dictionary<string, ErrorInfoEntry>(StringComparer.OrdinalIgnoreCase);
         //------------*** METHODS USED TO ADD ERRORS ***------------
 
         // Method used to add new error.
-        public static void AddError(string ErrorNumber, Exception Exception = null)
+        // Timeout: seconds after which the entry leaves the list by itself (0: never).
+        // AdditionalInformation is added to the advanced description; messageArguments fill the
+        // placeholders of the description.
+        public static void AddError(string ErrorNumber, Exception Exception = null, int Timeout = 0, string AdditionalInformation = null, params object[] messageArguments)
         {
             // Everything below runs inside this try, including the event log write and the store.
             // Any exception is traced and swallowed, so callers never see a failure and cannot
@@ -29,7 +31,7 @@ namespace PriviTro
             try
             {
                 // Lets prepare an Error object with needed infos art set the flag.
-                ErrorInfo NewError = new ErrorInfo();
+                ErrorInfoEntry NewError = new ErrorInfoEntry();
                 // Stored exactly as passed. Lookups in ErrorList ignore case, but the stored entry
                 // keeps this casing.
                 NewError.Number = ErrorNumber;
@@ -39,6 +41,7 @@ namespace PriviTro
 				// May be null. Only the two logon cases read it, and they omit the "Error:" line
 				// when it is null.
 				NewError.Exception = Exception;
+                NewError.Timeout = Timeout;
 
                 // The switch compares ordinally and is case-sensitive, unlike the dictionary.
                 // "err:00001" or "ERR:00007A" falls to default and is stored with only Number,
@@ -48,7 +51,7 @@ namespace PriviTro
                 {
                     case "ERR:00001":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Error logging on using configured logon credentials";
                             // Globals.ServiceAccount is read once, now. The text is a snapshot and
                             // does not follow later changes until the number is added again.
@@ -80,7 +83,7 @@ namespace PriviTro
 
                     case "ERR:00002":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Error logging on to CDS using configured logon credentials";
 							NewError.Description = string.Format ("Cannot logon to SwyxWare/NetPhone with credentials {0} configured in registry", Globals.ServiceAccount);
                             NewError.AdvancedDescription = "Queue controller logs on to SwyxWare/NetPhone ConfigDataStore on startup";
@@ -104,7 +107,7 @@ namespace PriviTro
 
                     case "ERR:00003":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Unknown error connecting to CDS";
 							// With no arguments string.Format returns the text unchanged. Adding a
 							// brace to this text would make it throw FormatException, which the
@@ -121,7 +124,7 @@ namespace PriviTro
                         {
                             // A Warning entry is stored in the same list as an Error entry and
                             // counts the same in NumberOfErrors.
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "Changed SwyxWare registry keys require restart";
                             NewError.Description = "Queue controller has increased some registry keys of IpPbxSrv, to activate these values SwyxWare/NetPhone services need to be restarted";
                             NewError.AdvancedDescription = "SwyxWare/NetPhone aborts call routing scripts if too many script actions are executed within a secified time range";
@@ -141,7 +144,7 @@ namespace PriviTro
 
                     case "ERR:00005":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Error creating Client Line Manager COM object";
                             NewError.Description = "Error creating Client Line Manager COM object";
                             NewError.AdvancedDescription = "Queue controller connects to Swyx/NetPhone Client Line Manager on startup";
@@ -153,7 +156,7 @@ namespace PriviTro
 
                     case "ERR:00006":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Error creating SwyxWare/NetPhone COM objects";
                             NewError.Description = "Error creating SwyxWare/NetPhone COM objects";
                             NewError.AdvancedDescription = "Queue controller connects to SwyxWare/NetPhone COM objects on startup";
@@ -165,7 +168,7 @@ namespace PriviTro
 
                     case "ERR:00007":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "Error checking SwyxIt/NetPhone Client installation";
                             NewError.Description = "SwyxIt!/NetPhone Client installation is missing or corrupt";
                             NewError.AdvancedDescription = "Queue controller is configured to use Client Line Manager for callback or status updates";
@@ -184,7 +187,7 @@ namespace PriviTro
                     // overwrite this entry with empty texts.
                     case "ERR:00007a":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "No SwyxIt/NetPhone Client installed";
                             NewError.Description = "SwyxIt!/NetPhone Client installation is missing or corrupt";
                             NewError.AdvancedDescription = "Queue controller is configured to use Client Line Manager to subscribe to status and call notifications";
@@ -201,7 +204,7 @@ namespace PriviTro
 
                     case "ERR:00007b":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "No SwyxIt/NetPhone Client installed";
                             NewError.Description = "SwyxIt!/NetPhone Client installation is missing or corrupt";
                             NewError.AdvancedDescription = "Queue controller is configured to use Client Line Manager to handle web based callbacks";
@@ -214,7 +217,7 @@ namespace PriviTro
 
                     case "ERR:00008":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Error logging on to Client Line Manager";
                             NewError.Description = "Cannot log on to Client Line Manager";
                             NewError.AdvancedDescription = "Queue controller logs on to Swyx/NetPhone Client Line Manager on startup";
@@ -229,7 +232,7 @@ namespace PriviTro
 
                     case "ERR:00009":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Error registering notification event on Client Line Manager";
                             NewError.Description = "Notification event for status updates cannot be registered on Client Line Manager";
                             NewError.AdvancedDescription = "Queue controller registeres an event handler on startup";
@@ -241,7 +244,7 @@ namespace PriviTro
 
                     case "ERR:00009a":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "SwyxWare/NetPhone registry keys for callback are missing";
                             NewError.Description = "Queue controller is configured to provide automatic callback";
                             NewError.AdvancedDescription = "Due to some internal changes in SwyxWare/NetPhone 2011 and above some registry keys have to be added in SwyxWare/NetPhone settings";
@@ -253,7 +256,7 @@ namespace PriviTro
 
                     case "ERR:00010":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "License information does not fit machine hardware";
                             NewError.Description = "Information in license file does not match hardware information";
                             NewError.AdvancedDescription = "Queue controller license file has to match the hardware information issued in license file";
@@ -266,7 +269,7 @@ namespace PriviTro
 
                     case "ERR:00011":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Evaluation license has expired";
                             // The period is fixed text. Nothing here computes or checks it.
                             NewError.Description = "30 day trial period has expired";
@@ -279,13 +282,13 @@ namespace PriviTro
 
                     case "ERR:00012":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Wrong product version";
                             NewError.Description = "The installed version does not match version stated in license file";
                             NewError.AdvancedDescription = "If Queue Controller is updated to a new version and version number differs in first digit after the dot a new license file needs to be requested";
                             // Both versions are read when the fault is raised. Concatenation shows
                             // a null value as an empty string instead of throwing.
-                            NewError.AdvancedDescription += Environment.NewLine + "Licenses version:" + License.BaseLicensedVersion;
+                            NewError.AdvancedDescription += Environment.NewLine + "Licenses version:" + LicenseInfo.BaseLicensedVersion;
                             NewError.AdvancedDescription += Environment.NewLine + "Installed version:" + QueueControllerVersion.Version;
                             NewError.Solution = "- Purchase an update license from support or contact license@queuevendor.example";
                             NewError.Solution += Environment.NewLine + "- Copy license file to Queue Controller program folder";
@@ -295,24 +298,24 @@ namespace PriviTro
 
 					case "ERR:00013":
 						{
-							NewError.Category = ErrorCategory.Error;
+							NewError.Category = EventLogEntryType.Error;
 							NewError.Title = "No ECR licenses availabe";
 							NewError.Description = "The installed SwyxWare/NetPhone version does not provide ECR (extended call routing licenses)";
 							NewError.AdvancedDescription = "Queue Controller is based on SwyxWare/NetPhone extended call routing and needs ECR licenses to work.";
 							NewError.Solution = "- Purchase ECR licenses from your Swyx/NetPhone dealer";
-							// License.LicensedCustomer is dereferenced four times. If it is null,
+							// LicenseInfo.LicensedCustomer is dereferenced four times. If it is null,
 							// the NullReferenceException goes to the catch below and ERR:00013 is
 							// not stored. Null dealer fields just show as empty.
-							NewError.Solution += Environment.NewLine + "- Dealer: " + License.LicensedCustomer.DealerCompanyName;
-							NewError.Solution += Environment.NewLine + "- Contact: " + License.LicensedCustomer.DealerContactName;
-							NewError.Solution += Environment.NewLine + "- E-Mail: " + License.LicensedCustomer.DealerEmailAddress;
-							NewError.Solution += Environment.NewLine + "- Phone: " + License.LicensedCustomer.ResellerPhone;
+							NewError.Solution += Environment.NewLine + "- Dealer: " + LicenseInfo.LicensedCustomer.DealerCompanyName;
+							NewError.Solution += Environment.NewLine + "- Contact: " + LicenseInfo.LicensedCustomer.DealerContactName;
+							NewError.Solution += Environment.NewLine + "- E-Mail: " + LicenseInfo.LicensedCustomer.DealerEmailAddress;
+							NewError.Solution += Environment.NewLine + "- Phone: " + LicenseInfo.LicensedCustomer.ResellerPhone;
 						}
 						break;
 
                     case "ERR:00021":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "Error connecting to 'CDR' database";
                             NewError.Description = "The connection to the 'CDR' data source cannot be opened";
                             NewError.AdvancedDescription = "Queue controller writes 'CDR' (call detail records) into a database";
@@ -333,7 +336,7 @@ namespace PriviTro
 
                     case "ERR:00022":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "Error connecting to 'persistent storage'";
                             NewError.Description = "The connection to the 'persistent storage' data source cannot be opened";
                             NewError.AdvancedDescription = "Queue controller writes persistent storage into a database";
@@ -350,7 +353,7 @@ namespace PriviTro
 
                     case "ERR:00023":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "Error connecting to 'logging system'";
                             NewError.Description = "The connection to the 'logging system' data source cannot be opened";
                             NewError.AdvancedDescription = "Queue controller writes client logon and logoff actions into a database";
@@ -365,7 +368,7 @@ namespace PriviTro
 
                     case "ERR:00024":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "Error connecting to 'logging groups'";
                             NewError.Description = "The connection to the 'logging groups' data source cannot be opened";
                             NewError.AdvancedDescription = "Queue controller writes group logon and logoff actions into a database";
@@ -380,7 +383,7 @@ namespace PriviTro
 
                     case "ERR:00025":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "Error connecting to 'call info'";
                             NewError.Description = "The connection to the 'call info' data source cannot be opened";
                             NewError.AdvancedDescription = "Queue controller writes call information into a database";
@@ -395,7 +398,7 @@ namespace PriviTro
 
                     case "ERR:00031":
                         {
-                            NewError.Category = ErrorCategory.Error;
+                            NewError.Category = EventLogEntryType.Error;
                             NewError.Title = "Error initializing internal components";
                             NewError.Description = "An error occured on creating internal types or classes";
                             // Readers of this entry get null here, so display code must accept a
@@ -410,7 +413,7 @@ namespace PriviTro
 
                     case "ERR:00101":
                         {
-                            NewError.Category = ErrorCategory.Warning;
+                            NewError.Category = EventLogEntryType.Warning;
                             NewError.Title = "Error parsing html page";
                             NewError.Description = "An error occured on parsing the html page";
                             NewError.AdvancedDescription = null;
@@ -418,7 +421,7 @@ namespace PriviTro
                         }
                         break;
 
-                    // Unknown numbers are still stored. Category and all texts keep ErrorInfo's
+                    // Unknown numbers are still stored. Category and all texts keep ErrorInfoEntry's
                     // defaults.
                     default:
                         {
@@ -426,13 +429,17 @@ namespace PriviTro
                         break;
                 }
 
+                if (!string.IsNullOrEmpty(AdditionalInformation))
+                    NewError.AdvancedDescription += (NewError.AdvancedDescription == null ? string.Empty : Environment.NewLine) + AdditionalInformation;
+                if (NewError.Description != null && messageArguments != null && messageArguments.Length > 0)
+                    NewError.Description = string.Format(NewError.Description, messageArguments);
                 // After filling the object with needed infos we can add the error to the collection.
-                lock (ErrorList)
+                lock (Errors)
                 {
                     // The indexer is used rather than Add, so a repeated number replaces the
                     // earlier entry instead of throwing. A null number throws
                     // ArgumentNullException here, and the catch traces it.
-                    ErrorList[NewError.Number] = NewError;
+                    Errors[NewError.Number] = NewError;
                 }
             }
 			catch (Exception ex)
@@ -447,13 +454,13 @@ namespace PriviTro
         {
             // Uses the same lock as AddError, so a removal cannot interleave with a replacement of
             // the same key.
-            lock (ErrorList)
+            lock (Errors)
             {
                 // Removing an absent number does nothing, and matching ignores case. A null number
                 // throws ArgumentNullException, which is not caught here.
-                if (ErrorList.ContainsKey(ErrorNumber))
+                if (Errors.ContainsKey(ErrorNumber))
                 {
-                    ErrorList.Remove(ErrorNumber);
+                    Errors.Remove(ErrorNumber);
                 }
             }
         }

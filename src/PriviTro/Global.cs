@@ -45,7 +45,7 @@ namespace PriviTro
         /// </summary>
         static public object GetGlobalProperty(string PropertyName, object DefaultValue)
         {
-            if (License.BaseMode < LicenseMode.Service)
+            if (LicenseInfo.BaseMode < LicenseMode.Service)
                 return RESULT.NotOK;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Global:GetGlobalProperty");
@@ -91,7 +91,7 @@ namespace PriviTro
         /// </summary>
         static public RESULT SetGlobalProperty(string PropertyName, object PropertyValue)
         {
-            if (License.BaseMode < LicenseMode.Service)
+            if (LicenseInfo.BaseMode < LicenseMode.Service)
                 return RESULT.NotOK;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Global:SetGlobalProperty");

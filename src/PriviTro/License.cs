@@ -7,7 +7,7 @@ namespace PriviTro
   using Microsoft.Win32;
   using SWConfigDataClientLib.Proxies.Admin;
 
-  public static partial class License
+  public static partial class LicenseInfo
   {
     /// <summary>
     /// Both modes start as Invalid and are replaced only by Init, so any check made before the

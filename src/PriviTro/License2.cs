@@ -12,13 +12,13 @@ namespace PriviTro
   using Trace;
   using Microsoft.Win32;
 
-  public static partial class License
+  public static partial class LicenseInfo
   {
     /// <summary>
-    /// Runs once, before the first use of License, so the watcher is armed before Init is first
+    /// Runs once, before the first use of LicenseInfo, so the watcher is armed before Init is first
     /// called.
     /// </summary>
-    static License()
+    static LicenseInfo()
     {
       Tracing.Controller.EnterMethod(Level.Verbose, "QueueController::License:Constructor");
       try
@@ -69,10 +69,10 @@ namespace PriviTro
       try
       {
         // Clear all four licence errors first so that only the outcome of this run is reported.
-        Errors.RemoveError("ERR:00010");
-        Errors.RemoveError("ERR:00011");
-        Errors.RemoveError("ERR:00012");
-        Errors.RemoveError("ERR:00013");
+        ErrorInfo.RemoveError("ERR:00010");
+        ErrorInfo.RemoveError("ERR:00011");
+        ErrorInfo.RemoveError("ERR:00012");
+        ErrorInfo.RemoveError("ERR:00013");
 
         // The base check must run before the callback check, because it resets
         // BaseLicensedOptionPacks, which the option check appends to. Only the base result writes
@@ -99,22 +99,22 @@ namespace PriviTro
           case LicenseType.InvalidVolumeId:
             Tracing.Controller.LogMessage("QueueController::License:Init:Invalid volume id");
             EventLog.WriteEntry(Application.ProductName, "Information in license file does not fit to machine information", EventLogEntryType.Error, 0);
-            Errors.AddError("ERR:00010", null);
+            ErrorInfo.AddError("ERR:00010", null);
             break;
           case LicenseType.Expired:
             Tracing.Controller.LogMessage("QueueController::License:Init:Evaluation period expired");
             EventLog.WriteEntry(Application.ProductName, "Evaluation period has expired", EventLogEntryType.Error, 0);
-            Errors.AddError("ERR:00011", null);
+            ErrorInfo.AddError("ERR:00011", null);
             break;
           case LicenseType.WrongVersion:
             Tracing.Controller.LogMessage("QueueController::License:Init:Wrong product version found");
             EventLog.WriteEntry(Application.ProductName, "Wrong product version found. Please purchase an update. Contact license@vendor.example or your reseller", EventLogEntryType.Error, 0);
-            Errors.AddError("ERR:00012", null);
+            ErrorInfo.AddError("ERR:00012", null);
             break;
           default:
             Tracing.Controller.LogMessage("QueueController::License:Init:General license error");
             EventLog.WriteEntry(Application.ProductName, "General license error", EventLogEntryType.Error, 0);
-            Errors.AddError("ERR:00013", null);
+            ErrorInfo.AddError("ERR:00013", null);
             break;
         }
 
@@ -122,6 +122,7 @@ namespace PriviTro
         // Uses the non-short-circuit | on bools. Both sides are evaluated, and the result is the
         // same as with ||.
         IsCallbackModuleLicensed = ((OptionCallbackMode == LicenseType.Evaluation) | (OptionCallbackMode == LicenseType.Valid));
+        CheckOptions();
       }
       catch (Exception Exception)
       {
@@ -247,10 +248,10 @@ namespace PriviTro
           BaseInstalledDate = InstallDateMaster;
           BaseExpirationDate = BaseInstalledDate.AddDays(EvaluationPeriod);
         }
-        else if (OptionName == "Callback")
+        else
         {
-          OptionCallbackInstalledDate = InstallDateMaster;
-          OptionCallbackExpirationDate = OptionCallbackInstalledDate.AddDays(EvaluationPeriod);
+          SetOption(OptionName, "InstalledDate", InstallDateMaster);
+          SetOption(OptionName, "ExpirationDate", InstallDateMaster.AddDays(EvaluationPeriod));
         }
       }
 
@@ -499,14 +500,14 @@ namespace PriviTro
         }
 
         // Get option details
-        else if (OptionName == "Callback")
+        else
         {
           try
           {
             Tracing.Controller.LogString(Level.Message, "QueueController::License:Init:Application registered, checking option", OptionName);
             var UserData = Marshal.PtrToStringAnsi(GetUserData(4));
-            OptionCallbackLicensedKey = Marshal.PtrToStringAnsi(GetUserData(9));
-            OptionCallbackExpirationDate = DateTime.MaxValue;
+            SetOption(OptionName, "LicensedKey", Marshal.PtrToStringAnsi(GetUserData(9)));
+            SetOption(OptionName, "ExpirationDate", DateTime.MaxValue);
             // TrimStart drops the separator only when the list was empty: "" gives "Callback", and
             // "X" gives "X; Callback".
             BaseLicensedOptionPacks += ("; " + OptionName).TrimStart(';', ' ');
@@ -537,7 +538,7 @@ namespace PriviTro
         // default(DateTime), which gives a huge day count and therefore Expired.
         var EvalDaysFromInstall = 0;
         if (Option == false) { EvalDaysFromInstall = (int)DateTime.Now.Subtract(BaseInstalledDate).TotalDays; }
-        else if (OptionName == "Callback") { EvalDaysFromInstall = (int)DateTime.Now.Subtract(OptionCallbackInstalledDate).TotalDays; }
+        else { EvalDaysFromInstall = (int)DateTime.Now.Subtract((DateTime)GetOption(OptionName, "InstalledDate")).TotalDays; }
         Tracing.Controller.LogDateTime(Level.Message, "QueueController::License:Init:License evaluation period, now", DateTime.Now);
         Tracing.Controller.LogDateTime(Level.Message, "QueueController::License:Init:License evaluation period, install date", InstallDateMaster);
         Tracing.Controller.LogInt(Level.Message, "QueueController::License:Init:License evaluation period, days from install", EvalDaysFromInstall);

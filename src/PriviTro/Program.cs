@@ -23,6 +23,9 @@ namespace PriviTro
             Tracing.Default.LogMessage(Level.Message, "QueueController::Program:Main:Starting");
             stops.Push(Tracing.Dispose);
 
+            LicenseInfo.Init();
+            Console.WriteLine($"Licence: {LicenseInfo.BaseMode}; errors: {ErrorInfo.NumberOfErrors()}");
+
             Console.WriteLine("PriviTro is running. Press Ctrl+C to stop.");
             UnixSignal.WaitAny(new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) });
 

@@ -58,7 +58,7 @@ namespace PriviTro
             // The license check compares the enum's numeric values, so it depends on BaseMode
             // members being declared in ascending order of capability. Below BaseFull the method
             // returns without entering the trace scope.
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return RESULT.NotAllowed;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:CreateQueue");
@@ -141,12 +141,12 @@ namespace PriviTro
                             Result = RESULT.Created;
                         }
                         //otherwise limit new queues only by license
-                        else if(Queues.QueuesCollection.Count<License.BaseLicensedQueues || License.BaseLicensedQueues==0)
+                        else if(Queues.QueuesCollection.Count<LicenseInfo.BaseLicensedQueues || LicenseInfo.BaseLicensedQueues==0)
                         {
-                            if(License.BaseLicensedQueues==0)
+                            if(LicenseInfo.BaseLicensedQueues==0)
                                 Tracing.Controller.LogVerbose("QueueController::Queues:CreateQueue:Queue not found, creating new queue (unlimited)");
                             else
-                                Tracing.Controller.LogVerbose("QueueController::Queues:CreateQueue:Queue not found, creating new queue (max. {0})", License.BaseLicensedQueues);
+                                Tracing.Controller.LogVerbose("QueueController::Queues:CreateQueue:Queue not found, creating new queue (max. {0})", LicenseInfo.BaseLicensedQueues);
 
                             // The queue is added to the dictionary before its state is read from
                             // disk, so for a moment it has no "State" property. Other readers are
@@ -194,7 +194,7 @@ namespace PriviTro
                         {
                             Tracing.Controller.LogMessage("QueueController::Queues:CreateQueue:Queue cannot be created, license does not allow creating new queues");
                             Tracing.Controller.LogDictionary(Level.Message, "QueueController::Queues:CreateQueue:Queues", Queues.QueuesCollection);
-                            Tracing.Controller.LogString(Level.Message, "QueueController::Queues:CreateQueue:License", License.BaseMode.ToString());
+                            Tracing.Controller.LogString(Level.Message, "QueueController::Queues:CreateQueue:License", LicenseInfo.BaseMode.ToString());
 
                             Result = RESULT.NotAllowed;
                         }
@@ -239,7 +239,7 @@ namespace PriviTro
 
         public static RESULT DeleteQueue(string QueueID)
         {
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return RESULT.NotAllowed;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:DeleteQueue");
@@ -430,7 +430,7 @@ namespace PriviTro
         /// </summary>
         public static RESULT AddCallToQueue(string QueueID, string CallID, string Priority, bool Callback, ref Dictionary<string, string> Query)
         {
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return RESULT.NotAllowed;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:AddCallToQueue");
@@ -476,7 +476,7 @@ namespace PriviTro
 
         public static RESULT RemoveCallFromQueue(string QueueID, string CallID)
         {
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return RESULT.NotAllowed;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:RemoveCallFromQueue");
@@ -516,7 +516,7 @@ namespace PriviTro
         {
             // Picking up from a queue needs only BaseStatistics, a lower level than the BaseFull
             // that most other operations require.
-            if((int)License.BaseMode < (int)BaseMode.BaseStatistics)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseStatistics)
                 return RESULT.NotAllowed;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:PickupCallFromQueue");
@@ -554,7 +554,7 @@ namespace PriviTro
 
         public static RESULT GetQueueAttributes(string QueueID, ref string QueueName, ref int QueueSize, ref int ActQueueSize)
         {
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return RESULT.NotAllowed;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:GetQueueAttributes");
@@ -594,7 +594,7 @@ namespace PriviTro
 
         public static RESULT SetQueueAttributes(string QueueID, string QueueName, int QueueSize)
         {
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return RESULT.NotAllowed;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:SetQueueAttributes");
@@ -633,7 +633,7 @@ namespace PriviTro
         public static object GetCallProperty(string QueueID, string CallID, string PropertyName, object DefaultValue)
         {
             // Without the license the caller gets an empty string, not DefaultValue.
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return string.Empty;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:GetCallProperty");
@@ -676,7 +676,7 @@ namespace PriviTro
 
         public static RESULT SetCallProperty(string QueueID, string CallID, string PropertyName, object PropertyValue, ScriptingEngine ScriptingEngine = null)
         {
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return RESULT.NotAllowed;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:SetCallProperty");
@@ -763,7 +763,7 @@ namespace PriviTro
 
         public static RESULT SetCallProperties(string QueueID, string PropertyName, object PropertyValue, ScriptingEngine ScriptingEngine = null)
         {
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return RESULT.NotAllowed;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:SetCallProperties");
@@ -801,7 +801,7 @@ namespace PriviTro
 
         public static object GetQueueProperty(string QueueID, string PropertyName, object DefaultValue)
         {
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return string.Empty;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:GetQueueProperty");
@@ -842,7 +842,7 @@ namespace PriviTro
         public static RESULT SetQueueProperty(string QueueID, string PropertyName, object PropertyValue)
         {
             // Without the license this returns NotOK, where most other setters return NotAllowed.
-            if((int)License.BaseMode < (int)BaseMode.BaseFull)
+            if((int)LicenseInfo.BaseMode < (int)BaseMode.BaseFull)
                 return RESULT.NotOK;
 
             Tracing.Controller.EnterThread(Level.Verbose, "QueueController::Queues:SetQueueProperty");
