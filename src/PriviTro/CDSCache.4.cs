@@ -67,7 +67,7 @@ namespace PriviTro
                                     GroupAction.MoveDown,
                                     GroupAction.MoveUp,
                                     GroupAction.MoveBottom) &&
-                                    LicenseInfo.BaseMode < LicenseMode.Special.Core_Mode_Enterprise)
+                                    LicenseInfo.BaseMode < LicenseType.Valid)
                             {
                                 lock (UpdateGroupsExecutionQueue)
                                 {

@@ -92,7 +92,7 @@ namespace PriviTro
         {
             // The license check runs before tracing starts, so a NotAllowed result leaves no
             // trace.
-            if (LicenseInfo.BaseMode < LicenseModes.Velvodex_Setup)
+            if (LicenseInfo.BaseMode < LicenseType.Standard)
             {
                 return RESULT.NotAllowed;
             }
@@ -130,7 +130,7 @@ namespace PriviTro
 
         public static RESULT ClearPostProcessingTime(String UserName, Int32 Logging)
         {
-            if (LicenseInfo.BaseMode < LicenseModes.Velvodex_Setup)
+            if (LicenseInfo.BaseMode < LicenseType.Standard)
             {
                 return RESULT.NotAllowed;
             }
@@ -171,7 +171,7 @@ namespace PriviTro
         /// </summary>
         public static RESULT AddRemoveUserToOrFromAllGroups(String UserName, String Set, bool Remove, Int32 Logging)
         {
-            if (LicenseInfo.BaseMode < LicenseModes.Velvodex_Professional)
+            if (LicenseInfo.BaseMode < LicenseType.Professional)
             {
                 return RESULT.NotAllowed;
             }
@@ -443,7 +443,7 @@ namespace PriviTro
 
         public static RESULT EnableDisableUserMobileExtensions(String UserName, String MobilePhoneNumber, String MobileIdentificationNumbers, bool ChangeMobileExtensionState, bool Disable, Int32 Logging)
         {
-            if (LicenseInfo.BaseMode < LicenseModes.Velvodex_Professional)
+            if (LicenseInfo.BaseMode < LicenseType.Professional)
             {
                 return RESULT.NotAllowed;
             }

@@ -388,7 +388,7 @@ namespace PriviTro
 						case "executemanualcallback":
 							// Executes a callback manually
 
-							if (LicenseInfo.BaseMode < LicenseType.Licensed) break;
+							if (LicenseInfo.BaseMode < LicenseType.Standard) break;
 
 							Trace.Tracing.HtmlParser.LogMessage("QueueController::HtmlParser:GetPage:Execute manual callback action found");
 
@@ -791,7 +791,7 @@ namespace PriviTro
 					else if (Tag.Equals("LicenseOptionUserQueuesInformation",					StringComparison.OrdinalIgnoreCase	)) LicensePage(								Tag, Query										);
 					else if (Tag.Equals("LicenseOptionPlugInsInformation",						StringComparison.OrdinalIgnoreCase	)) LicensePage(								Tag, Query										);
 					else if (Tag.Equals("ReportDate",											StringComparison.OrdinalIgnoreCase	)) continue;
-					else if (Tag.StartsWith("Report",											StringComparison.OrdinalIgnoreCase	) && LicenseInfo.BaseMode >= LicenseType.Licensed) QueueReport(	match, Tag, Query								);	
+					else if (Tag.StartsWith("Report",											StringComparison.OrdinalIgnoreCase	) && LicenseInfo.BaseMode >= LicenseType.Standard) QueueReport(	match, Tag, Query								);	
 					else if (Tag.StartsWith("PersistentProperty",								StringComparison.OrdinalIgnoreCase	)) PersistentProperty(						match, Tag, Query								);
 					else if (Tag.StartsWith("GlobalProperty",									StringComparison.OrdinalIgnoreCase	)) GlobalProperty(							match, Tag, Query								);
 					else if (Tag.StartsWith("QueueProperty",									StringComparison.OrdinalIgnoreCase	) && QueueID != null) QueueProperty(		match, Tag, Query								);

@@ -463,7 +463,7 @@ namespace PriviTro
                 return RESULT.MissingParameter;
 
             if (module.Equals("PlugIns"))
-                return LicenseInfo.CheckLicense("valdaNo Call Queue Option PlugIns", true, "PlugIns", 10, true, 1) < LICENSE.ExpirationExceeded ? RESULT.OK : RESULT.OutOfRange;
+                return LicenseInfo.CheckLicense("valdaNo Call Queue Option PlugIns", true, "PlugIns", 10, true, 1) < LicenseType.ExpirationExceeded ? RESULT.OK : RESULT.OutOfRange;
 
             return RESULT.WrongParameter;
         }

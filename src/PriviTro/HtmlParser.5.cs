@@ -89,7 +89,7 @@ namespace PriviTro
                     else if (Query["IsJSON"] == "1" && Query.ContainsKey("ReturnExtendedProperties") && Query["ReturnExtendedProperties"] == "1")
                         Query[Tagging] = UserInfo.GetExtendedProperties(QueueMembersColumns, SuppressObject).ToJSON(Query["Callback"], Query["ResultType"]);
                     else if(Query["IsJSON"] == "1" && !Query.ContainsKey("ReturnHeaders") && !Query.ContainsKey("ReturnExtendedProperties"))
-                        Query[Tagging] = LicenseInfo.BaseMode >= LicenseMode.Licensed || LicenseInfo.IsAdminCenterModuleLicensed || LicenseInfo.IsConferenceModuleLicensed || LicenseInfo.IsOperatorBoardModuleLicensed || LicenseInfo.IsSkillMatrixModuleLicensed || LicenseInfo.IsPlugInsModuleLicensed ? UserInfo.GetUsers(GroupName, FilterRule, QueueMembersFilter, QueueMembersAdditionalFilter, QueueMembersColumns, QueueMembersSorter, true, true).ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
+                        Query[Tagging] = LicenseInfo.BaseMode >= LicenseType.Standard || LicenseInfo.IsAdminCenterModuleLicensed || LicenseInfo.IsConferenceModuleLicensed || LicenseInfo.IsOperatorBoardModuleLicensed || LicenseInfo.IsSkillMatrixModuleLicensed || LicenseInfo.IsPlugInsModuleLicensed ? UserInfo.GetUsers(GroupName, FilterRule, QueueMembersFilter, QueueMembersAdditionalFilter, QueueMembersColumns, QueueMembersSorter, true, true).ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
 
                     if (Query["IsJSON"] == "1")
                         return;
@@ -628,31 +628,31 @@ namespace PriviTro
                                 if (!AnyIndependentColumnActive)
                                 {
                                     if (MemberAddCallToLink == "1")
-                                        Builder.AddTableText(TableName, MemberAvailabilityLogOnOff, "user-avatar avatar-" + MemberAvailabilityLogOnOff + " avatar-" + MemberStateColor, string.Empty, "<a href=\"" + SwyxWareVersion.DialHandler + DisplayBackupNumber + "\"><img class=\"user-avatar avatar-" + MemberAvailabilityLogOnOff + " avatar-" + MemberStateColor + "\" src=\"/QueueController/UserImage.svg?UserName=" + Uri.EscapeDataString(Name) + "\" border=\"0\"></a> " + SkillMonitored);
+                                        Builder.AddTableText(TableName, MemberAvailabilityLogOnOff, "user-avatar avatar-" + MemberAvailabilityLogOnOff + " avatar-" + MemberStateColor, string.Empty, "<a href=\"" + VelvodexWareVersion.DialHandler + DisplayBackupNumber + "\"><img class=\"user-avatar avatar-" + MemberAvailabilityLogOnOff + " avatar-" + MemberStateColor + "\" src=\"/QueueController/UserImage.svg?UserName=" + Uri.EscapeDataString(Name) + "\" border=\"0\"></a> " + SkillMonitored);
                                     else
                                         Builder.AddTableText(TableName, MemberAvailabilityLogOnOff, "user-avatar avatar-" + MemberAvailabilityLogOnOff + " avatar-" + MemberStateColor, string.Empty, "<img class=\"user-avatar avatar-" + MemberAvailabilityLogOnOff + " avatar-" + MemberStateColor + "\" src=\"/QueueController/UserImage.svg?UserName=" + Uri.EscapeDataString(Name) + "\" border=\"0\"> " + SkillMonitored);
 
                                     if (MemberAddCallToLink == "1")
-                                        Builder.AddTableText(TableName, MemberAvailabilityLogOnOff, string.Empty, string.Empty, "<a href=\"" + SwyxWareVersion.DialHandler + DisplayBackupNumber + "\">" + VirtualName + "</a>", RedirectionHint, string.IsNullOrEmpty(RedirectionColor) ? string.Empty : "style:color:" + RedirectionColor + ";font-weight:bold;", string.Empty);
+                                        Builder.AddTableText(TableName, MemberAvailabilityLogOnOff, string.Empty, string.Empty, "<a href=\"" + VelvodexWareVersion.DialHandler + DisplayBackupNumber + "\">" + VirtualName + "</a>", RedirectionHint, string.IsNullOrEmpty(RedirectionColor) ? string.Empty : "style:color:" + RedirectionColor + ";font-weight:bold;", string.Empty);
                                     else
                                         Builder.AddTableText(TableName, MemberAvailabilityLogOnOff, string.Empty, string.Empty, VirtualName ?? "", RedirectionHint, string.IsNullOrEmpty(RedirectionColor) ? string.Empty : "style:color:" + RedirectionColor + ";font-weight:bold;", string.Empty);
                                 }
                                 else
                                 {
                                     if (MemberAddCallToLink == "1")
-                                        Builder.AddTableText(TableName, MemberAvailabilityLogOnOff, string.Empty, string.Empty, "<a href=\"" + SwyxWareVersion.DialHandler + DisplayBackupNumber + "\">" + VirtualName + "</a>", RedirectionHint, string.IsNullOrEmpty(RedirectionColor) ? string.Empty : "style:color:" + RedirectionColor + ";font-weight:bold;", string.Empty);
+                                        Builder.AddTableText(TableName, MemberAvailabilityLogOnOff, string.Empty, string.Empty, "<a href=\"" + VelvodexWareVersion.DialHandler + DisplayBackupNumber + "\">" + VirtualName + "</a>", RedirectionHint, string.IsNullOrEmpty(RedirectionColor) ? string.Empty : "style:color:" + RedirectionColor + ";font-weight:bold;", string.Empty);
                                     else
                                         Builder.AddTableText(TableName, MemberAvailabilityLogOnOff, string.Empty, string.Empty, VirtualName ?? "", RedirectionHint, string.IsNullOrEmpty(RedirectionColor) ? string.Empty : "style:color:" + RedirectionColor + ";font-weight:bold;", string.Empty);
                                 }
 
-                                Builder.AddTableText(Language.HeaderNumber, MemberAvailabilityLogOnOff, string.Empty, string.Empty, "<a href=\"" + SwyxWareVersion.DialHandler + DisplayBackupNumber + "\">" + DialBackupNumber + "</a>");
+                                Builder.AddTableText(Language.HeaderNumber, MemberAvailabilityLogOnOff, string.Empty, string.Empty, "<a href=\"" + VelvodexWareVersion.DialHandler + DisplayBackupNumber + "\">" + DialBackupNumber + "</a>");
 
                                 if (MemberStateNoText == "0" && MemberShowRedirectionInfo == "0")
                                     Builder.AddTableText(Language.HeaderStatus, MemberAvailabilityLogOnOff, MemberStateColor, string.Empty, RedirectClass, SkillMonitored);
                                 else if (MemberStateNoText == "0" && CombinedRedirectionInfo != string.Empty && MemberAddCallToLinkToRedirectionInfo == "0")
                                     Builder.AddTableText(Language.HeaderStatus, MemberAvailabilityLogOnOff, MemberStateColor, string.Empty, RedirectClass, SkillMonitored, string.Empty, CombinedRedirectionInfo);
                                 else if (MemberStateNoText == "0" && CombinedRedirectionInfo != string.Empty && MemberAddCallToLinkToRedirectionInfo == "1" && RedirectionTarget != string.Empty)
-                                    Builder.AddTableText(Language.HeaderStatus, MemberAvailabilityLogOnOff, MemberStateColor, string.Empty, "<a href=\"" + SwyxWareVersion.DialHandler + RedirectionTarget + "\" title=\"" + CombinedRedirectionInfo + "\">" + RedirectClass, SkillMonitored, string.Empty, CombinedRedirectionInfo);
+                                    Builder.AddTableText(Language.HeaderStatus, MemberAvailabilityLogOnOff, MemberStateColor, string.Empty, "<a href=\"" + VelvodexWareVersion.DialHandler + RedirectionTarget + "\" title=\"" + CombinedRedirectionInfo + "\">" + RedirectClass, SkillMonitored, string.Empty, CombinedRedirectionInfo);
                                 else if (MemberStateNoText == "0")
                                     Builder.AddTableText(Language.HeaderStatus, MemberAvailabilityLogOnOff, MemberStateColor, string.Empty, RedirectClass, SkillMonitored, string.Empty, CombinedRedirectionInfo);
                                 else if (MemberStateNoText == "1")

@@ -54,7 +54,7 @@ namespace PriviTro
                 // this tag.
                 if (Query["IsJSON"] == "1" && !Query.ContainsKey("ReturnHeaders")) 
                 {
-                    Query[Tagging] = LicenseInfo.BaseMode >= BaseLicenseMode.Standalone ? Content.ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
+                    Query[Tagging] = LicenseInfo.BaseMode >= LicenseType.Standard ? Content.ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
                 }
                 // Return here so that the plain-text assignment below cannot overwrite the JSON
                 // result, or fill the tag when ReturnHeaders suppressed it.
@@ -91,7 +91,7 @@ namespace PriviTro
                 var Content = GlobalInfo.GetGlobalProperty(FilterValue, String.Empty).ToString();
                 if (Query["IsJSON"] == "1" && !Query.ContainsKey("ReturnHeaders")) 
                 {
-                    Query[Tagging] = LicenseInfo.BaseMode >= BaseLicenseMode.Standalone ? Content.ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
+                    Query[Tagging] = LicenseInfo.BaseMode >= LicenseType.Standard ? Content.ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
                 }
                 if (Query["IsJSON"] == "1") return;
                 Query[Tagging] = Content;
@@ -124,7 +124,7 @@ namespace PriviTro
                 var Content = QueueInfo.GetQueueProperty(Query["QueueID"], FilterValue, String.Empty, true).ToString();
                 if (Query["IsJSON"] == "1" && !Query.ContainsKey("ReturnHeaders")) 
                 {
-                    Query[Tagging] = LicenseInfo.BaseMode >= BaseLicenseMode.Standalone ? Content.ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
+                    Query[Tagging] = LicenseInfo.BaseMode >= LicenseType.Standard ? Content.ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
                 }
                 if (Query["IsJSON"] == "1") return;
                 Query[Tagging] = Content;
@@ -157,7 +157,7 @@ namespace PriviTro
                 var Content = QueueInfo.GetCallProperty(Query["QueueID"], Query["CallID"], FilterValue, String.Empty, true).ToString();
                 if (Query["IsJSON"] == "1" && !Query.ContainsKey("ReturnHeaders")) 
                 {
-                    Query[Tagging] = LicenseInfo.BaseMode >= BaseLicenseMode.Standalone ? Content.ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
+                    Query[Tagging] = LicenseInfo.BaseMode >= LicenseType.Standard ? Content.ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
                 }
                 if (Query["IsJSON"] == "1") return;
                 Query[Tagging] = Content;
@@ -243,7 +243,7 @@ namespace PriviTro
 
                 // The JSON form always uses an empty callback and the "String" result type,
                 // whatever the query's Callback and ResultType say.
-                if (Query["IsJSON"] == "1") Query["UserOrGroupState"] = LicenseInfo.BaseMode >= BaseLicenseMode.Standalone ? Query["UserOrGroupState"].ToJSON("", "String") : LicenseInfo.BaseMode.ToJSON("", "String");
+                if (Query["IsJSON"] == "1") Query["UserOrGroupState"] = LicenseInfo.BaseMode >= LicenseType.Standard ? Query["UserOrGroupState"].ToJSON("", "String") : LicenseInfo.BaseMode.ToJSON("", "String");
             }
             catch (Exception ex)
             { 
@@ -286,7 +286,7 @@ namespace PriviTro
                 {
                     // Group lists have a wider license gate than the other placeholders.
                     // Standalone mode or any one of these module licenses is enough.
-                    Query[Tagging] = LicenseInfo.BaseMode >= BaseLicenseMode.Standalone || LicenseInfo.IsAdminCenterModuleLicensed || LicenseInfo.IsConferenceModuleLicensed || LicenseInfo.IsOperatorBoardModuleLicensed || LicenseInfo.IsSkillMatrixModuleLicensed ?
+                    Query[Tagging] = LicenseInfo.BaseMode >= LicenseType.Standard || LicenseInfo.IsAdminCenterModuleLicensed || LicenseInfo.IsConferenceModuleLicensed || LicenseInfo.IsOperatorBoardModuleLicensed || LicenseInfo.IsSkillMatrixModuleLicensed ?
                         GroupInfo.GetGroups(Filter, Columns, Sorter).ToJSON(Query["Callback"], Query["ResultType"]) : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
                 }
             }

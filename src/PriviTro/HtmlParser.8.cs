@@ -314,11 +314,11 @@ namespace PriviTro
                             // There are four layouts: name with the linked number in brackets,
                             // name only, linked number only, or an empty cell.
                             if (Name != String.Empty && Number != String.Empty)
-                                htmlBuilder.AddTableText(Language.HeaderCallingParty, ColorSet, String.Empty, String.Empty, HtmlName + " <a href=\"" + SwyxWareVersion.DialHandler + HtmlNumber + "\">[" + HtmlNumber + "]</a>");
+                                htmlBuilder.AddTableText(Language.HeaderCallingParty, ColorSet, String.Empty, String.Empty, HtmlName + " <a href=\"" + VelvodexWareVersion.DialHandler + HtmlNumber + "\">[" + HtmlNumber + "]</a>");
                             else if (Name != String.Empty && Number == String.Empty)
                                 htmlBuilder.AddTableText(Language.HeaderCallingParty, ColorSet, String.Empty, String.Empty, HtmlName);
                             else if (Name == String.Empty && Number != String.Empty)
-                                htmlBuilder.AddTableText(Language.HeaderCallingParty, ColorSet, String.Empty, String.Empty, "<a href=\"" + SwyxWareVersion.DialHandler + HtmlNumber + "\">" + HtmlNumber + "</a>");
+                                htmlBuilder.AddTableText(Language.HeaderCallingParty, ColorSet, String.Empty, String.Empty, "<a href=\"" + VelvodexWareVersion.DialHandler + HtmlNumber + "\">" + HtmlNumber + "</a>");
                             else
                                 htmlBuilder.AddTableText(Language.HeaderCallingParty, ColorSet, String.Empty, String.Empty, String.Empty);
 

@@ -112,10 +112,10 @@ namespace PriviTro
                 }
                 else if (Query["IsJSON"] == "1" && !Query.ContainsKey("ReturnHeaders"))
                 {
-                    // Below LicenseMode.EVALUATION, the licence mode value is serialised in place
+                    // Below LicenseType.Evaluation, the licence mode value is serialised in place
                     // of the phonebook rows. The client must therefore tell the two payload shapes
                     // apart.
-                    Query[Tagging] = (LicenseInfo.BaseMode >= LicenseMode.EVALUATION ? PhonebookInfo.GetPhonebook(GlobalPhonebookFilter, GlobalPhonebookColumns, GlobalPhonebookSorter).ToJSON(Query["Callback"], Query["ResultType"]) : ((object)LicenseInfo.BaseMode).ToJSON(Query["Callback"], Query["ResultType"]));
+                    Query[Tagging] = (LicenseInfo.BaseMode >= LicenseType.Evaluation ? PhonebookInfo.GetPhonebook(GlobalPhonebookFilter, GlobalPhonebookColumns, GlobalPhonebookSorter).ToJSON(Query["Callback"], Query["ResultType"]) : ((object)LicenseInfo.BaseMode).ToJSON(Query["Callback"], Query["ResultType"]));
                 }
             }
             catch (Exception ex)
@@ -157,10 +157,10 @@ namespace PriviTro
                 GlobalParameters.Add("ConferenceUserName", UserInfo.ConferenceUserName);
                 GlobalParameters.Add("MobileExtensionManagerUserName", UserInfo.MobileExtensionManagerUserName);
                 GlobalParameters.Add("EveryOneGroup", GroupInfo.EveryOneGroup);
-                GlobalParameters.Add("SwyxProductVersion", SwyxWareVersion.SwyxProductVersion.ToString());
-                GlobalParameters.Add("SwyxProductName", SwyxWareVersion.SwyxProductName);
-                GlobalParameters.Add("IpPbxServerVersion", SwyxWareVersion.IpPbxServerVersion.ToString());
-                GlobalParameters.Add("DialHandler", SwyxWareVersion.DialHandler);
+                GlobalParameters.Add("SwyxProductVersion", VelvodexWareVersion.VelvodexProductVersion.ToString());
+                GlobalParameters.Add("SwyxProductName", VelvodexWareVersion.VelvodexProductName);
+                GlobalParameters.Add("IpPbxServerVersion", VelvodexWareVersion.IpPbxServerVersion.ToString());
+                GlobalParameters.Add("DialHandler", VelvodexWareVersion.DialHandler);
                 GlobalParameters.Add("AdministrationGroups", GroupInfo.AdministrationGroups);
                 GlobalParameters.Add("SpecialGroups", GroupInfo.SpecialGroups);
                 GlobalParameters.Add("SpecialManagementGroups", GroupInfo.SpecialManagementGroups);
@@ -451,7 +451,7 @@ namespace PriviTro
                                                            LanguageCode = IpPbxFile.Culture.Trim(),
                                                            Scope = string.IsNullOrWhiteSpace(IpPbxFile.Culture) ? "database_global" : "database_tts_global",
                                                            HashCode = IpPbxFile.FileID.GetHashCode().ToString(),
-                                                           PlayHandler = SwyxWareVersion.DialHandler + NumberInfo.DialableNumber + "900" + IpPbxFile.FileID.GetHashCode().ToString().Replace("-", "0")
+                                                           PlayHandler = VelvodexWareVersion.DialHandler + NumberInfo.DialableNumber + "900" + IpPbxFile.FileID.GetHashCode().ToString().Replace("-", "0")
                                                        });
                 } else {
                     string UserID;
@@ -467,7 +467,7 @@ namespace PriviTro
                                                                Scope = string.IsNullOrWhiteSpace(IpPbxFile.Culture) ? "database_user" : "database_tts_user",
                                                                UserID = UserID,
                                                                HashCode = IpPbxFile.FileID.GetHashCode().ToString(),
-                                                               PlayHandler = SwyxWareVersion.DialHandler + NumberInfo.DialableNumber + "900" + IpPbxFile.FileID.GetHashCode().ToString().Replace("-", "0")
+                                                               PlayHandler = VelvodexWareVersion.DialHandler + NumberInfo.DialableNumber + "900" + IpPbxFile.FileID.GetHashCode().ToString().Replace("-", "0")
                                                            });
                     }
                 }

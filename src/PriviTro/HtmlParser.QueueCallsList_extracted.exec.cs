@@ -42,7 +42,7 @@ namespace PriviTro
                 if ((Query["IsJSON"] == "1") && (Query.ContainsKey("ReturnHeaders")) && (Query["ReturnHeaders"] == "1"))
                     Query[Tagging] = QueueInfo.GetCallsHeaders(Filter, QueueCallType.Queued, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"]);
                 if ((Query["IsJSON"] == "1") && (!Query.ContainsKey("ReturnHeaders")))
-                    Query[Tagging] = (LicenseInfo.BaseMode >= VelvodexWareBaseMode.Custom || LicenseInfo.IsAdminCenterModuleLicensed)
+                    Query[Tagging] = (LicenseInfo.BaseMode >= LicenseType.Standard || LicenseInfo.IsAdminCenterModuleLicensed)
                                       ? QueueInfo.GetCalls(Filter, QueueCallType.Queued, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"])
                                       : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
                 if (Query["IsJSON"] == "1") return;

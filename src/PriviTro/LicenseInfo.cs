@@ -101,7 +101,8 @@ namespace PriviTro
     /// <summary>
     /// Checks a licence like the four-argument form. With ResetEvaluationPeriod, the licence
     /// library's data of the application (RemoveDataOption as RemoveData takes it) is removed and
-    /// the expired state cleared first, so that a new evaluation period starts.
+    /// the expired state cleared first, so that a new evaluation period starts; when that fails,
+    /// the result is ExpirationExceeded.
     /// </summary>
     public static LicenseType CheckLicense(string ApplicationName, bool Option, string OptionName, int EvaluationPeriod, bool ResetEvaluationPeriod, int RemoveDataOption)
     {
@@ -116,7 +117,7 @@ namespace PriviTro
         catch (Exception Exception)
         {
           Tracing.Controller.TryLogException("QueueController::License:CheckLicense:Error resetting evaluation period", Exception);
-          return LicenseType.Invalid;
+          return LicenseType.ExpirationExceeded;
         }
       }
       return CheckLicense(ApplicationName, Option, OptionName, EvaluationPeriod);

@@ -44,6 +44,10 @@ namespace PriviTro {
         /// <summary>
         /// Evaluation
         /// </summary>
-        Evaluation 
+        Evaluation,
+        /// <summary>
+        /// The evaluation period is over and could not be started again.
+        /// </summary>
+        ExpirationExceeded
     }
 }

@@ -28,7 +28,7 @@ namespace PriviTro {
             Trace.Tracing.Default.LogMessage("QueueController::RemoteInfo:TryGetRemoteUserInfo:RemoteServer:{0} NameOrNumber:{1}", Server, NameOrNumber);
             // Licence modes whose value is below Expired get an empty table with the local schema
             // and false, and no request is sent. The same check guards every method here.
-            if ((int)LicenseInfo.BaseMode < (int)LicenseInfo.Modes.Expired) {
+            if ((int)LicenseInfo.BaseMode < (int)LicenseType.Expired) {
                 Users = UserInfo.UsersTable.Clone();
                 return false;
             }
@@ -98,7 +98,7 @@ namespace PriviTro {
         public static bool TryGetRemoteGroupInfo(RemoteServer Server, string NameOrNumber, out DataTable Groups) {
             EnterThreadEx(Trace.Tracing.Default, Level.Verbose, "QueueController::RemoteInfo:TryGetRemoteGroupInfo");
             Trace.Tracing.Default.LogMessage("QueueController::RemoteInfo:TryGetRemoteGroupInfo:RemoteServer:{0} NameOrNumber:{1}", Server, NameOrNumber);
-            if ((int)LicenseInfo.BaseMode < (int)LicenseInfo.Modes.Expired) {
+            if ((int)LicenseInfo.BaseMode < (int)LicenseType.Expired) {
                 Groups = GroupInfo.GroupsTable.Clone();
                 return false;
             }
@@ -146,7 +146,7 @@ namespace PriviTro {
         public static DictionaryEx<string, PlugInEntry> GetRemoteGroupMembersFromGroupName(RemoteServer Server, string GroupName) {
             EnterThreadEx(Trace.Tracing.Default, Level.Verbose, "QueueController::RemoteInfo:GetRemoteGroupMembersFromGroupName");
             Trace.Tracing.Default.LogMessage("QueueController::RemoteInfo:GetRemoteGroupMembersFromGroupName:RemoteServer:{0} GroupName:{1}", Server, GroupName);
-            if ((int)LicenseInfo.BaseMode < (int)LicenseInfo.Modes.Expired)
+            if ((int)LicenseInfo.BaseMode < (int)LicenseType.Expired)
                 return new DictionaryEx<string, PlugInEntry>();
             DictionaryEx<string, PlugInEntry> Members = null;
             var FromCache = true;
@@ -190,7 +190,7 @@ namespace PriviTro {
         public static void SetRemotePostProcessing(RemoteServer Server, string UserName, int Duration, PostProcessingCause Cause, string StatusText = "") {
             EnterThreadEx(Trace.Tracing.Default, Level.Verbose, "QueueController::RemoteInfo:SetRemotePostProcessing");
             Trace.Tracing.Default.LogMessage("QueueController::RemoteInfo:SetRemotePostProcessing:RemoteServer:{0} UserName:{1} Duration:{2} Cause:{3} StatusText:{4}", Server, UserName, Duration, Cause, StatusText);
-            if ((int)LicenseInfo.BaseMode < (int)LicenseInfo.Modes.Expired)
+            if ((int)LicenseInfo.BaseMode < (int)LicenseType.Expired)
                 return;
             try {
                 var URI = "http://" + Server.Name + "/SetRemotePostProcessing.xml?PostType=Dictionary";
@@ -225,7 +225,7 @@ namespace PriviTro {
         public static void SetRemotePostProcessingTime(RemoteServer Server, string UserName, int Duration, PostProcessingCause Cause, string CallID, string StatusText, bool Logging, string ChangedBy) {
             EnterThreadEx(Trace.Tracing.Default, Level.Verbose, "QueueController::RemoteInfo:SetRemotePostProcessingTime");
             Trace.Tracing.Default.LogMessage("QueueController::RemoteInfo:SetRemotePostProcessingTime:RemoteServer:{0} UserName:{1} Duration:{2} Cause:{3} CallID:{4} StatusText:{5} Logging:{6} ChangedBy:{7}", Server, UserName, Duration, Cause, CallID, StatusText, Logging, ChangedBy);
-            if ((int)LicenseInfo.BaseMode < (int)LicenseInfo.Modes.Expired)
+            if ((int)LicenseInfo.BaseMode < (int)LicenseType.Expired)
                 return;
             // Only this method checks for a null server. Here a null server returns quietly,
             // before any request is attempted or any exception is logged.
@@ -267,7 +267,7 @@ namespace PriviTro {
         public static DateTime GetRemoteLastActivity(RemoteServer Server, string UserName) {
             EnterThreadEx(Trace.Tracing.Default, Level.Verbose, "QueueController::RemoteInfo:GetRemoteLastActivity");
             Trace.Tracing.Default.LogMessage("QueueController::RemoteInfo:GetRemoteLastActivity:RemoteServer:{0} UserName:{1}", Server, UserName);
-            if ((int)LicenseInfo.BaseMode < (int)LicenseInfo.Modes.Expired)
+            if ((int)LicenseInfo.BaseMode < (int)LicenseType.Expired)
                 return DateTime.MinValue;
             DateTime LastActivity = DateTime.MinValue;
             try {
@@ -292,7 +292,7 @@ namespace PriviTro {
         public static void SetRemoteLastActivity(RemoteServer Server, string UserName) {
             EnterThreadEx(Trace.Tracing.Default, Level.Verbose, "QueueController::RemoteInfo:SetRemoteLastActivity");
             Trace.Tracing.Default.LogMessage("QueueController::RemoteInfo:SetRemoteLastActivity:RemoteServer:{0} UserName:{1}", Server, UserName);
-            if ((int)LicenseInfo.BaseMode < (int)LicenseInfo.Modes.Expired)
+            if ((int)LicenseInfo.BaseMode < (int)LicenseType.Expired)
                 return;
             try {
                 var URI = "http://" + Server.Name + "/SetRemoteLastActivity.xml?PostType=Dictionary";
@@ -321,7 +321,7 @@ namespace PriviTro {
         public static void SetRemoteDeliveryAttempts(RemoteServer Server, string UserName, int DeliveryAttempts) {
             EnterThreadEx(Trace.Tracing.Default, Level.Verbose, "QueueController::RemoteInfo:SetRemoteDeliveryAttempts");
             Trace.Tracing.Default.LogMessage("QueueController::RemoteInfo:SetRemoteDeliveryAttempts:RemoteServer:{0} UserName:{1} DeliveryAttempts:{2}", Server, UserName, DeliveryAttempts);
-            if ((int)LicenseInfo.BaseMode < (int)LicenseInfo.Modes.Expired)
+            if ((int)LicenseInfo.BaseMode < (int)LicenseType.Expired)
                 return;
             try {
                 var URI = "http://" + Server.Name + "/SetRemoteDeliveryAttempts.xml?PostType=Dictionary";
