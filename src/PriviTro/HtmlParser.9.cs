@@ -143,8 +143,8 @@ namespace PriviTro
 
                 var GlobalParameters = new Dictionary<string, object>();
 
-                GlobalParameters.Add("Language", PriviTro.EmbeddedResources.Globals.Culture.Name);
-                GlobalParameters.Add("DefaultLanguage", PriviTro.EmbeddedResources.Globals.Culture.ToTopCulture().Name);
+                GlobalParameters.Add("Language", Globals.Culture.Name);
+                GlobalParameters.Add("DefaultLanguage", Globals.Culture.ToTopCulture().Name);
                 GlobalParameters.Add("ServiceAccount", Account.ServiceAccount);
                 GlobalParameters.Add("ServiceAccountDomain", Account.ServiceDomain);
                 GlobalParameters.Add("ServiceAccountUserName", Account.ServiceUsername);
