@@ -8,6 +8,7 @@ using Gurock.SmartInspect;
 using SWConfigDataClientLib.Proxies.Admin;
 using SWConfigDataClientLib.Proxies.Queue;
 using Trace;
+using PlugInInterface.Enums;
 
 namespace PriviTro
 {

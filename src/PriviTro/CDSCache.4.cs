@@ -8,6 +8,7 @@ using Gurock.SmartInspect;
 
 using SWConfigDataClientLib.Proxies.Users;
 using Trace;
+using PlugInInterface.Enums;
 
 namespace PriviTro
 {

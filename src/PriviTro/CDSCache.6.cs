@@ -24,6 +24,7 @@ using SWConfigDataManager.Interfaces;
 
 using SWConfigDataSharedLib.ConfigData;
 using Trace;
+using PlugInInterface.Enums;
 
 namespace PriviTro
 {

@@ -19,6 +19,7 @@ using SWConfigDataClientLib.Proxies.AccessProfiles;
 using Gurock.SmartInspect;
 using System.Collections;
 using Trace;
+using PlugInInterface.Enums;
 
 namespace PriviTro
 {

@@ -14,6 +14,7 @@ using SWConfigDataClientLib.DBContentChangeManagement;
 using IppbxServer = SWConfigDataClientLib.Proxies.IppbxServer;
 using SWConfigDataClientLib.Proxies.Admin;
 using Trace;
+using PlugInInterface.Enums;
 
 
 namespace PriviTro

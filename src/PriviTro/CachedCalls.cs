@@ -19,6 +19,7 @@ using Extensions;
 using Gurock.SmartInspect;
 using Microsoft.Win32;
 using Trace;
+using PlugInInterface.Enums;
 
 namespace PriviTro
 {

@@ -19,6 +19,7 @@ using SWConfigDataClientLib.Proxies.Users;
 using Gurock.SmartInspect;
 using System.Diagnostics.CodeAnalysis;
 using Trace;
+using PlugInInterface.Enums;
 
 // ReSharper disable once CheckNamespace, ArrangeThisQualifier
 

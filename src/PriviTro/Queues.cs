@@ -11,6 +11,7 @@ using Gurock.SmartInspect;                    //Level
 
 using IpPbxSrvRCW;
 using Trace;
+using PlugInInterface.Enums;
 
 namespace PriviTro
 {

@@ -1,5 +1,6 @@
 using System;
 using SWConfigDataClientLib.Proxies.Users;
+using PlugInInterface.Enums;
 
 namespace PriviTro
 {

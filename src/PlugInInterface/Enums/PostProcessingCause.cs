@@ -1,4 +1,4 @@
-namespace PriviTro
+namespace PlugInInterface.Enums
 {
 	/// <summary>
 	/// Unknown is zero and separate from None, so an unset cause is distinguishable.
@@ -18,5 +18,6 @@ namespace PriviTro
 		RatingFinished = 10,
 		Custom = 11,
 		Failure = 12,
+		Persistent = 13,
 	}
 }

@@ -1,4 +1,4 @@
-namespace PriviTro
+namespace PlugInInterface.Enums
 {
 	/// <summary>
 	/// Created is zero, so a default RESULT reads as Created, not OK.
@@ -23,5 +23,8 @@ namespace PriviTro
 		NotYetLoggedOn = 15,
 		Error = 16,
 		Timeout = 17,
+		MissingParameter = 18,
+		WrongParameter = 19,
+		OutOfRange = 20,
 	}
 }

@@ -1,4 +1,4 @@
-namespace PriviTro
+namespace PlugInInterface.Enums
 {
     /// <summary>
     /// Explicit int values fix each state's number for casts and stored settings.

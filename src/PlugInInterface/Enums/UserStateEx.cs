@@ -1,4 +1,4 @@
-namespace PriviTro
+namespace PlugInInterface.Enums
 {
 	/// <summary>
 	/// Unavailable is zero, so a default state is neither logged on nor logged off.
@@ -14,5 +14,16 @@ namespace PriviTro
 		UserStateAway = 6,
 		UserStateDoNotDisturb = 7,
 		UserStateTransferring = 8,
+		UserStatePresenting = 9,
+		UserStateBusy = 10,
+		UserStateExternalUnavailable = 11,
+		UserStateExternalOffline = 12,
+		UserStateExternalAvailable = 13,
+		UserStateExternalAway = 14,
+		UserStateExternalBusy = 15,
+		UserStateExternalDoNotDisturb = 16,
+		UserStateExternalInCall = 17,
+		UserStateExternalSpeaking = 18,
+		UserStateExternalPresenting = 19,
 	}
 }

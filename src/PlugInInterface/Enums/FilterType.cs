@@ -1,4 +1,4 @@
-namespace PriviTro
+namespace PlugInInterface.Enums
 {
 	/// <summary>
 	/// Unknown is zero and separate from None, so an unset filter can be told apart.
@@ -23,5 +23,10 @@ namespace PriviTro
 		RemoteNumber = 15,
 		Name = 16,
 		Custom = 17,
+		LoggedOnAndOwn = 18,
+		All = 19,
+		UserOrGroup = 20,
+		Auto = 21,
+		ViewRestricted = 22,
 	}
 }

@@ -1,4 +1,4 @@
-namespace PriviTro
+namespace PlugInInterface.Enums
 {
 	/// <summary>
 	/// Normal is zero, so a default GroupType is Normal.
@@ -12,5 +12,7 @@ namespace PriviTro
 		Supervisor = 4,
 		ViewOnly = 5,
 		Special = 6,
+		ViewRestricted = 7,
+		SortedGlobal = 8,
 	}
 }
