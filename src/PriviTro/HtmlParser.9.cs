@@ -13,7 +13,6 @@ using System.IO;
 
 using Extensions;
 
-using PlugInInterface.Utilities;
 using PlugInInterface.Definitions;
 
 using PriviTro.EmbeddedResources;

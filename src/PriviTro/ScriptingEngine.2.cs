@@ -1,7 +1,6 @@
 using SharedExtensions;
 using PlugInInterface.Definitions;
 using PlugInInterface.Enums;
-using PlugInInterface.Services;
 using System;
 using System.Linq;
 using System.Web;

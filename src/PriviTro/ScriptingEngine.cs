@@ -18,7 +18,6 @@ using PriviTro.Model;
 using SharedExtensions;
 using Extensions;
 using PlugInInterface.Enums;
-using PlugInInterface.Interfaces;
 
 namespace PriviTro
 {
