@@ -20,7 +20,7 @@ using Trace;
 
 namespace PriviTro
 {
-	public static partial class CDSCache
+	public static partial class CDSInfo
 	{
 		private static void UpdateUsers()
 		{

@@ -15,7 +15,7 @@ using Trace;
 
 namespace PriviTro
 {
-    public static partial class CDSCache
+    public static partial class CDSInfo
     {
         private static void UpdateGroupsAndMemberships()
         {
@@ -68,7 +68,7 @@ namespace PriviTro
                             // On timeout the enum is replaced with a fresh one from LibManager.
                             // The filter call may still be running on the old instance.
                             Groups = null;
-                            Groups = CDSCache.LibManager.GetGroupEnum();
+                            Groups = CDSInfo.LibManager.GetGroupEnum();
                             
                             // Throw another exception
                             throw new System.ServiceProcess.TimeoutException("Timeout on getting groups");
@@ -183,7 +183,7 @@ namespace PriviTro
 
                     lock (UpdateGroupsAndMembershipExecutionQueue)
                     {
-                        Tracing.Controller.LogCollection(Gurock.SmartInspect.Level.Message, "QueueController::CDSCache:UpdateGroupsAndMemberships:Completed", CDSCache.UpdateGroupsAndMembershipExecutionQueue);
+                        Tracing.Controller.LogCollection(Gurock.SmartInspect.Level.Message, "QueueController::CDSCache:UpdateGroupsAndMemberships:Completed", CDSInfo.UpdateGroupsAndMembershipExecutionQueue);
                     }
                 }
                 catch (ThreadAbortException)
@@ -474,7 +474,7 @@ namespace PriviTro
                             // Try to recover by resetting InternalNumbers, so that no further exception might be thrown
                             Tracing.Controller.LogMessage("QueueController::CDSCache:UpdateInternalNumbers:Function did not return in time, resetting enums...");
                             InternalNumbers = null;
-                            InternalNumbers = CDSCache.LibManager.GetInternalNumberEnum();
+                            InternalNumbers = CDSInfo.LibManager.GetInternalNumberEnum();
 
                             // Throw another exception
                             throw new System.ServiceProcess.TimeoutException("Timeout on getting internal numbers");
@@ -511,7 +511,7 @@ namespace PriviTro
                             // Try to recover by resetting PublicNumbers, so that no further exception might be thrown
                             Tracing.Controller.LogMessage("QueueController::CDSCache:UpdateInternalNumbers:Function did not return in time, resetting enums...");
                             PublicNumbers = null;
-                            PublicNumbers = CDSCache.LibManager.GetPublicNumberEnum();
+                            PublicNumbers = CDSInfo.LibManager.GetPublicNumberEnum();
 
                             // Throw another exception
                             throw new System.ServiceProcess.TimeoutException("Timeout on getting public numbers");
@@ -634,7 +634,7 @@ namespace PriviTro
 
                     lock (UpdateInternalNumbersExecutionQueue)
                     {
-                        Tracing.Controller.LogCollection(Gurock.SmartInspect.Level.Message, "QueueController::CDSCache:UpdateInternalNumbers:Completed", CDSCache.UpdateInternalNumbersExecutionQueue);
+                        Tracing.Controller.LogCollection(Gurock.SmartInspect.Level.Message, "QueueController::CDSCache:UpdateInternalNumbers:Completed", CDSInfo.UpdateInternalNumbersExecutionQueue);
                     }
                 }
                 catch (ThreadAbortException)

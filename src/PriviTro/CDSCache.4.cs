@@ -14,7 +14,7 @@ namespace PriviTro
 {
     using Extensions;
 
-    public static partial class CDSCache
+    public static partial class CDSInfo
     {
         /// <summary>
         /// Worker loop that drains the group request queue one item at a time. It exits only on

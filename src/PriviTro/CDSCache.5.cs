@@ -22,7 +22,7 @@ using PlugInInterface.Enums;
 
 namespace PriviTro
 {
-  public static partial class CDSCache
+  public static partial class CDSInfo
   {
     #region Upload files
 

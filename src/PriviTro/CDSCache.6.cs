@@ -28,7 +28,7 @@ using PlugInInterface.Enums;
 
 namespace PriviTro
 {
-    public static partial class CDSCache
+    public static partial class CDSInfo
     {   
         #region File watcher event handling
 

@@ -23,7 +23,7 @@ using PlugInInterface.Enums;
 
 namespace PriviTro
 {
-    public static partial class CDSCache
+    public static partial class CDSInfo
     {
         /// <summary>
         /// Brings every agent's after-call work settings in Config\Users up to a valid state.
@@ -37,7 +37,7 @@ namespace PriviTro
             Tracing.Controller.EnterThread(Level.Message, "QueueController::CDSCache:CheckPostProcessingInformation");
             try
             {
-                if (!CDSCache.IsInitialized)
+                if (!CDSInfo.IsInitialized)
                 {
                     Tracing.Controller.LogMessage("QueueController::CDSCache:CheckPostProcessingInformation:Swyx lib manager not initialized, exit function");
                     return;
@@ -163,9 +163,9 @@ namespace PriviTro
                 //Check for EveryOne group (SipGroup)
                 if (GroupName.StartsWith("EveryOne", StringComparison.OrdinalIgnoreCase))
                 {
-                    // CDSCache.EveryOneGroup replaces the "EveryOne" prefix, so the checks below
+                    // CDSInfo.EveryOneGroup replaces the "EveryOne" prefix, so the checks below
                     // use the stored name of that group.
-                    GroupName = GroupName.Replace("EveryOne", CDSCache.EveryOneGroup);
+                    GroupName = GroupName.Replace("EveryOne", CDSInfo.EveryOneGroup);
                 }
 
                 // Actions are collected first and handed to Groups_Changed in one call, so create
@@ -247,7 +247,7 @@ namespace PriviTro
                 }
 
                 //Check the Queue Controller user
-                if (UserName == "QueueController" && !CDSCache.UserNameToUserID.ContainsKey(UserName))
+                if (UserName == "QueueController" && !CDSInfo.UserNameToUserID.ContainsKey(UserName))
                 {
                     Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:CheckUsers:User not found, creating user", UserName);
                     //Create the Queue Controller user
@@ -260,10 +260,10 @@ namespace PriviTro
                     controllerEntry.Comment = "valdaNo Call Queue Controller user";
                     // The new user takes the system-wide default location and profiles from
                     // GlobalConfigItems, so these must be loaded before this runs.
-                    controllerEntry.LocationID = CDSCache.GlobalConfigItems.DefautLocationID;
-                    controllerEntry.ProfileID = CDSCache.GlobalConfigItems.DefaultCallAccessProfileID;
-                    controllerEntry.AdminProfileID = CDSCache.GlobalConfigItems.DefaultAdminProfileID;
-                    controllerEntry.FeatureProfileID = CDSCache.GlobalConfigItems.DefaultFeatureProfileID;
+                    controllerEntry.LocationID = CDSInfo.GlobalConfigItems.DefautLocationID;
+                    controllerEntry.ProfileID = CDSInfo.GlobalConfigItems.DefaultCallAccessProfileID;
+                    controllerEntry.AdminProfileID = CDSInfo.GlobalConfigItems.DefaultAdminProfileID;
+                    controllerEntry.FeatureProfileID = CDSInfo.GlobalConfigItems.DefaultFeatureProfileID;
                     controllerEntry.Locked = false;
                     controllerEntry.SecondCallEnabled = 1;
                     controllerEntry.SIPLoginAllowed = false;
@@ -282,7 +282,7 @@ namespace PriviTro
                     // the controller user name.
                     if (UserName == "QueueController")
                     {
-                        CDSCache.QueueControllerUser = controllerEntry;
+                        CDSInfo.QueueControllerUser = controllerEntry;
                     }
 
                 }
@@ -358,7 +358,7 @@ namespace PriviTro
 
                         // Cached in both the created and the existing case.
                         // CheckUserSignalRelations returns NotInitialized until this is set.
-                        CDSCache.QueueControllerUser = controllerEntry;
+                        CDSInfo.QueueControllerUser = controllerEntry;
 
                     }
             }
@@ -415,7 +415,7 @@ namespace PriviTro
                     return SignalRelationState.NotInitialized;
                 }
 
-                if (CDSCache.QueueControllerUser == null)
+                if (CDSInfo.QueueControllerUser == null)
                 {
                     Tracing.Controller.LogMessage("QueueController::CDSCache:CheckUserSignalRelations:No Queue Controller user found, exit...");
                     return SignalRelationState.NotInitialized;
@@ -433,20 +433,20 @@ namespace PriviTro
                     SignalRelationEntry signalRelationIn = new SignalRelationEntry()
                     {
                         UserId = UserID,
-                        SignalToUserId = CDSCache.QueueControllerUser.UserID,
+                        SignalToUserId = CDSInfo.QueueControllerUser.UserID,
                         Type = SignalType.In
                     };
                     SignalRelationEntry signalRelationOut = new SignalRelationEntry()
                     {
                         UserId = UserID,
-                        SignalToUserId = CDSCache.QueueControllerUser.UserID,
+                        SignalToUserId = CDSInfo.QueueControllerUser.UserID,
                         Type = SignalType.Out
                     };
 
                     // AlreadyExist is treated as success, so running the check again on a linked
                     // user does not fail. Other UserDbException codes are rethrown to the outer
                     // handlers. Any other error returns NotSet before the Out relation is tried.
-                    try { CDSCache.AdminFacade.AddSignalRelation(signalRelationIn); InAdded = true; }
+                    try { CDSInfo.AdminFacade.AddSignalRelation(signalRelationIn); InAdded = true; }
                     catch (UserDbException exp) { if (exp.ErrorCode == UserDbException.Err.AlreadyExist) { InAdded = true; } else { throw; } }
                     catch (Exception exp)
                     {
@@ -455,7 +455,7 @@ namespace PriviTro
                     }
 
                     // Only tried after the In relation succeeded or already existed.
-                    try { CDSCache.AdminFacade.AddSignalRelation(signalRelationOut); OutAdded = true; }
+                    try { CDSInfo.AdminFacade.AddSignalRelation(signalRelationOut); OutAdded = true; }
                     catch (UserDbException exp) { if (exp.ErrorCode == UserDbException.Err.AlreadyExist) { OutAdded = true; } else { throw; } }
                     catch (Exception exp)
                     {

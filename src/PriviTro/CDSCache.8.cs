@@ -30,7 +30,7 @@ namespace PriviTro
 
 
 
-    public static partial class CDSCache
+    public static partial class CDSInfo
     {
         public static string EveryOneGroup = @"EveryOne";
         public static string ConferenceUser = @"Conference";

@@ -26,7 +26,7 @@ namespace PriviTro {
     /// <summary>
     /// Provides access to current CDS content
     /// </summary>
-    public static partial class CDSCache {
+    public static partial class CDSInfo {
         #region Internal members
         /// <summary>
         /// Exactly one of these three is true after Init has read the registry. They start as
@@ -95,7 +95,7 @@ namespace PriviTro {
         #region Initialization
 
         /// <summary>
-        /// Initializes <see cref="CDSCache"/>.
+        /// Initializes <see cref="CDSInfo"/>.
         /// </summary>
         public static void Init() {
             Tracing.Controller.EnterThread(Level.Message, "QueueController::CDSCache:Init");

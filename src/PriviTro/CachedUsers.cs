@@ -39,7 +39,7 @@ namespace PriviTro
                 int GroupID;
 
                 // Check if input = user/group number
-                if (CDSCache.TryGetUserIDFromInternalNumber(InputString, out UserID, true))
+                if (CDSInfo.TryGetUserIDFromInternalNumber(InputString, out UserID, true))
                 {
                     ReturnValue = 0;
                     Tracing.Controller.LogString(Level.Message,
@@ -54,12 +54,12 @@ namespace PriviTro
                     else
                     {
                         string TempString;
-                        if (CDSCache.TryGetUserNameFromUserID(UserID, out TempString, true))
+                        if (CDSInfo.TryGetUserNameFromUserID(UserID, out TempString, true))
                         { UserNamesOrNumbers.Add(TempString); }
                     }
                 }
                 // Check if input = user name
-                else if (CDSCache.ContainsUserName(InputString, true))
+                else if (CDSInfo.ContainsUserName(InputString, true))
                 {
                     ReturnValue = 0;
                     Tracing.Controller.LogString(Level.Message,
@@ -77,7 +77,7 @@ namespace PriviTro
                     List<string> GroupMemberNamesSorted;
 
                     // Check if input = group number
-                    if (CDSCache.TryGetGroupIDFromInternalNumber(InputString,
+                    if (CDSInfo.TryGetGroupIDFromInternalNumber(InputString,
                         out GroupID, true))
                     {
                         ReturnValue = 1;
@@ -86,16 +86,16 @@ namespace PriviTro
                             InputString);
                         // The return value is not checked; a failed lookup leaves GroupName for
                         // the calls below to handle.
-                        CDSCache.TryGetGroupNameFromGroupID(GroupID, out GroupName, true);
+                        CDSInfo.TryGetGroupNameFromGroupID(GroupID, out GroupName, true);
                         Tracing.Controller.LogString(Level.Message,
                             "QueueController::CachedUsers:UpdateUsers:Group name",
                             GroupName);
                         // Runs before the member lists are read so that both the plain and the
                         // sorted list are read after the check.
-                        CDSCache.CheckGroupConfiguration(GroupName, false);
-                        CDSCache.TryGetGroupMembersFromGroupName(GroupName,
+                        CDSInfo.CheckGroupConfiguration(GroupName, false);
+                        CDSInfo.TryGetGroupMembersFromGroupName(GroupName,
                             out GroupMemberNames, true);
-                        CDSCache.TryGetGroupMembersFromGroupName(GroupName + " (sorted)",
+                        CDSInfo.TryGetGroupMembersFromGroupName(GroupName + " (sorted)",
                             out GroupMemberNamesSorted, true);
                         // Emits members in the order of the " (sorted)" list, keeping only names
                         // also present in the plain member list; a name that is only in the sorted
@@ -108,9 +108,9 @@ namespace PriviTro
                                 // lookup fails is skipped, because the else branch only runs when
                                 // GetEqualReturnTypes is false.
                                 if (GetEqualReturnTypes &&
-                                    CDSCache.TryGetUserIDFromUserName(GroupMemberName,
+                                    CDSInfo.TryGetUserIDFromUserName(GroupMemberName,
                                     out UserID, true) &&
-                                    CDSCache.TryGetUserNumberFromUserID(UserID,
+                                    CDSInfo.TryGetUserNumberFromUserID(UserID,
                                     out UserNumber, true))
                                 {
                                     UserNamesOrNumbers.Add(UserNumber);
@@ -128,7 +128,7 @@ namespace PriviTro
                             UserNamesOrNumbers);
                     }
                     // Check if input = group/everyone group name
-                    else if (CDSCache.ContainsGroupName(InputString, true))
+                    else if (CDSInfo.ContainsGroupName(InputString, true))
                     {
                         ReturnValue = 1;
                         // The prefix test ignores case but Replace is case-sensitive, so
@@ -140,14 +140,14 @@ namespace PriviTro
                             // Replaces every occurrence of "EveryOne" in the input, not only the
                             // leading one.
                             InputString = GroupNameOrNumber.Replace("EveryOne",
-                                CDSCache.EveryOneGroup);
+                                CDSInfo.EveryOneGroup);
                         }
                         Tracing.Controller.LogString(Level.Message,
                             "QueueController::CachedUsers:UpdateUsers:Group name",
                             InputString);
-                        CDSCache.TryGetGroupMembersFromGroupName(InputString,
+                        CDSInfo.TryGetGroupMembersFromGroupName(InputString,
                             out GroupMemberNames, true);
-                        CDSCache.TryGetGroupMembersFromGroupName(InputString + " (sorted)",
+                        CDSInfo.TryGetGroupMembersFromGroupName(InputString + " (sorted)",
                             out GroupMemberNamesSorted, true);
                         foreach (string GroupMemberName in GroupMemberNamesSorted)
                         {

@@ -4,21 +4,6 @@ using PlugInInterface.Enums;
 
 namespace PriviTro
 {
-    /// <summary>
-    /// Bit flags, so several states can be combined; Unknown is zero and cannot be tested with
-    /// HasFlag.
-    /// </summary>
-    [Flags]
-    public enum UserStateEx
-    {
-        Unknown = 0x0,
-        Offline = 0x1,
-        Available = 0x2,
-        Occupied = 0x4,
-        DoNotDisturb = 0x8,
-        Away = 0x10
-    }   
-
     public class UserInfoEntry
     {
         public string Name = string.Empty;
