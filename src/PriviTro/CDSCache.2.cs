@@ -17,6 +17,7 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 using SWConfigDataClientLib.Collection;
 using Trace;
+using SharedExtensions;
 
 namespace PriviTro
 {
@@ -591,7 +592,7 @@ namespace PriviTro
 							ueUserInfo.ConferenceUser == false &&
 							(ueUserInfo.WindowsLoginAllowed == true || ueUserInfo.IpPbxLoginAllowed == true || ueUserInfo.SIPLoginAllowed == true))
 						{
-							UserInfo.SetLoginTime(uaveUserInfoInstance.Name, Version8FunctionWrapper.GetUserLoginTime(uaveUserInfoInstance));
+							UserInfo.SetLoginTime(uaveUserInfoInstance.Name, Version8Wrapper.GetUserLoginTime(uaveUserInfoInstance));
 						}
 						else
 						{
@@ -613,9 +614,9 @@ namespace PriviTro
 								TryGetUserObjectFromUserName(uaveUserInfoInstance.Name, out ueUserInfo, true) &&
 								(ueUserInfo.WindowsLoginAllowed == true || ueUserInfo.IpPbxLoginAllowed == true || ueUserInfo.SIPLoginAllowed == true))
 							{
-								UserInfo.SetLoginTime(uaveUserInfoInstance.Name, Version8FunctionWrapper.GetUserLoginTime(uaveUserInfoInstance));
-								UserInfo.SetFreeStatusText(uaveUserInfoInstance.Name, Version8FunctionWrapper.GetUserFreeStatusText(uaveUserInfoInstance.UserID));
-								UserInfo.SetAppointmentData(uaveUserInfoInstance.Name, Version8FunctionWrapper.GetUserAppointmentText(uaveUserInfoInstance.UserID, out appointmentTime), appointmentTime.DateTime);
+								UserInfo.SetLoginTime(uaveUserInfoInstance.Name, Version8Wrapper.GetUserLoginTime(uaveUserInfoInstance));
+								UserInfo.SetFreeStatusText(uaveUserInfoInstance.Name, Version8Wrapper.GetUserFreeStatusText(uaveUserInfoInstance.UserID));
+								UserInfo.SetAppointmentData(uaveUserInfoInstance.Name, Version8Wrapper.GetUserAppointmentText(uaveUserInfoInstance.UserID, out appointmentTime), appointmentTime.DateTime);
 							}
 							else
 							{

@@ -12,6 +12,7 @@ using SWConfigDataClientLib.Proxies.PublicNumbers;
 using IpPbx.Srv.Control;
 using System.Threading;
 using Trace;
+using SharedExtensions;
 
 namespace PriviTro
 {
@@ -550,7 +551,7 @@ namespace PriviTro
                             {
                                 // Fax numbers are excluded only when the server version is 2 or
                                 // higher. Below that, every user number is taken.
-                                if ((int)VelvodexWareVersion.IpPbxServerVersion < 2 || !Version7FunctionWrapper.IsFaxNumber(InternalNumber))
+                                if ((int)VelvodexWareVersion.IpPbxServerVersion < 2 || !Version7Wrapper.IsFaxNumber(InternalNumber))
                                 {
                                     // take smallest string representation (for now)
                                     InternalUserIDToUserNumber[InternalNumber.UserID] = (!InternalUserIDToUserNumber.ContainsKey(InternalNumber.UserID)) ?

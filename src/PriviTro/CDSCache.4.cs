@@ -8,6 +8,7 @@ using Gurock.SmartInspect;
 
 using SWConfigDataClientLib.Proxies.Users;
 using Trace;
+using SharedExtensions;
 using PlugInInterface.Enums;
 
 namespace PriviTro
@@ -448,7 +449,7 @@ namespace PriviTro
                                     // delivery mapping for the user, so old state does not carry
                                     // over.
                                     ClearPostProcessingTime(GroupChangedEvent.UserName, 1);
-                                    Global.ClearDeliveryMapping(GroupChangedEvent.UserName);
+                                    GlobalInfo.ClearDeliveryMapping(GroupChangedEvent.UserName);
                                     Tracing.Controller.LogMessage("QueueController::CDSCache:UpdateGroups:Updating logged off group");
                                     // Logged-off is pushed before logged-on. If the second update
                                     // throws, the user is in neither group on the server until the

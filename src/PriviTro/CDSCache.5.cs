@@ -14,6 +14,7 @@ using SWConfigDataClientLib.Proxies.Licensing;
 using SWConfigDataClientLib.Proxies.Files;
 using SWConfigDataClientLib.Proxies.Users;
 using Trace;
+using SharedExtensions;
 using PlugInInterface.Enums;
 
 // ----------------------------------------------------------------------------

@@ -7,12 +7,9 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
-using Melmerex.Framework.Net;
 
 using Gurock.SmartInspect;
 
-using PriviTro.Permissions;
-using PriviTro.Permissions.Definitions;
 
 using SWConfigDataClientLib.Proxies.Groups;
 using SWConfigDataClientLib.Proxies.PhoneClient;
@@ -20,10 +17,10 @@ using SWConfigDataClientLib.Proxies.Reporting;
 using SWConfigDataClientLib.Proxies.Settings;
 using SWConfigDataClientLib.Proxies.Users;
 
-using SWConfigDataManager.Interfaces;
 
 using SWConfigDataSharedLib.ConfigData;
 using Trace;
+using SharedExtensions;
 using PlugInInterface.Enums;
 
 namespace PriviTro
@@ -293,7 +290,7 @@ namespace PriviTro
 
                 // The result is not checked. If the user is unknown, IntBuffer stays 0 and the
                 // membership tests below compare against 0.
-                TryGetUserIDFromUserName(UserName, out IntBuffer, writeLock: true);
+                TryGetUserIDFromUserName(UserName, out IntBuffer, Lock: true);
 
                 foreach (KeyValuePair<String, String> Pair in Groups)
                 {        
@@ -306,7 +303,7 @@ namespace PriviTro
                             Int32 IntegerBuffer = 0;
                             List<Int32> UserIDList = null;
 
-                            if (!TryGetGroupIDFromGroupName(Pair.Key, out IntegerBuffer, writeLock: true) || !TryGetGroupMembersFromGroupID(IntegerBuffer, out UserIDList, writeLock: true))
+                            if (!TryGetGroupIDFromGroupName(Pair.Key, out IntegerBuffer, Lock: true) || !TryGetGroupMembersFromGroupID(IntegerBuffer, out UserIDList, Lock: true))
                             {
                                 Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:AddRemoveUserToOrFromAllGroups:Group not found, skipping group", Pair.Key);
                                 continue;
@@ -374,7 +371,7 @@ namespace PriviTro
                         Int32 IntegerBuffer = 0;
                         List<Int32> UserIDList = null;
 
-                        if (!TryGetGroupIDFromGroupName(Pair.Key, out IntegerBuffer, writeLock: true) || !TryGetGroupMembersFromGroupID(IntegerBuffer, out UserIDList, writeLock: true))
+                        if (!TryGetGroupIDFromGroupName(Pair.Key, out IntegerBuffer, Lock: true) || !TryGetGroupMembersFromGroupID(IntegerBuffer, out UserIDList, Lock: true))
                         {
                             Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:AddRemoveUserToOrFromAllGroups:Group not found, skipping group", Pair.Key);
                         }
@@ -630,7 +627,7 @@ namespace PriviTro
                 List<String> GroupMembers;
                 
                 // If the group is unknown, no ini file is touched, not even those of non-members.
-                if (!TryGetGroupMembersFromGroupName(GroupName, out GroupMembers, writeLock: true))
+                if (!TryGetGroupMembersFromGroupName(GroupName, out GroupMembers, Lock: true))
                 {
                     return;    
                 }

@@ -54,7 +54,7 @@ namespace PriviTro
                 // The member list is refreshed before use, so the active/inactive split below
                 // reflects current group membership. Without members the method does nothing, and
                 // no other file is switched off either.
-                if (!TryGetGroupMembersFromGroupName(GroupName, out GroupMembers, UpdateGroupMembers: true))
+                if (!TryGetGroupMembersFromGroupName(GroupName, out GroupMembers, Lock: true))
                 {
                     return;
                 }

@@ -14,6 +14,7 @@ using SWConfigDataClientLib.DBContentChangeManagement;
 using IppbxServer = SWConfigDataClientLib.Proxies.IppbxServer;
 using SWConfigDataClientLib.Proxies.Admin;
 using Trace;
+using SharedExtensions;
 using PlugInInterface.Enums;
 
 
@@ -303,7 +304,7 @@ namespace PriviTro
                     }
                     switch (Action)
                     {
-                        case PhoneCallEntryActions.Delete:
+                        case PhoneCallEntryActions.Remove:
                             Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:ChangeUserPhoneCallEntry:Start phone call deletion thread for user", User);
                             break;
                         case PhoneCallEntryActions.Change:
@@ -358,7 +359,7 @@ namespace PriviTro
             List<int> FoundCallIDs = new List<int>();
             switch (Params.Action)
             {
-                case PhoneCallEntryActions.Delete:
+                case PhoneCallEntryActions.Remove:
                     Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:ChangeSpecificUserPhoneCallEntry:Delete phone call entry for user", Params.UserName);
                     break;
                 case PhoneCallEntryActions.Change:
@@ -392,7 +393,7 @@ namespace PriviTro
                             UserPhoneCallListEntry PhoneCall = CurrentUserPhoneCallList.GetObjectByPrimaryKey(CallID);
                             switch (Params.Action)
                             {
-                                case PhoneCallEntryActions.Delete:
+                                case PhoneCallEntryActions.Remove:
                                     try
                                     {
                                         LockUsers.EnterWriteLock();

@@ -1,16 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using COLLABSERVELib;
-using IPPBX_SHARED_CLIENT_DATALib;
-using MARSHAL_AGENT_BLOBLib;
-using IPPBX_SHARED_CLIENT_BLOBLib;
-using IPPBX_MASTER_SERVERLib;
-using IpPbxShared;
 using Gurock.SmartInspect;
 using PriviTro;
-using IpPbxCDSShared;
-using IpPbxCDSClient;
 using Trace;
 
 namespace PriviTro

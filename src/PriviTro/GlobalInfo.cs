@@ -4,7 +4,7 @@ using Trace;
 
 namespace PriviTro
 {
-    public static class GlobalInfo
+    public static partial class GlobalInfo
     {
         /// <summary>
         /// Keys compare ordinal and case-insensitive, and concurrent readers and writers from any
