@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using IpPbxCDSClientLib;
-using IpPbxCDSSharedLib;
 using SharedExtensions;
 using PriviTro.ExternalDevicesInterop;
 using Trace;

@@ -28,7 +28,7 @@ namespace PriviTro
         {
             // Only names that start with "EveryOne" (ignoring case) are mapped. All other names
             // come back unchanged.
-            return GroupName.StartsWith("EveryOne", StringComparison.OrdinalIgnoreCase) ? GroupName.Replace("EveryOne", EveryOneGroup, true) : GroupName;
+            return GroupName.StartsWith("EveryOne", StringComparison.OrdinalIgnoreCase) ? GroupName.Replace("EveryOne", EveryOneGroup, StringComparison.OrdinalIgnoreCase) : GroupName;
         }
 
         public static bool ContainsGroupID(string GroupID)
