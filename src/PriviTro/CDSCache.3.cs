@@ -9,7 +9,6 @@ using SWConfigDataClientLib.DBContentChangeManagement;
 using SWConfigDataClientLib.Proxies.Groups;
 using SWConfigDataClientLib.Proxies.InternalNumbers;
 using SWConfigDataClientLib.Proxies.PublicNumbers;
-using IpPbx.Srv.Control;
 using System.Threading;
 using Trace;
 using SharedExtensions;
@@ -69,7 +68,7 @@ namespace PriviTro
                             // On timeout the enum is replaced with a fresh one from LibManager.
                             // The filter call may still be running on the old instance.
                             Groups = null;
-                            Groups = CDSInfo.LibManager.GetGroupEnum();
+                            GroupInfo.Groups = Groups = CDSInfo.LibManager.GetGroupEnum();
                             
                             // Throw another exception
                             throw new System.ServiceProcess.TimeoutException("Timeout on getting groups");

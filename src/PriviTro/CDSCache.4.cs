@@ -389,9 +389,9 @@ namespace PriviTro
                                         {
                                             LockGroups.TryExitWriteLock();
                                         }
-                                        // A Logging value of 1 is the only one that writes a
+                                        // Only entries with Logging set write a
                                         // log-on or log-off row to the database.
-                                        if (GroupChangedEvent.Logging == 1)
+                                        if (GroupChangedEvent.Logging)
                                         {
                                             Database.SetGroupsInfo(GroupChangedEvent.GroupName, GroupChangedEvent.UserName, "logged off", 0, null);
                                         }
@@ -440,7 +440,7 @@ namespace PriviTro
                                         {
                                             LockGroups.TryExitWriteLock();
                                         }
-                                        if (GroupChangedEvent.Logging == 1)
+                                        if (GroupChangedEvent.Logging)
                                         {
                                             Database.SetGroupsInfo(GroupChangedEvent.GroupName, GroupChangedEvent.UserName, "logged on", 0, null);
                                         }

@@ -10,7 +10,6 @@ using Gurock.SmartInspect;
 using Microsoft.Win32;
 using SWConfigDataClientLib;
 using SWConfigDataClientLib.Proxies;
-using SWConfigDataClientLib.Proxies.Licensing;
 using SWConfigDataClientLib.Proxies.Files;
 using SWConfigDataClientLib.Proxies.Users;
 using Trace;

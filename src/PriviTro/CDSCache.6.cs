@@ -13,12 +13,9 @@ using Gurock.SmartInspect;
 
 using SWConfigDataClientLib.Proxies.Groups;
 using SWConfigDataClientLib.Proxies.PhoneClient;
-using SWConfigDataClientLib.Proxies.Reporting;
-using SWConfigDataClientLib.Proxies.Settings;
 using SWConfigDataClientLib.Proxies.Users;
 
 
-using SWConfigDataSharedLib.ConfigData;
 using Trace;
 using SharedExtensions;
 using PlugInInterface.Enums;
@@ -340,7 +337,7 @@ namespace PriviTro
                                 GIEArgs.GroupName = Pair.Key;
                                 GIEArgs.MinMembers = 0;
                                 GIEArgs.MaxMembers = MaxMembers;
-                                GIEArgs.Logging = Logging;
+                                GIEArgs.Logging = Logging == _Enabled.Yes;
                                 GIEArgs.Action = GroupAction.Add;
 
                                 // ForceUpdate and the configuration check run before
@@ -405,7 +402,7 @@ namespace PriviTro
                             GIEArgs.GroupName = Pair.Key;
                             GIEArgs.MinMembers = MinMembers;
                             GIEArgs.MaxMembers = 0;
-                            GIEArgs.Logging = Logging;
+                            GIEArgs.Logging = Logging == _Enabled.Yes;
                             GIEArgs.Action = GroupAction.Remove;
 
                             Groups_Changed(GIEArgs);

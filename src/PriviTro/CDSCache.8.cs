@@ -81,7 +81,7 @@ namespace PriviTro
 
         private static readonly ReaderWriterLockSlim LockGroups = new ReaderWriterLockSlim(LockRecursionPolicy.NoRecursion);
         private static readonly ReaderWriterLockSlim LockNumbers = new ReaderWriterLockSlim(LockRecursionPolicy.NoRecursion);
-        private static readonly ReaderWriterLockSlim LockGroupEnum = new ReaderWriterLockSlim(LockRecursionPolicy.NoRecursion);
+        private static readonly ReaderWriterLockSlim LockGroupEnum = GroupInfo.LockGroupEnum;
         private static readonly ReaderWriterLockSlim LockInternalNumberEnum = new ReaderWriterLockSlim(LockRecursionPolicy.NoRecursion);
         private static readonly ReaderWriterLockSlim LockPublicNumberEnum = new ReaderWriterLockSlim(LockRecursionPolicy.NoRecursion);
 

@@ -21,6 +21,7 @@ using SWConfigDataClientLib.Proxies.Files;
 using Gurock.SmartInspect;
 using System.Threading;
 using Trace;
+using UserEntry = SWConfigDataClientLib.Proxies.Users.UserEntry;
 
 namespace PriviTro {
     /// <summary>
@@ -34,7 +35,7 @@ namespace PriviTro {
         /// </summary>
         private static bool IsStandAlone;
         private static bool IsMasterServer;
-        private static bool IsStandbyServer;
+        public static bool IsStandbyServer;
         public static bool IsServerActive;
 
         #endregion
@@ -101,6 +102,13 @@ namespace PriviTro {
             Tracing.Controller.EnterThread(Level.Message, "QueueController::CDSCache:Init");
             Tracing.Controller.LogMessage("QueueController::CDSCache:Init:Initializing CDS cache");
 
+            #region Connection
+
+            // The manager and the COM configuration object are made once, for the local PBX.
+            LibManager = LibManager ?? (LibManager)Version13Wrapper.GetLibManager();
+            PBXConfigCDS = PBXConfigCDS ?? new PBXConfig();
+            #endregion
+
             #region AdminFacade
 
             // Each facade or enum is fetched in its own try block. A failure is logged and leaves
@@ -116,7 +124,7 @@ namespace PriviTro {
             #region Groupenum
 
             try {
-                Groups = LibManager.GetGroupEnum();
+                GroupInfo.Groups = Groups = LibManager.GetGroupEnum();
             }
             catch (Exception ex) {
                 Tracing.Controller.TryLogException("QueueController::CDSCache:Init", ex);
