@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Collections.Concurrent;
-using System.Runtime.Caching;
 using System.Threading;
 using System.Linq;
-using System.Linq.Expressions;
 using SWConfigDataClientLib.Proxies.Users;
 using Extensions;
 using SharedExtensions;

@@ -1,12 +1,10 @@
 using System;
-using System.Collections.Concurrent;
 using System.Data;
 
 using Gurock.SmartInspect;
 using SharedExtensions;
 using Trace;
 
-using PlugInInterface;
 using PlugInInterface.Definitions;
 using PlugInInterface.Enums;
 
@@ -30,7 +28,7 @@ namespace PriviTro
 
 
             // A base mode below Roaming refuses the call before any lock or change is made.
-            if (LicenseInfo.BaseMode < Modes.Roaming)
+            if (LicenseInfo.BaseMode < LicenseType.Standard)
                 return RESULT.NotLicensed;
 
 
