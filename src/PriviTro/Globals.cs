@@ -50,7 +50,8 @@ namespace PriviTro
         public static int FailureOnFailedDeliveryAttemptDisabled = Setting("FailureOnFailedDeliveryAttemptDisabled", 0);
         public static int EvaluateRedirectedToVoicemailAsBusy = Setting("EvaluateRedirectedToVoicemailAsBusy", 0);
         public static string ServiceAccount = Setting("ServiceAccount", Environment.UserDomainName + "\\" + Environment.UserName);
-        public static string LoggingConnectionString = Setting("LoggingConnectionString", string.Empty);
+        /// <summary>The service's database (PostgreSQL, see Database); by default the one on this machine.</summary>
+        public static string LoggingConnectionString = Setting("LoggingConnectionString", "Host=localhost;Database=privitro;Username=privitro;Password=privitro");
         public static CultureInfo Culture = new CultureInfo(Setting("Culture", "en-US"));
         public static string[] SpeechRecognitionLanguages = (string[])Registry32.GetValue(SettingsKey, "SpeechRecognitionLanguages", null) ?? new string[0];
 

@@ -26,6 +26,13 @@ namespace PriviTro
             LicenseInfo.Init();
             Console.WriteLine($"Licence: {LicenseInfo.BaseMode}; errors: {ErrorInfo.NumberOfErrors()}");
 
+            // The database first: the queue and call stores write their CDRs and call infos to it.
+            Database.Init();
+            stops.Push(Database.Dispose);
+            Console.WriteLine($"Database: {Database.GetConnectionState(DatabaseConnectionType.CDR)}");
+            QueueInfo.Init();
+            stops.Push(QueueInfo.Dispose);
+
             Console.WriteLine("PriviTro is running. Press Ctrl+C to stop.");
             UnixSignal.WaitAny(new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) });
 
