@@ -110,8 +110,9 @@ namespace PriviTro
 							UserNameToUserID[ue.Name] = ue.UserID;
 							UserNameToUserObject[ue.Name] = ue;
 
-							UserInfo.SetUserObject(ue.Name, ue);
-							UserInfo.SetDescription(ue.Name, ue.Comment);
+							UserInfo.SetUserProperty(ue.Name, "ID", ue.UserID.ToString());
+							UserInfo.SetUserProperty(ue.Name, "Object", ue);
+							UserInfo.SetUserProperty(ue.Name, "Description", ue.Comment);
 
 							Tracing.Controller.LogObject(Gurock.SmartInspect.Level.Verbose, "QueueController::CDSCache:UpdateUsers:User:" + ue.Name, ue);
 						}
@@ -616,13 +617,13 @@ namespace PriviTro
 							{
 								UserInfo.SetLoginTime(uaveUserInfoInstance.Name, Version8Wrapper.GetUserLoginTime(uaveUserInfoInstance));
 								UserInfo.SetFreeStatusText(uaveUserInfoInstance.Name, Version8Wrapper.GetUserFreeStatusText(uaveUserInfoInstance.UserID));
-								UserInfo.SetAppointmentData(uaveUserInfoInstance.Name, Version8Wrapper.GetUserAppointmentText(uaveUserInfoInstance.UserID, out appointmentTime), appointmentTime.DateTime);
+								UserInfo.SetAppointmentText(uaveUserInfoInstance.Name, Version8Wrapper.GetUserAppointmentText(uaveUserInfoInstance.UserID, out appointmentTime), appointmentTime.DateTime);
 							}
 							else
 							{
 								UserInfo.SetLoginTime(uaveUserInfoInstance.Name, DateTime.MaxValue);
 								UserInfo.SetFreeStatusText(uaveUserInfoInstance.Name, string.Empty);
-								UserInfo.SetAppointmentData(uaveUserInfoInstance.Name, string.Empty, appointmentTime.DateTime);
+								UserInfo.SetAppointmentText(uaveUserInfoInstance.Name, string.Empty, appointmentTime.DateTime);
 							}
 						}
 						catch (System.Threading.ThreadAbortException)

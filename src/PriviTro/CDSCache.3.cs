@@ -11,6 +11,7 @@ using SWConfigDataClientLib.Proxies.InternalNumbers;
 using SWConfigDataClientLib.Proxies.PublicNumbers;
 using System.Threading;
 using Trace;
+using System.Linq;
 using SharedExtensions;
 
 namespace PriviTro
@@ -147,6 +148,16 @@ namespace PriviTro
                     {
                         LockGroups.TryExitWriteLock();
                         LockGroupEnum.TryExitReadLock();
+                    }
+
+                    // Each PBX group goes into the program's group table as the group of its type
+                    // (a queue and its companion groups share one row there).
+                    foreach (var Group in GroupNameToGroupID.ToList())
+                    {
+                        var Type = GroupInfo.GetGroupType(Group.Key);
+                        GroupInfo.SetGroupProperty(Group.Key, Type, "ID", Group.Value.ToString());
+                        GroupInfo.SetGroupProperty(Group.Key, Type, "Members", new ListEx<string>(GroupNameToGroupMembers[Group.Key]));
+                        GroupInfo.SetGroupProperty(Group.Key, Type, "MemberIDs", new ListEx<string>(GroupIDToGroupMembers[Group.Value].Select(ID => ID.ToString())));
                     }
 
 
@@ -566,7 +577,7 @@ namespace PriviTro
                                         // UserInfo receives the smallest number found so far. A
                                         // later, smaller number for the same user updates it
                                         // again.
-                                        UserInfo.SetNumber(UserName, InternalUserIDToUserNumber[InternalNumber.UserID]);
+                                        UserInfo.SetInternalNumber(UserName, InternalUserIDToUserNumber[InternalNumber.UserID]);
                                     }
                                     else
                                     {
@@ -584,6 +595,12 @@ namespace PriviTro
 
                                 // here we assume that one groupID - number mapping exists only once
                                 InternalGroupNumberToGroupID[InternalNumber.Number] = InternalNumber.GroupID;
+
+                                string GroupName;
+                                if (TryGetGroupNameFromGroupID(InternalNumber.GroupID, out GroupName, /* Lock */ true))
+                                {
+                                    GroupInfo.SetGroupProperty(GroupName, GroupInfo.GetGroupType(GroupName), "InternalNumber", InternalGroupIDToGroupNumber[InternalNumber.GroupID]);
+                                }
                             }
                         }
 

@@ -101,7 +101,7 @@ namespace PriviTro
             {
                 // Duration and Cause are passed on without checks. The clear path below uses 0 and
                 // None.
-                UserInfo.SetPostProcessing(UserName, Duration, Cause);
+                UserInfo.SetPostProcessing(UserName, string.Empty, Duration, Cause);
 
                 if (Logging == _Enabled.Yes)
                 {
@@ -138,8 +138,8 @@ namespace PriviTro
             {
                 // The delivery attempts are reset together with the wrap-up time, so the next call
                 // starts counting from 0.
-                UserInfo.SetDeliveryAttempts(UserName, 0);
-                UserInfo.SetPostProcessing(UserName, 0, PostProcessingCause.None);
+                UserInfo.SetUserProperty(UserName, "DeliveryAttempts", 0);
+                UserInfo.SetPostProcessing(UserName, string.Empty, 0, PostProcessingCause.None);
 
                 if (Logging == _Enabled.Yes)
                 {
@@ -533,7 +533,7 @@ namespace PriviTro
                         // Update UserIM, or not possible to log in/out mobile later.
                         if (ChangeMobileExtensionState || Disable || User.MobileExtensionEnabled)
                         {
-                            UserInfo.SetMobileExtensionState(UserName, Disable ? MobileExtensionState.Disabled : MobileExtensionState.Enabled);
+                            UserInfo.SetUserProperty(UserName, "MobileExtensionState", Disable ? MobileExtensionState.Disabled : MobileExtensionState.Enabled);
                         }
                         else
                         {

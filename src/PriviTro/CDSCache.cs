@@ -324,10 +324,8 @@ namespace PriviTro {
                     DownloadFilesThread.IsBackground = true;
                     DownloadFilesThread.Start();
                 }
-                if (UpdateGroupsThread.ThreadState == ThreadState.Unstarted) {
-                    UpdateGroupsThread.IsBackground = true;
-                    UpdateGroupsThread.Start();
-                }
+                // Group changes are carried out by GroupInfo's worker (GroupInfo.Init), not by
+                // this class's older UpdateGroupsThread: both would wait for the same event.
                 // The presence thread is started only when the server version reported as
                 // IpPbxServerVersion is US45 or later. On older servers it stays unstarted.
                 if (VelvodexWareVersion.IpPbxServerVersion >= ProductVersion.US45) {
@@ -484,32 +482,22 @@ namespace PriviTro {
         #region Execution Queues and internal members
 
         /// <summary>
-        /// This wakes the UpdateGroupsThread, which is separate from the database-driven groups and
-        /// membership queue that the table handlers use.
+        /// The change goes to the group worker of GroupInfo, the one thread that waits for
+        /// Globals.UpdateGroupsThreadEvent and carries out group changes.
         /// </summary>
         public static void Groups_Changed(MembershipEventArgs e) {
             Tracing.Controller.EnterMethod(Level.Verbose, "QueueController::CDSCache:GroupsChanged");
             Tracing.Controller.LogObject(Level.Message, "QueueController::CDSCache:GroupsChanged:Change event received, enqueing change event", e);
-            lock (UpdateGroupsExecutionQueue) {
-                UpdateGroupsExecutionQueue.Enqueue(e, true);
-            }
-            Globals.UpdateGroupsThreadEvent.Set();
+            GroupInfo.Groups_Changed(e);
             Tracing.Controller.LeaveMethod(Level.Verbose, "QueueController::CDSCache:GroupsChanged");
         }
 
-        /// <summary>
-        /// The whole batch is enqueued under a single lock, then the thread is woken once, so the
-        /// update thread never sees only part of the batch.
-        /// </summary>
         public static void Groups_Changed(IEnumerable<MembershipEventArgs> e) {
             Tracing.Controller.EnterMethod(Level.Verbose, "QueueController::CDSCache:GroupsChanged");
             Tracing.Controller.LogObject(Level.Message, "QueueController::CDSCache:GroupsChanged:Multiple change events received, enqueing change events", e);
-            lock (UpdateGroupsExecutionQueue) {
-                foreach (MembershipEventArgs args in e) {
-                    UpdateGroupsExecutionQueue.Enqueue(args, true);
-                }
+            foreach (MembershipEventArgs args in e) {
+                GroupInfo.Groups_Changed(args);
             }
-            Globals.UpdateGroupsThreadEvent.Set();
             Tracing.Controller.LeaveMethod(Level.Verbose, "QueueController::CDSCache:GroupsChanged");
         }
 

@@ -15,5 +15,9 @@ namespace PriviTro
         public object ChangedEntry;
         public string SubscriptionTypeName;
         public string TableName;
+        public int SubscriberId;
+        public int SubscriberNum;
+        public string SubscriberText;
+        public string SubTableNameChanged;
     }
 }

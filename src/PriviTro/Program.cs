@@ -33,6 +33,14 @@ namespace PriviTro
             QueueInfo.Init();
             stops.Push(QueueInfo.Dispose);
 
+            // The PBX configuration: users, groups and numbers into the program's tables, then the
+            // worker that carries out group log-ons and log-offs.
+            CDSInfo.Init();
+            stops.Push(CDSInfo.Dispose);
+            GroupInfo.Init();
+            stops.Push(GroupInfo.Dispose);
+            Console.WriteLine($"PBX: {UserInfo.UsersTable.Rows.Count} users, {GroupInfo.GroupsTable.Rows.Count} groups");
+
             Console.WriteLine("PriviTro is running. Press Ctrl+C to stop.");
             UnixSignal.WaitAny(new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) });
 
@@ -42,6 +50,9 @@ namespace PriviTro
             while (stops.Count > 0)
                 stops.Pop()();
             Console.WriteLine("PriviTro stopped.");
+            // Ends the process at once: the worker threads that wait on their events are not
+            // woken again now that their parts are gone.
+            Environment.Exit(0);
             return 0;
         }
     }
