@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Gurock.SmartInspect;
 using Mono.Unix;
 using Mono.Unix.Native;
+using PriviTro.ExternalDevicesInterop;
 using SharedExtensions;
 using Trace;
 
@@ -35,6 +36,7 @@ namespace PriviTro
 
             // The PBX configuration: users, groups and numbers into the program's tables, then the
             // worker that carries out group log-ons and log-offs.
+            PlugInInfo.Init();
             CDSInfo.Init();
             stops.Push(CDSInfo.Dispose);
             GroupInfo.Init();
