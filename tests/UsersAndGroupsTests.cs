@@ -50,6 +50,19 @@ namespace PriviTro.Tests
             Assert.Equal("220", GroupInfo.GetGroupProperty("Support", "InternalNumber", string.Empty));
         }
 
+        // A queue's companion groups in the PBX are named after it; the table keeps one row per queue.
+        [Fact]
+        public void CompanionGroupNamesMapToTheQueueAndTheirType()
+        {
+            Assert.Equal("Sales (logged off)", GroupInfo.GetGroupName("Sales", GroupType.LoggedOff));
+            Assert.Equal(GroupType.LoggedOff, GroupInfo.GetGroupType("Sales (logged off)"));
+            Assert.Equal("Sales", GroupInfo.GetGroupBaseName("Sales (logged off)"));
+            var PlugIn = new PlugInInterface.Definitions.PlugInEntry { Identifier = Guid.NewGuid() };
+            var Name = GroupInfo.GetGroupName("Sales", GroupType.Sorted, PlugIn);
+            Assert.Equal("Sales_" + PlugIn.Identifier.ToString("B") + " (sorted)", Name);
+            Assert.Equal("Sales", GroupInfo.GetGroupBaseName(Name, PlugIn));
+        }
+
         [Fact]
         public void AChangeInThePbxReachesTheTables()
         {

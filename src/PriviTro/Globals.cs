@@ -116,10 +116,6 @@ namespace PriviTro
         /// <summary>One lock per file name, for the files that several threads write.</summary>
         public static readonly ConcurrentDictionary<string, ReaderWriterLockSlim> LockFiles = new ConcurrentDictionary<string, ReaderWriterLockSlim>(StringComparer.OrdinalIgnoreCase);
 
-        /// <summary>Counters of the queues that the queue and licence code keep up to date, when created.</summary>
-        public static System.Diagnostics.PerformanceCounter PerfCounterQueuesCount;
-        public static System.Diagnostics.PerformanceCounter PerfCounterLicensedQueuesCount;
-
         #endregion
 
         #region Files

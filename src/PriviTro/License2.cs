@@ -415,10 +415,10 @@ namespace PriviTro
             }
 
             Tracing.Controller.LogInt(Level.Message, "QueueController::License:Init:Licensed queues", BaseLicensedQueues);
-            if (Globals.PerfCounterLicensedQueuesCount != null)
-              Globals.PerfCounterLicensedQueuesCount.RawValue = BaseLicensedQueues;
-            if (Globals.PerfCounterLicensedQueuesCount != null)
-              Tracing.Controller.LogObject(Level.Message, "QueueController::License:Init:Set performance counter", Globals.PerfCounterLicensedQueuesCount);
+            if (PerformanceInfo.PerfCounterLicensedQueuesCount != null)
+              PerformanceInfo.PerfCounterLicensedQueuesCount.RawValue = BaseLicensedQueues;
+            if (PerformanceInfo.PerfCounterLicensedQueuesCount != null)
+              Tracing.Controller.LogObject(Level.Message, "QueueController::License:Init:Set performance counter", PerformanceInfo.PerfCounterLicensedQueuesCount);
 
             // Check against installed version
             Tracing.Controller.LogMessage("QueueController::License:Init:Application registered, checking installed version");

@@ -24,6 +24,10 @@ namespace PriviTro
             Tracing.Default.LogMessage(Level.Message, "QueueController::Program:Main:Starting");
             stops.Push(Tracing.Dispose);
 
+            // The performance counters and the watchdog's sampling thread.
+            PerformanceInfo.Init();
+            stops.Push(PerformanceInfo.Dispose);
+
             LicenseInfo.Init();
             Console.WriteLine($"Licence: {LicenseInfo.BaseMode}; errors: {ErrorInfo.NumberOfErrors()}");
 
