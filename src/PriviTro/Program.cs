@@ -45,6 +45,9 @@ namespace PriviTro
             stops.Push(CDSInfo.Dispose);
             GroupInfo.Init();
             stops.Push(GroupInfo.Dispose);
+
+            // The queue statistics, first from the PBX's global copy.
+            StatisticInfo.Init(true);
             Console.WriteLine($"PBX: {UserInfo.UsersTable.Rows.Count} users, {GroupInfo.GroupsTable.Rows.Count} groups");
 
             Console.WriteLine("PriviTro is running. Press Ctrl+C to stop.");

@@ -364,7 +364,7 @@ namespace PriviTro
             Tracing.Default.LogMessage($"QueueController::StatisticInfo:GetStatistics:Filter:{FilterExpression} Columns:{FilterColumns} Sorter:{SortExpression}");
 
             // Check mode for statistics
-            if (LicenseInfo.BaseMode < ApplicationMode.Pro)
+            if (LicenseInfo.BaseMode < LicenseType.Professional)
                 return StatisticsTable.Clone();
 
             // Define the table to return
