@@ -73,6 +73,14 @@ namespace PriviTro.Tests
             User.Update(true);
 
             Assert.True(Eventually(() => (string)UserInfo.GetUserProperty("David Evans", "Description", string.Empty) == "Team lead support"));
+
+            Users.PrimaryCollection.Add(new UserEntry { Name = "Erik Fischer" });
+            Users.Update();
+            Assert.True(Eventually(() => UserInfo.ContainsUserName("Erik Fischer")));
+            Users.ExecuteNameFilter("Erik Fischer", new OrderByList());
+            Users.PrimaryCollection.Clear();
+            Users.Update();
+            Assert.True(Eventually(() => !UserInfo.ContainsUserName("Erik Fischer")));
         }
 
         [Fact]

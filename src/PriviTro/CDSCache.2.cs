@@ -117,6 +117,13 @@ namespace PriviTro
 							Tracing.Controller.LogObject(Gurock.SmartInspect.Level.Verbose, "QueueController::CDSCache:UpdateUsers:User:" + ue.Name, ue);
 						}
 
+						// Users that the PBX no longer has leave the program's user table; users of
+						// plug-ins are not the PBX's.
+						foreach (var Gone in UserInfo.GetAllUserNamesAndPlugIns().Where(User => PlugInInterface.Definitions.PlugInEntry.IsDefault(User.Value) && !UserNameToUserID.ContainsKey(User.Key)).Select(User => User.Key).ToList())
+						{
+							UserInfo.DeleteUser(Gone);
+						}
+
 						Tracing.Controller.LogString(Gurock.SmartInspect.Level.Message, "QueueController::CDSCache:UpdateUsers:Conference user", ConferenceUser);
 
 						if (QueueControllerUser != null)
