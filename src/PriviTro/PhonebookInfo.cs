@@ -1,7 +1,6 @@
 using Gurock.SmartInspect;
 using SharedExtensions;
 using SWConfigDataClientLib.Proxies.EditablePhonebook;
-using SWConfigDataClientLib.WSEditablePhonebook;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,7 +8,6 @@ using System.Globalization;
 using System.Runtime.Caching;
 using System.Threading;
 using Extensions;
-using SWConfigDataClientLib.WCF;
 using Trace;
 
 namespace PriviTro
@@ -59,6 +57,8 @@ namespace PriviTro
                 // If this call fails, GlobalPhoneBook stays null. Adds then return early, and each
                 // refresh pass throws, which the loop logs.
                 GlobalPhoneBook = CDSInfo.LibManager.GetEditablePhonebookEnum();
+                // Changes of the shared phonebook in the PBX wake the update thread.
+                Version7Wrapper.CreateChangeInterest(CDSInfo.LibManager, "EditablePhonebook", new Action<object, ChangeEventArgs>(PhoneBook_TableChanged));
             }
             catch (Exception e)
             {

@@ -46,8 +46,10 @@ namespace PriviTro
             GroupInfo.Init();
             stops.Push(GroupInfo.Dispose);
 
-            // The queue statistics, first from the PBX's global copy.
+            // The queue statistics, first from the PBX's global copy, and the shared phonebook.
             StatisticInfo.Init(true);
+            PhonebookInfo.Init();
+            stops.Push(PhonebookInfo.Dispose);
             Console.WriteLine($"PBX: {UserInfo.UsersTable.Rows.Count} users, {GroupInfo.GroupsTable.Rows.Count} groups");
 
             Console.WriteLine("PriviTro is running. Press Ctrl+C to stop.");

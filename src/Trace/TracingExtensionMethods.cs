@@ -45,5 +45,10 @@ namespace Trace
             {
             }
         }
+
+        /// <summary>
+        /// The same, called on the exception.
+        /// </summary>
+        public static void TryLogException(this Exception exception, Session session, string title) => session.TryLogException(title, exception);
     }
 }
