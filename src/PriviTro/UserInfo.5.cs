@@ -66,8 +66,12 @@ namespace PriviTro
         /// </summary>
         public static string QueueControllerHotlinesUserName = "QueueController";
 
-        // Special users of the PBX, filled in when the PBX users are read; empty until then.
-        public static string ConferenceUserName = string.Empty;
+        /// <summary>
+        /// The PBX's conference user, as CDSInfo finds it when it reads the users.
+        /// </summary>
+        public static string ConferenceUserName => CDSInfo.ConferenceUser;
+
+        // Special users of the PBX that nothing names yet.
         public static string CTIPlusUserName = string.Empty;
         public static string MobileExtensionManagerUserName = string.Empty;
 
