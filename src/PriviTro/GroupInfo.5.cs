@@ -81,9 +81,9 @@ namespace PriviTro
 
         /// <summary>
         /// The name of the PBX's everyone group; names starting with "EveryOne" are mapped to it
-        /// (GetEveryOneGroup). CDSInfo sets it from the PBX.
+        /// (GetEveryOneGroup). CDSInfo finds it among the PBX's groups.
         /// </summary>
-        public static string EveryOneGroup = "EveryOne";
+        public static string EveryOneGroup => CDSInfo.EveryOneGroup;
 
         /// <summary>
         /// The profiles of the web interface (SecurityInfo): Key is the profile's name, which for
