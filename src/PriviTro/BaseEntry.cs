@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Extensions;
+using SharedExtensions;
 
 namespace PriviTro
 {

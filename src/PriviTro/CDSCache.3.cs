@@ -157,6 +157,7 @@ namespace PriviTro
                         var Type = GroupInfo.GetGroupType(Group.Key);
                         GroupInfo.SetGroupProperty(Group.Key, Type, "ID", Group.Value.ToString());
                         GroupInfo.SetGroupProperty(Group.Key, Type, "Members", new ListEx<string>(GroupNameToGroupMembers[Group.Key]));
+                        GroupInfo.SetGroupProperty(Group.Key, Type, "VirtualMembers", new DictionaryEx<string, PlugInInterface.Definitions.PlugInEntry>(GroupNameToGroupMembers[Group.Key].Distinct().ToDictionary(Member => Member, Member => PlugInInterface.Definitions.PlugInEntry.Default)));
                         GroupInfo.SetGroupProperty(Group.Key, Type, "MemberIDs", new ListEx<string>(GroupIDToGroupMembers[Group.Value].Select(ID => ID.ToString())));
                     }
 

@@ -9,6 +9,7 @@ namespace PriviTro {
         LoggedOff,
         Closed,
         Callback,
-        AutoLogOff
+        AutoLogOff,
+        Failure
     }
 }

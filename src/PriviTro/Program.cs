@@ -52,6 +52,10 @@ namespace PriviTro
             stops.Push(PhonebookInfo.Dispose);
             Console.WriteLine($"PBX: {UserInfo.UsersTable.Rows.Count} users, {GroupInfo.GroupsTable.Rows.Count} groups");
 
+            // The call engine: the PBX's call-routing scripts hand their calls to VelvodexWareInterop
+            // objects; at the stop the scripts of running calls get them back.
+            stops.Push(VelvodexWareInterop.DisposeAll);
+
             Console.WriteLine("PriviTro is running. Press Ctrl+C to stop.");
             UnixSignal.WaitAny(new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) });
 

@@ -302,9 +302,10 @@ namespace PriviTro
     }
 
     /// <summary>
-    /// Every second: marks deleted the calls whose time after disconnect, abort, loss or
-    /// voicemail (the call's DisconnectTimeout, AbortTimeout, LostTimeout or VoicemailTimeout in
-    /// seconds) has passed since their last change, and removes deleted calls. After midnight,
+    /// Every second: updates the calls' Duration (seconds since they came), marks deleted the
+    /// calls whose time after disconnect, abort, loss or voicemail (the call's DisconnectTimeout,
+    /// AbortTimeout, LostTimeout or VoicemailTimeout in seconds) has passed since their last
+    /// change, and removes deleted calls. After midnight,
     /// with RestartAtMidnight set, ends the program so that the service is started afresh.
     /// </summary>
     private static void CheckCalls()
@@ -319,6 +320,7 @@ namespace PriviTro
           {
             foreach (DataRow Call in CallsTable.Select("IsDeleted = false"))
             {
+              Call["Duration"] = QueueInfo.Seconds(Call);
               var Status = (string)Call["Status"];
               var Timeout = Status == "Disconnected" ? "DisconnectTimeout" : Status == "Aborted" ? "AbortTimeout" : Status == "Lost" ? "LostTimeout" : Status.StartsWith("Voicemail") ? "VoicemailTimeout" : null;
               if (Timeout != null && int.TryParse(Convert.ToString(GetValue(Call, Timeout, string.Empty)), out var Seconds) && Seconds > 0 && ((DateTime)Call["TriggerTime"]).AddSeconds(Seconds) <= DateTime.Now)

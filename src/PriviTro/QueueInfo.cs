@@ -67,6 +67,7 @@ namespace PriviTro
       CallsTable.Columns.Add("Sequence", typeof(long));
       CallsTable.Columns.Add("CallPosition", typeof(int)).DefaultValue = 0;
       CallsTable.Columns.Add("CallsInQueue", typeof(int)).DefaultValue = 0;
+      CallsTable.Columns.Add("Duration", typeof(int)).DefaultValue = 0;
       CallsTable.Columns.Add("StartTime", typeof(DateTime));
       CallsTable.Columns.Add("TriggerTime", typeof(DateTime));
       CallsTable.Columns.Add("IsVisible", typeof(bool)).DefaultValue = true;

@@ -6,7 +6,6 @@ using System.Net;
 using System.Security.Principal;
 using System.Globalization;
 using SharedExtensions;
-using IpPbxCDSSharedLib;
 using PlugInInterface.Enums;
 using Gurock.SmartInspect;
 using System.Data;

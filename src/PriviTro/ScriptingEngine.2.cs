@@ -4,8 +4,6 @@ using PlugInInterface.Enums;
 using System;
 using System.Linq;
 using System.Web;
-using PriviTro.DatabaseAccess;
-using PriviTro.SwyxWareAccess;
 
 namespace PriviTro
 {

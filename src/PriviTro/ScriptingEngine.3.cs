@@ -6,9 +6,6 @@ using System.Linq;
 using SharedExtensions;
 using PlugInInterface.Enums;
 
-using PbxCallDisconnectedException = PriviTro.SharedClasses.PbxCallDisconnectedException;
-using PbxQueue = PriviTro.SharedClasses.PbxQueue;
-
 namespace PriviTro
 {
     public partial class ScriptingEngine : IDisposable

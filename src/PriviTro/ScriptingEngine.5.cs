@@ -9,21 +9,16 @@ using System.IO;
 using System.Linq;
 using System.Security;
 using System.Threading;
-using ICSharpCode.SharpZipLib.Zip;
 using SWConfigDataClientLib.Proxies.Files;
 using SharedExtensions;
 using SWConfigDataClientLib.Proxies.GlobalConfig;
-using SWConfigDataClientLib.Proxies.SWUsers;
 using Trace;
 using PriviTro.EmbeddedResources;
 using PriviTro.ExternalDevicesInterop;
-using SWConfigDataClientLib.Proxies.SWGroups;
-using HueDevices;
 using Extensions;
 using IpPbxSrv;
 using System.Net.Mail;
 using PlugInInterface.Enums;
-using SWConfigDataClientLib.Proxies.Numbers;
 using PlugInInterface.Definitions;
 using System.Runtime.ExceptionServices;
 
@@ -2177,7 +2172,7 @@ namespace PriviTro
                             {
                                 PbxCall.PlayMessage(Parameters["AnnouncementWelcomeDTMFControlConfirmation"] == "1" ? "Beep.wav" : "Announcements/Silence_200ms.wav");
                             }
-                            if (WelcomeAnnouncementFile.Position != string.Empty) { AnnounceNumber((int)QueueInfo.GetCallProperty(Call, QueueID, CallID, "Position", 0), WelcomeAnnouncementFile.Position, WelcomeAnnouncementFile.Prefix); }
+                            if (WelcomeAnnouncementFile.Position != string.Empty) { AnnounceNumber((int)QueueInfo.GetCallProperty(Call, QueueID, CallID, "CallPosition", 0), WelcomeAnnouncementFile.Position, WelcomeAnnouncementFile.Prefix); }
                         }
 
                         QueueInfo.SetCallProperty(Call, QueueID, CallID, "Status", "Waiting...");
@@ -2266,7 +2261,7 @@ namespace PriviTro
                                 {
                                     PbxCall.PlayMessage(Parameters["AnnouncementDTMFControlConfirmation"] == "1" ? "Beep.wav" : "Announcements/Silence_200ms.wav");
                                 }
-                                if (AnnouncementFiles[AnnouncementCounter].Position != string.Empty) { AnnounceNumber((int)QueueInfo.GetCallProperty(Call, QueueID, CallID, "Position", 0), AnnouncementFiles[AnnouncementCounter].Position, AnnouncementFiles[AnnouncementCounter].Prefix); }
+                                if (AnnouncementFiles[AnnouncementCounter].Position != string.Empty) { AnnounceNumber((int)QueueInfo.GetCallProperty(Call, QueueID, CallID, "CallPosition", 0), AnnouncementFiles[AnnouncementCounter].Position, AnnouncementFiles[AnnouncementCounter].Prefix); }
 
                                 QueueInfo.SetCallProperty(Call, QueueID, CallID, "Status", "Waiting...");
                                 QueueInfo.SetCallProperty(Call, QueueID, CallID, "StatusDisplay", Language.StatusWaiting);

@@ -1,5 +1,4 @@
 using IpPbxSrv;
-using Swx.Logging;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,14 +6,11 @@ using System.Data;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using static IpPbxCDSClient.CDS;
 using Trace;
 using Gurock.SmartInspect;
 using System.Net.Mail;
-using IpPbxCDSClient;
 using System.Drawing;
 using System.Configuration;
-using PriviTro.Model;
 using SharedExtensions;
 using Extensions;
 using PlugInInterface.Enums;
@@ -123,6 +119,20 @@ namespace PriviTro
                                 Tracing.ScriptingEngine.LogColored(Level.Message, Color.LightGreen, CallID + ": BlockEscalation");
                                 BlockEscalation();
                                 Tracing.ScriptingEngine.LogColored(Level.Message, Color.LightCoral, CallID + ": BlockEscalation");
+                                break;
+                            }
+                        case Action.EscalationDestinationScript:
+                            {
+                                Tracing.ScriptingEngine.LogColored(Level.Message, Color.LightGreen, CallID + ": BlockEnd");
+                                BlockEnd();
+                                Tracing.ScriptingEngine.LogColored(Level.Message, Color.LightCoral, CallID + ": BlockEnd");
+                                break;
+                            }
+                        case Action.EscalationEndOfScriptWithDestinationScript:
+                            {
+                                Tracing.ScriptingEngine.LogColored(Level.Message, Color.LightGreen, CallID + ": BlockWaitForDisconnect");
+                                BlockWaitForDisconnect();
+                                Tracing.ScriptingEngine.LogColored(Level.Message, Color.LightCoral, CallID + ": BlockWaitForDisconnect");
                                 break;
                             }
                         case Action.Selection:

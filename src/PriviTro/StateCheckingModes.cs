@@ -136,6 +136,14 @@ namespace PriviTro {
         /// <summary>
         /// Es wird nur der Status 'Angemeldet' (für alle Geräte oder den jeweiligen Endpunkt) überprüft.
         /// </summary>
-        Multiple
+        Multiple,
+        /// <summary>
+        /// Only 'logged on' is checked: a logged-on user counts as available in any state.
+        /// </summary>
+        Logged,
+        /// <summary>
+        /// 'Logged on' and free is checked: a logged-on user in a call, away or do not disturb counts as busy.
+        /// </summary>
+        Logged_Strict
     }
 }

@@ -623,6 +623,16 @@ namespace Trace
         }
 
         #endregion
+
+        #region Session helpers as static methods (for callers with "using static Trace.Tracing")
+
+        public static void EnterThreadEx(Session session, Level level, string name) => session.EnterThreadEx(level, name);
+
+        public static void LeaveThreadEx(Session session, Level level, string name) => session.LeaveThreadEx(level, name);
+
+        public static void TryLogException(Session session, string title, Exception exception) => session.TryLogException(title, exception);
+
+        #endregion
     }
 
 }

@@ -57,6 +57,8 @@ namespace SWConfigDataClientLib
         public string AppointmentText = string.Empty;
         public DateTime AppointmentExpiration = DateTime.MinValue;
         public List<string> MobileIdentificationNumbers = new List<string>();
+        /// <summary>The parameters of the CallQueue block of the user's call routing; null without one.</summary>
+        public Dictionary<string, string> CallQueue = null;
     }
 
     /// <summary>A stored file: its list entry and its content (base64 in the data file).</summary>
@@ -86,6 +88,7 @@ namespace SWConfigDataClientLib
             Sender.IsBackground = true;
             Sender.Name = "PBX change notifications";
             Sender.Start();
+            IpPbxSrv.PBXScriptHost.Start();
         }
 
         public static string DataFile => Path.Combine(Path.GetDirectoryName(typeof(PbxHost).Assembly.Location), "PbxConfiguration.json");

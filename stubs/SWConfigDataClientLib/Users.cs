@@ -36,6 +36,7 @@ namespace SWConfigDataClientLib.Proxies.Users
         public SDateTime LoginTimeLocal { get; set; } = SDateTime.MinValue();
         [JsonProperty] internal byte[] UserConfigData = new byte[0];
         public EntryCollection<UserNTAccountEntry> UserNTAccountEntryCollection { get; set; } = new EntryCollection<UserNTAccountEntry>();
+        public EntryCollection<UserDeviceEntry> UserDeviceEntryCollection { get; set; } = new EntryCollection<UserDeviceEntry>();
         [JsonProperty] internal UserPhoneCallListPrimaryCollection PhoneCalls = new UserPhoneCallListPrimaryCollection();
 
         [JsonIgnore] public bool IsNameNull => Name == null;
@@ -73,6 +74,13 @@ namespace SWConfigDataClientLib.Proxies.Users
                 Host.Write<PbxUser, UserEntry>(Host.Data.Users, "Users", this, u => u.UserID, (u, ID) => u.UserID = ID);
             }
         }
+    }
+
+    /// <summary>A device the user logs on with; the type is numbered as the PBX's device types.</summary>
+    public class UserDeviceEntry
+    {
+        public int iDeviceType { get; set; }
+        public string Name { get; set; }
     }
 
     public class UserNTAccountEntry
