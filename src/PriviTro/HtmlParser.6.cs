@@ -28,7 +28,7 @@ using static GroupInfo;
 using static QueueTableColumns;
 using static CallHistoryTableColumns;
 using static CDRInfo;
-using static SwyxWareInterop;
+using static VelvodexWareInterop;
 using static Globals;
 using static PriviTro.SQLProvider;
 using TimeProviderExtensions;

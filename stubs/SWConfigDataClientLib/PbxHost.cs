@@ -88,6 +88,7 @@ namespace SWConfigDataClientLib
             Sender.IsBackground = true;
             Sender.Name = "PBX change notifications";
             Sender.Start();
+            // The PBX runs the call-routing scripts of the calls placed on it.
             IpPbxSrv.PBXScriptHost.Start();
         }
 
