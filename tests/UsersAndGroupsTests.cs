@@ -83,6 +83,19 @@ namespace PriviTro.Tests
             Assert.True(Eventually(() => !UserInfo.ContainsUserName("Erik Fischer")));
         }
 
+        // The presence thread runs for the stand-in PBX's version (13) and walks the users about
+        // every 30 seconds.
+        [Fact]
+        public void AFreeStatusTextChangedInThePbxReachesTheTables()
+        {
+            Assert.Equal(VelvodexVersion.Version13, VelvodexWareVersion.IpPbxServerVersion);
+            var Text = "Back at " + DateTime.Now.Ticks;
+            CDSInfo.PhoneClientFacade.SetUserFreeText(2, Text);
+            for (int i = 0; i < 400 && UserInfo.GetFreeStatusText("Anna Berger") != Text; i++)
+                Thread.Sleep(100);
+            Assert.Equal(Text, UserInfo.GetFreeStatusText("Anna Berger"));
+        }
+
         [Fact]
         public void ALogOnThroughGroupInfoBecomesAMembershipInThePbx()
         {

@@ -251,6 +251,12 @@ namespace PriviTro {
                 Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:Init:Product name", VelvodexWareVersion.VelvodexProductName);
                 VelvodexWareVersion.VelvodexProductVersion = AdminFacade.GetProductInfo(out iError).m_sProdVersion;
                 Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:Init:Product version", VelvodexWareVersion.VelvodexProductVersion);
+                // The server's version is the highest known one not above the product's major
+                // version ("13.10.0.0" gives Version13).
+                VelvodexWareVersion.IpPbxServerFileVersion = VelvodexWareVersion.VelvodexProductVersion;
+                Int32.TryParse(VelvodexWareVersion.VelvodexProductVersion.Split('.')[0], out Int32 Major);
+                VelvodexWareVersion.IpPbxServerVersion = Enum.GetValues(typeof(VelvodexVersion)).Cast<VelvodexVersion>().LastOrDefault(Version => Version != VelvodexVersion.Unknown && Int32.Parse(Version.ToString().Substring("Version".Length)) <= Major);
+                Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:Init:Server version", VelvodexWareVersion.IpPbxServerVersion.ToString());
 
                 UInt32 uiError;
                 LicenseInfo.SerialNumber = AdminFacade.GetServerSerialNumber(out uiError, out iError);
