@@ -59,3 +59,24 @@ CREATE TABLE IF NOT EXISTS call_info (
     queue_id text, call_id text, origination_number text, user_name text,
     call_info text, ip_address text, plugin text
 );
+
+-- Holidays of a queue, a user or all queues (Global), entered on the pages or imported from
+-- calendars (External), and what a queue does on them (HolidayInfo; HolidayInfoFields names the
+-- columns).
+CREATE TABLE IF NOT EXISTS tholidays (
+    id serial PRIMARY KEY,
+    global boolean NOT NULL DEFAULT false, external boolean NOT NULL DEFAULT false,
+    enabled boolean NOT NULL DEFAULT true,
+    queuename text NOT NULL DEFAULT '', queueid text NOT NULL DEFAULT '', userid text NOT NULL DEFAULT '',
+    recurrence text NOT NULL DEFAULT '', description text NOT NULL DEFAULT '',
+    allday boolean NOT NULL DEFAULT false,
+    startdate timestamp NOT NULL DEFAULT now(), enddate timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE IF NOT EXISTS tholidayactions (
+    id integer PRIMARY KEY REFERENCES tholidays (id) ON DELETE CASCADE,
+    actionname text NOT NULL DEFAULT 'None', actionid text NOT NULL DEFAULT '0',
+    actionparameters text NOT NULL DEFAULT '', scope text NOT NULL DEFAULT '',
+    sourcename text NOT NULL DEFAULT '', source text NOT NULL DEFAULT '', uid text NOT NULL DEFAULT '',
+    isdeleted boolean NOT NULL DEFAULT false
+);

@@ -25,6 +25,19 @@ namespace PriviTro
         public static PBXConfig PBXConfig => PBXConfigCDS;
 
         /// <summary>
+        /// The internal numbers (with Public the public numbers) that the PBX gives the user, as
+        /// last read from it; fax numbers are left out.
+        /// </summary>
+        public static System.Collections.Generic.List<string> GetUserNumbers(string UserName, bool Public)
+        {
+            if (!UserInfo.TryGetUserIDFromUserName(UserName, out string ID) || !int.TryParse(ID, out int UserID))
+                return new System.Collections.Generic.List<string>();
+            using (new Lock(LockInternalNumberEnum, LockType.Reader))
+                return (Public ? PublicNumbers?.PrimaryCollection.Where(Number => Number.UserID == UserID).Select(Number => Number.Number)
+                    : InternalNumbers?.PrimaryCollection.Where(Number => Number.UserID == UserID && !Version7Wrapper.IsFaxNumber(Number)).Select(Number => Number.Number))?.ToList() ?? new System.Collections.Generic.List<string>();
+        }
+
+        /// <summary>
         /// Stores a binary item of the global configuration in the PBX: a file of the
         /// QueueController user named Key, in the category Section.
         /// </summary>

@@ -169,7 +169,7 @@ namespace PriviTro
       return PlugInEntry.IsNullOrDefault(PlugIn) ? null : PlugIn.Identifier.ToString("B");
     }
 
-    private static NpgsqlCommand NewCommand(NpgsqlConnection Connection, string Sql, params object[] Values)
+    internal static NpgsqlCommand NewCommand(NpgsqlConnection Connection, string Sql, params object[] Values)
     {
       var Command = new NpgsqlCommand(Sql, Connection);
       for (int Index = 0; Index < Values.Length; Index++)
@@ -177,7 +177,7 @@ namespace PriviTro
       return Command;
     }
 
-    private static void NonQuery(NpgsqlConnection Connection, string Sql, params object[] Values)
+    internal static void NonQuery(NpgsqlConnection Connection, string Sql, params object[] Values)
     {
       using (var Command = NewCommand(Connection, Sql, Values))
         Command.ExecuteNonQuery();
@@ -187,7 +187,7 @@ namespace PriviTro
     /// Opens a connection and runs the work on it. A connection that cannot be opened marks the
     /// kind Broken and adds its error; an opened one marks it Open and removes the error.
     /// </summary>
-    private static RESULT Execute(DatabaseConnectionType Type, Action<NpgsqlConnection> Work)
+    internal static RESULT Execute(DatabaseConnectionType Type, Action<NpgsqlConnection> Work)
     {
       NpgsqlConnection Connection;
       try

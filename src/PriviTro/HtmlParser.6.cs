@@ -7,7 +7,6 @@ using IpPbx.Configuration.Model;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;
 using System.Threading;
-using Ical.Net;
 using System.Web;
 using System.Net.Mail;
 using System.Drawing.Imaging;

@@ -8,8 +8,6 @@ using Trace;
 using Gurock.SmartInspect;
 using IpPbx.Configuration.Model;
 
-using Ical.Net;
-using Ical.Net.Serialization;
 
 using PriviTro.EmbeddedResources;
 using PriviTro.ExternalDevicesInterop;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using PriviTro.ExternalDevicesInterop;
 using SharedExtensions;
 
@@ -20,6 +22,21 @@ namespace PriviTro
                 return Mode;
             }
             return StateCheckingMode;
+        }
+
+        /// <summary>The conference rooms: the internal numbers of the PBX's conference user, in order.</summary>
+        public static List<string> GetAllConferenceRooms() => CDSInfo.GetUserNumbers(UserInfo.ConferenceUserName, false).OrderBy(Number => Number, StringComparer.Ordinal).ToList();
+
+        /// <summary>
+        /// The numbers that the conference room of a dialled number (its internal number, or a
+        /// number ending in it) is called by: the internal number first, then the conference
+        /// user's public numbers that end in it. An unknown number gives itself.
+        /// </summary>
+        public static List<string> GetConferenceRoomNumbers(string DialedNumber)
+        {
+            var Number = GetNumber(DialedNumber);
+            var Room = GetAllConferenceRooms().FirstOrDefault(Internal => Number.EndsWith(Internal, StringComparison.Ordinal)) ?? Number;
+            return new[] { Room }.Concat(CDSInfo.GetUserNumbers(UserInfo.ConferenceUserName, true).Where(Public => Public.EndsWith(Room, StringComparison.Ordinal))).ToList();
         }
 
         /// <summary>

@@ -50,6 +50,9 @@ namespace PriviTro
             StatisticInfo.Init(true);
             PhonebookInfo.Init();
             stops.Push(PhonebookInfo.Dispose);
+            // The conference rooms: the numbers of the PBX's conference user.
+            ConferenceInfo.Init();
+            stops.Push(ConferenceInfo.Dispose);
             Console.WriteLine($"PBX: {UserInfo.UsersTable.Rows.Count} users, {GroupInfo.GroupsTable.Rows.Count} groups");
 
             // The call engine: the PBX's call-routing scripts hand their calls to VelvodexWareInterop

@@ -83,7 +83,7 @@ namespace PriviTro
       if (Directory.Exists(QueuesFolder))
         foreach (var File in Directory.GetFiles(QueuesFolder, "*.ini"))
         {
-          var Values = ReadQueueFile(File);
+          var Values = ReadProfileSection(File, "Queue");
           if (Values.TryGetValue("ID", out var ID) && (Values.TryGetValue("IsDefault", out var IsDefault) && IsDefault == "True" || Values.TryGetValue("IsUser", out var IsUser) && IsUser == "True"))
             using (new Lock(LockQueues, LockType.Writer))
               AddQueue(ID, Values);
@@ -139,7 +139,7 @@ namespace PriviTro
         var Values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) { { "State", "Open" } };
         var File = GetQueueFile(QueueID);
         if (File != null && System.IO.File.Exists(File))
-          Values["State"] = ReadQueueFile(File).TryGetValue("State", out var State) ? State : "Open";
+          Values["State"] = ReadProfileSection(File, "Queue").TryGetValue("State", out var State) ? State : "Open";
         Values["Name"] = QueueName;
         Values["UserName"] = UserName;
         Values["UserID"] = UserID;
@@ -343,13 +343,14 @@ namespace PriviTro
           Globals.WritePrivateProfileStringEx("Queue", Column.ColumnName, Convert.ToString(Value, CultureInfo.InvariantCulture), File);
     }
 
-    private static Dictionary<string, string> ReadQueueFile(string File)
+    /// <summary>The "Key=Value" lines of a section of an INI file.</summary>
+    internal static Dictionary<string, string> ReadProfileSection(string File, string Section)
     {
       var Values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
       var Buffer = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(32767);
       try
       {
-        var Length = Globals.GetPrivateProfileSectionEx("Queue", Buffer, 32767, File);
+        var Length = Globals.GetPrivateProfileSectionEx(Section, Buffer, 32767, File);
         foreach (var Line in System.Runtime.InteropServices.Marshal.PtrToStringAnsi(Buffer, Length).Split(new[] { '\0' }, StringSplitOptions.RemoveEmptyEntries))
           if (Line.IndexOf('=') > 0)
             Values[Line.Substring(0, Line.IndexOf('='))] = Line.Substring(Line.IndexOf('=') + 1);

@@ -20,7 +20,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 using Gurock.SmartInspect;
-using Ical.Net;
 using ICSharpCode.SharpZipLib.Zip;
 using IpPbx.Configuration.Model;
 using IpPbxCDSClientLib;

@@ -1,8 +1,4 @@
 using fastJSON;
-using Ical.Net;
-using Ical.Net.CalendarComponents;
-using Ical.Net.DataTypes;
-using Ical.Net.Utility;
 using ICSharpCode.SharpZipLib.Zip;
 using IpPbxCDSClientLib;
 using IpPbxCDSSharedLib;
