@@ -53,6 +53,11 @@ namespace PriviTro
             // The conference rooms: the numbers of the PBX's conference user.
             ConferenceInfo.Init();
             stops.Push(ConferenceInfo.Dispose);
+
+            // The outside devices (lights, wallboards, triggers, calendars, plug-ins), each kind on
+            // its own worker.
+            DeviceInfo.Init();
+            stops.Push(DeviceInfo.Dispose);
             Console.WriteLine($"PBX: {UserInfo.UsersTable.Rows.Count} users, {GroupInfo.GroupsTable.Rows.Count} groups");
 
             // The call engine: the PBX's call-routing scripts hand their calls to VelvodexWareInterop

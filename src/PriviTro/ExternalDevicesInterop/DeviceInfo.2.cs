@@ -19,19 +19,13 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
+using Extensions;
 using Gurock.SmartInspect;
-using ICSharpCode.SharpZipLib.Zip;
 using IpPbx.Configuration.Model;
-using IpPbxCDSClientLib;
-using IpPbxCDSSharedLib;
 using SharedExtensions;
 using PlugInInterface.Definitions;
 using PlugInInterface.Enums;
-using PriviTro.Attributes;
 using PriviTro.EmbeddedResources;
-using PriviTro.Enums;
-using PriviTro.Extensions;
-using PriviTro.Forms.Dialogs;
 using Trace;
 
 #endregion
