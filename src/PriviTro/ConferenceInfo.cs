@@ -169,4 +169,13 @@ namespace PriviTro
             return Appointment.Append("END:VEVENT\r\nEND:VCALENDAR\r\n").ToString();
         }
     }
+
+    /// <summary>An attendee of a room's next conference, as NextConferenceAttendees holds them by address.</summary>
+    public class Contact
+    {
+        public string Name;
+        public string Address;
+        public ContactType Type;
+        public List<string> PhoneNumbers = new List<string>();
+    }
 }

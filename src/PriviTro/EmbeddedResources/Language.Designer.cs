@@ -993,6 +993,15 @@ namespace PriviTro.EmbeddedResources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to appointments.
+        /// </summary>
+        internal static string InfoAppointments {
+            get {
+                return ResourceManager.GetString("InfoAppointments", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to groups.
         /// </summary>
         internal static string InfoGroups {
@@ -1025,6 +1034,15 @@ namespace PriviTro.EmbeddedResources {
         internal static string InfoPrefixLastSynched {
             get {
                 return ResourceManager.GetString("InfoPrefixLastSynched", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to resources.
+        /// </summary>
+        internal static string InfoResources {
+            get {
+                return ResourceManager.GetString("InfoResources", resourceCulture);
             }
         }
         

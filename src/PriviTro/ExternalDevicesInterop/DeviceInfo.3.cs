@@ -6,12 +6,12 @@ using System.Threading;
 using System.Net.NetworkInformation;
 using System.Text.RegularExpressions;
 using VelvodexResources = PriviTro.EmbeddedResources.Language;
-using Gurock.SmartInspect;
 using Trace;
 using Extensions;
 using Attendee = Microsoft.Exchange.WebServices.Data.Attendee;
 using BodyType = Microsoft.Exchange.WebServices.Data.BodyType;
 using Item = Microsoft.Exchange.WebServices.Data.Item;
+using Level = Gurock.SmartInspect.Level;
 #region Microsoft
 using Microsoft.Graph;
 using Microsoft.Graph.Models;

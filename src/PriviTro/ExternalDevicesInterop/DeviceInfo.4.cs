@@ -12,6 +12,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Gurock.SmartInspect;
 using SharedExtensions;
+using Extensions;
 using SWConfigDataClientLib.Proxies.Files;
 using PriviTro.EmbeddedResources;
 using System.Globalization;
@@ -25,7 +26,7 @@ namespace PriviTro.ExternalDevicesInterop
 
         private static readonly DataTable DevicesTable;
 
-        private static readonly KeyValuePair<ReaderWriterLockSlim, string> LockDevices;
+        internal static readonly KeyValuePair<ReaderWriterLockSlim, string> LockDevices;
 
         #endregion
 
@@ -460,9 +461,9 @@ namespace PriviTro.ExternalDevicesInterop
                                         (string)Row["Voice"],
                                         (string)Row["LanguageCode"],
                                         (string)Row["Announcement"],
-                                        speed: (double)Row["Speed"],
-                                        pitch: (double)Row["Pitch"],
-                                        volume: (double)Row["Volume"]);
+                                        Speed: (double)Row["Speed"],
+                                        Pitch: (double)Row["Pitch"],
+                                        Volume: (double)Row["Volume"]);
 
                                     // When the row is not associated with a user, it is uploaded
                                     // with the first flag set. AssociatedUserID is converted to an

@@ -27,8 +27,6 @@ namespace PriviTro.ExternalDevicesInterop
     /// </summary>
     public static partial class DeviceInfo
     {
-        public static readonly DataTable DevicesTable;
-        public static readonly ReaderWriterLockSlim LockDevices = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
         private static readonly List<Thread> Workers = new List<Thread>();
 
         /// <summary>Columns that are not saved: the live objects and the reachability found at run time.</summary>
@@ -38,6 +36,7 @@ namespace PriviTro.ExternalDevicesInterop
 
         static DeviceInfo()
         {
+            LockDevices = new KeyValuePair<ReaderWriterLockSlim, string>(new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion), "LockDevices");
             DevicesTable = new DataTable("Devices") { CaseSensitive = false };
             DevicesTable.Columns.Add(new DataColumn("Key", typeof(int)) { AutoIncrement = true, AutoIncrementSeed = 1 });
             DevicesTable.Columns.Add("Root", typeof(int)).DefaultValue = -1;
@@ -74,7 +73,7 @@ namespace PriviTro.ExternalDevicesInterop
             }
             lock (Workers)
                 if (Workers.Count == 0)
-                    foreach (ThreadStart Worker in new ThreadStart[] { UpdateLights, UpdateDeviceStatus, UpdateCalendars, UpdateWallboard, UpdateWebSites, UpdateExternalDevices })
+                    foreach (ThreadStart Worker in new ThreadStart[] { UpdateLights, UpdateDeviceStatus, UpdateCalendars, UpdateWallboard, UpdateWebSites, UpdateExternalDevices, UpdateExchangeServer, UpdateGoogleServices })
                     {
                         var Thread = new Thread(Worker) { IsBackground = true, Name = "DeviceInfo:" + Worker.Method.Name };
                         Workers.Add(Thread);
@@ -133,6 +132,13 @@ namespace PriviTro.ExternalDevicesInterop
         {
             using (new Lock(LockDevices, LockType.Reader, Lock))
                 Device = DevicesTable.Rows.Cast<DataRow>().FirstOrDefault(Query);
+            return Device != null;
+        }
+
+        public static bool TryGetDeviceByKey(int Key, out DataRow Device, bool Lock = true)
+        {
+            using (new Lock(LockDevices, LockType.Reader, Lock))
+                Device = DevicesTable.Rows.Find(Key);
             return Device != null;
         }
 
@@ -306,6 +312,17 @@ namespace PriviTro.ExternalDevicesInterop
                 Device["Counter2"] = (DateTime)Device["CounterDate"] >= Month.AddMonths(-1) ? Device["Counter4"] : 0d;
                 Device["Counter3"] = Device["Counter4"] = 0d;
                 Device["CounterDate"] = Month;
+            }
+        }
+
+        /// <summary>Adds the amount to a counter of the device; Counter3 and Counter4 count this month.</summary>
+        public static void IncreaseDeviceCounter(int Key, string Counter, double Amount, bool Lock)
+        {
+            using (new Lock(LockDevices, LockType.Writer, Lock))
+            {
+                ShiftDeviceCounter(Key, false);
+                if (DevicesTable.Rows.Find(Key) is DataRow Device)
+                    Device[Counter] = (double)Device[Counter] + Amount;
             }
         }
 

@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Google.Api.Gax.Grpc;
-using Google.Apis.Auth.OAuth2;
-using Google.Cloud.Iam.Admin.V1;
-using Google.Cloud.ResourceManager.V3;
 using Google.Cloud.Speech.V2;
 using Google.Cloud.TextToSpeech.V1;
 using Google.Cloud.Translate.V3;
 using Google.Protobuf;
-using PlugInInterface;
 using SharedExtensions;
 
 namespace PriviTro.ExternalDevicesInterop
