@@ -112,6 +112,9 @@ namespace PriviTro
         public static readonly MemoryCache HttpServerCache = new MemoryCache("HttpServerCache");
         public static readonly MemoryCache ReportsCache = new MemoryCache("ReportsCache");
         public static readonly MemoryCache ReportsLastRunCache = new MemoryCache("ReportsLastRunCache");
+        public static readonly MemoryCache CallsCache = new MemoryCache("CallsCache");
+        public static readonly MemoryCache FileCache = new MemoryCache("FileCache");
+        public static readonly MemoryCache ScriptingCache = new MemoryCache("ScriptingCache");
 
         /// <summary>One lock per file name, for the files that several threads write.</summary>
         public static readonly ConcurrentDictionary<string, ReaderWriterLockSlim> LockFiles = new ConcurrentDictionary<string, ReaderWriterLockSlim>(StringComparer.OrdinalIgnoreCase);
@@ -286,5 +289,13 @@ namespace PriviTro
         }
 
         #endregion
+    }
+
+    /// <summary>The account the service runs under (Globals.ServiceAccount, Domain\User), split into its domain and user name.</summary>
+    public static class Account
+    {
+        public static string ServiceAccount => Globals.ServiceAccount;
+        public static string ServiceDomain => ServiceAccount.Contains("\\") ? ServiceAccount.Substring(0, ServiceAccount.IndexOf('\\')) : string.Empty;
+        public static string ServiceUsername => ServiceAccount.Substring(ServiceAccount.IndexOf('\\') + 1);
     }
 }

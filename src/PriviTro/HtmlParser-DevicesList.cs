@@ -3,13 +3,11 @@ namespace PriviTro
   using Extensions;
   using Gurock.SmartInspect;
   using Trace;
-  using PlugInInterface;
   using PlugInInterface.Definitions;
   using PlugInInterface.Enums;
   using SharedExtensions;
   using PriviTro.EmbeddedResources;
   using PriviTro.ExternalDevicesInterop;
-  using VelvodexWare.Data;
   using System;
   using System.Collections.Generic;
   using System.Data;

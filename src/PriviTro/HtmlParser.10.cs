@@ -11,12 +11,12 @@ using System.Threading;
 using Gurock.SmartInspect;
 using Microsoft.Win32;
 using SharedExtensions;
-using PriviTro.Extensions;
+using Extensions;
 using Trace;
 
 namespace PriviTro
 {
-  public static class HtmlParser
+  public static partial class HtmlParser
   {
     static void VoicesList(string Tagging, Dictionary<string, string> Query)
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Trace;
@@ -14,7 +13,7 @@ namespace PriviTro
   /// of label and value, and the finished markup is stored back into the query dictionary under its
   /// tag.
   /// </summary>
-  public static class HtmlParser
+  public static partial class HtmlParser
     {
 
     // ===

@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Security.Principal;
 using System.Windows.Forms;
 
 using PlugInInterface.Definitions;
@@ -14,7 +13,6 @@ using Extensions;
 using SharedExtensions;
 using PriviTro.ExternalDevicesInterop;
 using PriviTro.EmbeddedResources;
-using Microsoft.Win32;
 using System.Data.OleDb;
 using System.Data;
 using System.Data.Common;

@@ -3,15 +3,10 @@ namespace PriviTro
     using EmbeddedResources;
     using ExternalDevicesInterop;
     using Extensions;
-    using Prilevex.Swyx.MobileExtension.Plugins.PlugInManager;
     using Gurock.SmartInspect;
-    using IpPbxCDSClientLib.Shared;
     using PlugInInterface.Definitions;
     using PlugInInterface.Enums;
     using SharedExtensions;
-    using SwyxControllerLib.GroupEventHandling;
-    using SwyxControllerLib.Process;
-    using SwyxControllerLib.Property;
     using System;
     using System.Collections.Generic;
     using System.Data;
@@ -22,7 +17,7 @@ namespace PriviTro
     using System.Windows.Forms;
     using Trace;
 
-    public static class HtmlParser
+    public static partial class HtmlParser
     {
 
         private static void QueueMembersLoggedOnOffList(Match SingleMatch, string Tagging, Dictionary<string, string> Query, Dictionary<string, string> ParametersQuery, bool ReturnHeaders = false)

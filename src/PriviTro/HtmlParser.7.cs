@@ -1,12 +1,8 @@
 using System;
-using System.Web;
 using System.Security.Principal;
 using System.Collections.Generic;
-using System.Collections.Concurrent;
 using System.Text.RegularExpressions;
-using PlugInInterface;
 using PlugInInterface.Enums;
-using IpPbxCDS.Shared;
 using IpPbxSrv;
 using Gurock.SmartInspect;
 using Trace;

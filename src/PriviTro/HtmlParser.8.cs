@@ -7,21 +7,14 @@ using System.Text;
 
 using Trace;
 
-using Gurock.SmartInspect;
 
-using PhoneBook = IpPbx.Configuration.Model.PhoneBook;
 
-using SwyxWare = SwyxInterop.SwyxWare;
-using UserService = SwyxInterop.UserService;
 
-using IceLibrary.Common;
 
-using SwyxServiceController;
 
 using SharedExtensions;
 using Extensions;
 
-using PlugInInterface;
 using PlugInInterface.Enums;
 
 using PriviTro.EmbeddedResources;

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.ComponentModel;
 using System.Data;
-using System.Diagnostics;
 
 using System.Web;
 using System.Windows.Forms;
 
-using System.Collections.Concurrent;
 using System.IO;
 
 using Extensions;
@@ -25,7 +22,6 @@ using PriviTro.ExternalDevicesInterop;
 
 using SharedExtensions;
 
-using Google.Cloud.TextToSpeech.V1;
 using Google.Cloud.Speech.V2;
 using Trace;
 
@@ -149,7 +145,7 @@ namespace PriviTro
                 GlobalParameters.Add("ServiceAccountUserName", Account.ServiceUsername);
                 // The invariant culture keeps the number free of locale-specific formatting,
                 // whatever culture the server runs under.
-                GlobalParameters.Add("RefreshTimeout", PriviTro.EmbeddedResources.Globals.RefreshPageTimeout.ToString(CultureInfo.InvariantCulture));
+                GlobalParameters.Add("RefreshTimeout", PriviTro.Globals.RefreshPageTimeout.ToString(CultureInfo.InvariantCulture));
                 GlobalParameters.Add("QueueControllerHotlinesUserName", UserInfo.QueueControllerHotlinesUserName);
                 GlobalParameters.Add("QueueControllerHotlinesUserNumber", NumberInfo.DialableNumber);
                 GlobalParameters.Add("CTIPlusUserName", UserInfo.CTIPlusUserName);

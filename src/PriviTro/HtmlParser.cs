@@ -6,14 +6,10 @@ using System.Linq;
 using SharedExtensions;
 using Trace;
 using Gurock.SmartInspect;
-using IpPbx.Configuration.Model;
 
 
 using PriviTro.EmbeddedResources;
 using PriviTro.ExternalDevicesInterop;
-using PriviTro.Google;
-using PriviTro.MicrosoftExchange;
-using PriviTro.MicrosoftGraph;
 using PlugInInterface.Enums;
 using PlugInInterface.Definitions;
 

@@ -60,6 +60,11 @@ namespace PriviTro
             stops.Push(DeviceInfo.Dispose);
             Console.WriteLine($"PBX: {UserInfo.UsersTable.Rows.Count} users, {GroupInfo.GroupsTable.Rows.Count} groups");
 
+            // The web server: the pages, their actions and the calls of other queue servers.
+            WebServer.Init();
+            stops.Push(WebServer.Dispose);
+            Console.WriteLine($"Web server: http://localhost:{WebServer.Port}/");
+
             // The call engine: the PBX's call-routing scripts hand their calls to VelvodexWareInterop
             // objects; at the stop the scripts of running calls get them back.
             stops.Push(VelvodexWareInterop.DisposeAll);

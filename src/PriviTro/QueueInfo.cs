@@ -86,7 +86,8 @@ namespace PriviTro
           var Values = ReadProfileSection(File, "Queue");
           if (Values.TryGetValue("ID", out var ID) && (Values.TryGetValue("IsDefault", out var IsDefault) && IsDefault == "True" || Values.TryGetValue("IsUser", out var IsUser) && IsUser == "True"))
             using (new Lock(LockQueues, LockType.Writer))
-              AddQueue(ID, Values);
+              if (QueuesTable.Rows.Find(ID) == null)
+                AddQueue(ID, Values);
         }
       CheckCallsThread = new Thread(CheckCalls) { IsBackground = true, Priority = ThreadPriority.BelowNormal };
       CheckCallsThread.Start();

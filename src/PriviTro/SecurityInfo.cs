@@ -7,12 +7,12 @@ using System.Net;
 using System.Security.Permissions;
 using System.Security.Principal;
 using System.Threading;
-using Gurock.SmartInspect;
 using PlugInInterface.Enums;
 using SharedExtensions;
 using SWConfigDataClientLib.Proxies.Users;
 using Trace;
 using Level = Gurock.SmartInspect.Level;
+using VersionWrapper = PriviTro.Version13Wrapper;
 
 namespace PriviTro
 {
@@ -223,7 +223,9 @@ namespace PriviTro
             var qsCollection = System.Web.HttpUtility.ParseQueryString(Req.Url.Query);
             string OwnName = qsCollection.Get("OwnName") ?? string.Empty;
             bool isOwnNameAccess = (Req.Headers["User-Agent"].ContainsOneOf(new[] {".NET", "Teams", "VelvodexIt"}) || Globals.UserAgentCheckDisabled == 1) && !string.IsNullOrEmpty(OwnName);
-            if (Req.IsAuthenticated || isOwnNameAccess)
+            // Mono's HttpListenerRequest.IsAuthenticated stays false for Basic authentication; the
+            // user the listener read from the request counts as well.
+            if (Req.IsAuthenticated || Context?.User != null || isOwnNameAccess)
             {
                 try
                 {
@@ -332,5 +334,13 @@ namespace PriviTro
             GroupsOfUser = foundGroup ? new List<string>(groupsOfWindowsUser) : new List<string>();
             return foundGroup;
         }
+    }
+
+    /// <summary>The users of an access profile (a GroupInfo profile key or a conferencing group): their names, the PBX users' passwords and the allowed Windows account SIDs.</summary>
+    public class Profile
+    {
+        public List<string> Users = new List<string>();
+        public ConcurrentDictionary<string, string> IpPbxUserNameToPassword = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        public List<string> AllowedWindowsNTSIDs = new List<string>();
     }
 }

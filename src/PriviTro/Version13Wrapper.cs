@@ -38,6 +38,13 @@ namespace PriviTro
 			return Result.ResultType == IpPbx.Configuration.Model.Info.UserCredentialsAuthenticationResultType.Success;
 		}
 
+		/// <summary>The user's PBX password in plain text; empty when the user has none.</summary>
+		public static string GetDecryptedUserPassword(UserEntry UserEntry) => UserEntry.IsIpPbxPasswordNull ? string.Empty : UserEntry.IpPbxPasswordDecrypted;
+
+		/// <summary>Whether the user belongs to the access profile and the password is the user's PBX password.</summary>
+		public static bool CheckAccess(Profile Profile, string UserName, string Password) =>
+			Profile.IpPbxUserNameToPassword.TryGetValue(UserName, out string Stored) && Stored != string.Empty && Stored == Password;
+
 		public static void SetUserPassword(UserEnum UserEnum, UserEntry UserEntry, string Password)
 		{
 			UserEnum.SetUserCredentials(UserEntry.UserID, UserEntry.Name, Password, false);

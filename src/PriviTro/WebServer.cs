@@ -2,10 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Web;
+using System.Windows.Forms;
 using Gurock.SmartInspect;
 using Newtonsoft.Json;
 using PlugInInterface.Enums;
@@ -16,12 +20,226 @@ using Trace;
 namespace PriviTro
 {
     /// <summary>
-    /// The program's web server. ExecuteWebRequest is its outbound side: the requests that the
-    /// device workers and the pages send to wallboard servers, IFTTT-style triggers and the pages
-    /// those name.
+    /// The program's web server, an HttpListener on port 81. A request for a template (an .html,
+    /// .htm, .inc or .json file under Html, one under Html\Custom taking its place) goes with its
+    /// parameters to HtmlParser.GetPage: an action's answer is sent as it is, else each tag
+    /// {&lt;Name&gt;} or {&lt;Name:Filter&gt;} of the template is replaced by its value (a tag
+    /// {&lt;Set:Name:Value&gt;} sets a parameter and is dropped). Other files are sent as they are,
+    /// /UserImage.img and .svg give a user's image, and the .xml calls of RemoteInfo are answered
+    /// from UserInfo and GroupInfo. With members in the administrators' group, pages need a user
+    /// of one of the access profiles (Basic authentication, see SecurityInfo); the .xml calls stay
+    /// open. ExecuteWebRequest is its outbound side: the requests that the device workers and the
+    /// pages send to wallboard servers, IFTTT-style triggers and the pages those name.
     /// </summary>
     public static partial class WebServer
     {
+        public const int Port = 81;
+        private static readonly Regex TagExpression = new Regex(@"\{<(?:(?<Set>Set):)?(?<Name>\w+)(?::(?<Filter>[^>]*))?>\}");
+        private static readonly string[] TemplateExtensions = { ".html", ".htm", ".inc", ".json" };
+        private static readonly string[] RemoteCalls = { "/GetRemoteUserInfo.xml", "/GetRemoteGroupInfo.xml", "/GetRemoteGroupMembersFromGroupName.xml", "/SetRemotePostProcessing.xml", "/SetRemoteLastActivity.xml", "/SetRemoteDeliveryAttempts.xml" };
+        private static HttpListener Listener;
+
+        public static void Init()
+        {
+            Tracing.WebServer.EnterThreadEx(Level.Message, "QueueController::WebServer:Init");
+            SecurityInfo.Init();
+            Listener = new HttpListener { AuthenticationSchemes = AuthenticationSchemes.Basic | AuthenticationSchemes.Anonymous };
+            Listener.Prefixes.Add($"http://*:{Port}/");
+            try
+            {
+                Listener.Start();
+                new Thread(Listen) { IsBackground = true, Name = "WebServer" }.Start();
+            }
+            catch (Exception ex)
+            {
+                Tracing.WebServer.TryLogException("QueueController::WebServer:Init", ex);
+            }
+            Tracing.WebServer.LeaveThreadEx(Level.Message, "QueueController::WebServer:Init");
+        }
+
+        public static void Dispose() => Listener?.Close();
+
+        private static void Listen()
+        {
+            while (Listener.IsListening)
+                try
+                {
+                    var Context = Listener.GetContext();
+                    ThreadPool.QueueUserWorkItem(State => Answer(Context));
+                }
+                catch (Exception ex) when (ex is HttpListenerException || ex is ObjectDisposedException || ex is InvalidOperationException)
+                {
+                }
+        }
+
+        private static void Answer(HttpListenerContext Context)
+        {
+            var Request = Context.Request;
+            var Response = Context.Response;
+            try
+            {
+                var Path = Uri.UnescapeDataString(Request.Url.AbsolutePath);
+                if (Path.StartsWith("/QueueController/", StringComparison.OrdinalIgnoreCase))
+                    Path = Path.Substring("/QueueController".Length);
+                var PostData = Request.HasEntityBody ? new StreamReader(Request.InputStream, Request.ContentEncoding).ReadToEnd() : string.Empty;
+                Tracing.WebServer.LogMessage("QueueController::WebServer:Answer:{0} {1} from {2}", Request.HttpMethod, Request.Url, Request.RemoteEndPoint);
+                if (RemoteCalls.Contains(Path, StringComparer.OrdinalIgnoreCase))
+                {
+                    Send(Response, "text/xml", Encoding.UTF8.GetBytes(AnswerRemoteCall(Path, (SerializableDictionary<string, string>)Encoding.UTF8.GetBytes(PostData).ToObject(typeof(SerializableDictionary<string, string>)))));
+                    return;
+                }
+
+                var ParametersQuery = Request.QueryString.AllKeys.Where(Key => Key != null).ToDictionary(Key => Key, Key => Request.QueryString[Key], StringComparer.OrdinalIgnoreCase);
+                var Query = new Dictionary<string, string>(ParametersQuery, StringComparer.OrdinalIgnoreCase);
+                if ((Request.ContentType ?? string.Empty).StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
+                    foreach (var Field in HttpUtility.ParseQueryString(PostData).AllKeys.Where(Key => Key != null))
+                        Query[Field] = HttpUtility.ParseQueryString(PostData)[Field];
+                Query["PostData"] = PostData;
+                Query["ClientIPAddress"] = Request.RemoteEndPoint?.Address.ToString() ?? string.Empty;
+                Query["ClientUserName"] = Context.User?.Identity.Name ?? string.Empty;
+                Query["IsLocal"] = Request.IsLocal ? "1" : "0";
+                if (SecurityInfo.GlobalAuthenticationEnabled && !SecurityInfo.CheckAccess(Context, Query, ParametersQuery, GroupInfo.SystemAdministrator.Key, GroupInfo.ConferenceAdministrator.Key, GroupInfo.Operators.Key, GroupInfo.Supervisor.Key, GroupInfo.Agent.Key, GroupInfo.ViewOnly.Key))
+                    throw new UnauthorizedAccessException();
+
+                if (Path.StartsWith("/UserImage.", StringComparison.OrdinalIgnoreCase))
+                {
+                    SendUserImage(Response, Query.TryGetValue("UserName", out var UserName) ? UserName : string.Empty, Path.EndsWith(".svg", StringComparison.OrdinalIgnoreCase));
+                    return;
+                }
+
+                var File = HtmlFile(Path == "/" ? "/Index.html" : Path);
+                if (File == null)
+                {
+                    Response.StatusCode = 404;
+                    Response.Close();
+                    return;
+                }
+                if (!TemplateExtensions.Contains(System.IO.Path.GetExtension(File), StringComparer.OrdinalIgnoreCase))
+                {
+                    Send(Response, MimeMapping.GetMimeMapping(File), System.IO.File.ReadAllBytes(File));
+                    return;
+                }
+
+                var Template = System.IO.File.ReadAllText(File);
+                var Matches = TagExpression.Matches(Template);
+                foreach (Match Match in Matches)
+                    if (Match.Groups["Set"].Success)
+                        Query[Match.Groups["Name"].Value] = Match.Groups["Filter"].Value;
+                foreach (var Setting in new[] { ("IsJSON", System.IO.Path.GetExtension(File).Equals(".json", StringComparison.OrdinalIgnoreCase) ? "1" : "0"), ("Callback", string.Empty), ("ResultType", "String") })
+                    if (!Query.ContainsKey(Setting.Item1))
+                        Query[Setting.Item1] = Setting.Item2;
+                var Result = HtmlParser.GetPage(Matches, Query, ParametersQuery);
+                if (Result != null)
+                {
+                    Send(Response, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(Result));
+                    return;
+                }
+                var Page = TagExpression.Replace(Template, Match => Match.Groups["Set"].Success ? string.Empty : Query.TryGetValue(Match.Value.Substring(2, Match.Value.Length - 4), out var Value) ? Value : string.Empty);
+                Send(Response, MimeMapping.GetMimeMapping(File) + "; charset=utf-8", Encoding.UTF8.GetBytes(Page));
+            }
+            catch (UnauthorizedAccessException)
+            {
+                Response.StatusCode = 401;
+                Response.AddHeader("WWW-Authenticate", "Basic realm=\"Call Queue Controller\"");
+                Response.Close();
+            }
+            catch (Exception ex)
+            {
+                Tracing.WebServer.TryLogException("QueueController::WebServer:Answer", ex);
+                try
+                {
+                    Response.StatusCode = 500;
+                    Response.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        /// <summary>The file of the path under Html\Custom, else under Html; null when there is none or the path leaves the folder.</summary>
+        private static string HtmlFile(string Path)
+        {
+            var Html = System.IO.Path.Combine(Application.StartupPath, "Html");
+            foreach (var Folder in new[] { System.IO.Path.Combine(Html, "Custom"), Html })
+            {
+                var File = System.IO.Path.GetFullPath(System.IO.Path.Combine(Folder, Path.TrimStart('/').Replace('/', System.IO.Path.DirectorySeparatorChar)));
+                if (File.StartsWith(Folder + System.IO.Path.DirectorySeparatorChar) && System.IO.File.Exists(File))
+                    return File;
+            }
+            return null;
+        }
+
+        private static void Send(HttpListenerResponse Response, string ContentType, byte[] Content)
+        {
+            Response.ContentType = ContentType;
+            Response.ContentLength64 = Content.Length;
+            Response.OutputStream.Write(Content, 0, Content.Length);
+            Response.Close();
+        }
+
+        /// <summary>The user's image (UserInfo's Image), as it is or within an SVG document, kept in Globals.HttpServerCache; 404 without one.</summary>
+        private static void SendUserImage(HttpListenerResponse Response, string UserName, bool Svg)
+        {
+            var Key = (Svg ? "UserImage2-" : "UserImage1-") + UserName;
+            if (!(Globals.HttpServerCache.Get(Key) is byte[] Image))
+            {
+                Image = UserInfo.GetUserProperty(UserName, "Image", null) as byte[] ?? new byte[0];
+                if (Svg && Image.Length > 0)
+                    Image = Encoding.UTF8.GetBytes($"<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"96\" height=\"96\"><image width=\"96\" height=\"96\" xlink:href=\"data:image/jpeg;base64,{Convert.ToBase64String(Image)}\"/></svg>");
+                Globals.HttpServerCache.Set(Key, Image, DateTimeOffset.Now.AddSeconds(Globals.RefreshPageTimeout));
+            }
+            if (Image.Length == 0)
+            {
+                Response.StatusCode = 404;
+                Response.Close();
+                return;
+            }
+            Send(Response, Svg ? "image/svg+xml" : "image/jpeg", Image);
+        }
+
+        /// <summary>
+        /// Answers a call of RemoteInfo from another server: the users or groups of a name or
+        /// number as DataTable XML (their columns of plain values), a group's members as XML, or
+        /// sets a user's post-processing time, last activity or delivery attempts.
+        /// </summary>
+        private static string AnswerRemoteCall(string Path, SerializableDictionary<string, string> Values)
+        {
+            string Value(string Name) => Values.TryGetValue(Name, out var Text) ? Text : string.Empty;
+            switch (Path.Substring(1, Path.Length - 5).ToLowerInvariant())
+            {
+                case "getremoteuserinfo":
+                    return PlainXml(UserInfo.GetUsers(Value("NameOrNumber"), FilterType.Custom, NameOrNumber(Value("NameOrNumber")), SkipUserObjects: true));
+                case "getremotegroupinfo":
+                    return PlainXml(GroupInfo.GetGroups(NameOrNumber(Value("NameOrNumber"))));
+                case "getremotegroupmembersfromgroupname":
+                    GroupInfo.TryGetGroupMembersFromGroupName(Value("Name"), out var Members);
+                    return (Members ?? new DictionaryEx<string, PlugInInterface.Definitions.PlugInEntry>()).ToXML();
+                case "setremotepostprocessing":
+                    UserInfo.SetPostProcessingTime(Value("UserName"), string.Empty, int.Parse(Value("Duration"), CultureInfo.InvariantCulture), (PostProcessingCause)Enum.Parse(typeof(PostProcessingCause), Value("Cause")), Value("CallID"), Value("StatusText"), Value("Logging") != "False", Value("ChangedBy"), string.Empty);
+                    break;
+                case "setremotelastactivity":
+                    UserInfo.SetLastActivity(Value("UserName"), string.Empty);
+                    break;
+                case "setremotedeliveryattempts":
+                    UserInfo.SetUserProperty(Value("UserName"), "DeliveryAttempts", int.Parse(Value("DeliveryAttempts"), CultureInfo.InvariantCulture));
+                    break;
+            }
+            return string.Empty;
+        }
+
+        private static string NameOrNumber(string Value) => $"{QueueInfo.FilterEquals("Name", Value)} OR {QueueInfo.FilterEquals("InternalNumber", Value)}";
+
+        /// <summary>The table as XML without schema, with only its columns of plain values.</summary>
+        private static string PlainXml(DataTable Table)
+        {
+            Table = Table.Copy();
+            foreach (var Column in Table.Columns.Cast<DataColumn>().Where(Column => !(Column.DataType.IsPrimitive || Column.DataType.IsEnum || Column.DataType == typeof(string) || Column.DataType == typeof(DateTime) || Column.DataType == typeof(TimeSpan) || Column.DataType == typeof(decimal) || Column.DataType == typeof(Guid))).ToList())
+                Table.Columns.Remove(Column);
+            var Writer = new StringWriter();
+            Table.WriteXml(Writer, XmlWriteMode.IgnoreSchema);
+            return Writer.ToString();
+        }
         /// <summary>
         /// Sends the web request of a device, found by Key or else by DeviceVendor and DeviceType
         /// (a wallboard by UserName, a trigger by Alias, its name):

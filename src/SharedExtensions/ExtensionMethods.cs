@@ -577,6 +577,12 @@ namespace SharedExtensions
                     target.Add(kvp.Key, kvp.Value);
         }
 
+        /// <summary>
+        /// The text whose UTF-8 bytes were read as ISO-8859-1 (as HTTP headers such as the user
+        /// name of Basic authentication are), read as UTF-8 again.
+        /// </summary>
+        public static string DecodeISO8859(this string value) => Encoding.UTF8.GetString(Encoding.GetEncoding("ISO-8859-1").GetBytes(value));
+
         #endregion
 
     }

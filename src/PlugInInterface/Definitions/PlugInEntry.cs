@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Threading;
+using System.Xml.Serialization;
 using PlugInInterface.Enums;
 using PlugInInterface.PBXInterop;
 
@@ -50,6 +51,8 @@ namespace PlugInInterface.Definitions
 		public string TrunkGroupName { get; set; } = string.Empty;
 		public Color Color { get; set; }
 		public string HueColor { get; set; } = string.Empty;
+		/// <summary>The address of the plug-in's own configuration page, if it has one.</summary>
+		public string ConfigurationUrl { get; set; } = string.Empty;
 		public bool IgnoreDoNotDisturbForRouting { get; set; }
 		public bool IgnoreAwayForRouting { get; set; }
 
@@ -57,11 +60,12 @@ namespace PlugInInterface.Definitions
 
 		public bool Initialized { get; set; }
 		public TriState Reachable { get; set; } = TriState.NotSet;
-		public Exception Exception { get; set; }
+		// The live objects stay out of the XML that another server gets of a group's members.
+		[XmlIgnore] public Exception Exception { get; set; }
 		public DateTime LastUserUpdate { get; set; }
 		public DateTime LastGroupUpdate { get; set; }
-		public EventWaitHandle SignalEvent { get; set; }
-		public IPbx Pbx { get; set; }
+		[XmlIgnore] public EventWaitHandle SignalEvent { get; set; }
+		[XmlIgnore] public IPbx Pbx { get; set; }
 
 		/// <summary>
 		/// A number of this plug-in's PBX as the queue controller dials it: NumberPrefix in front.
