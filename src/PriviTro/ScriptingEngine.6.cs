@@ -4,15 +4,14 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using System.Configuration;
 using System.Globalization;
 using System.IO;
 using System.Net;
-using System.Net.Configuration;
 using System.Net.Mail;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml.Linq;
 using Gurock.SmartInspect;
 using IpPbxSrv;
 using PlugInInterface.Definitions;
@@ -301,21 +300,26 @@ namespace PriviTro
                 {
                     if (!Sender.IsZeroOrEmpty())
                         Message.From = new MailAddress(Sender);
-                    // Mono's SmtpClient leaves system.net/mailSettings unread, so the settings are
-                    // applied here; a relative pickup folder lies beside the program.
-                    if (ConfigurationManager.GetSection("system.net/mailSettings/smtp") is SmtpSection Settings)
+                    // Mono's SmtpClient leaves system.net/mailSettings unread, and Mono's configuration,
+                    // read while other threads read theirs, can give the section unfilled; so the smtp
+                    // element of the program's configuration file is applied as it stands. A relative
+                    // pickup folder lies beside the program.
+                    var Smtp = XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Root?.Element("system.net")?.Element("mailSettings")?.Element("smtp");
+                    if (Smtp != null)
                     {
-                        Client.DeliveryMethod = Settings.DeliveryMethod;
-                        if (!string.IsNullOrEmpty(Settings.Network.Host))
-                            Client.Host = Settings.Network.Host;
-                        Client.Port = Settings.Network.Port;
-                        Client.EnableSsl = Settings.Network.EnableSsl;
-                        if (!string.IsNullOrEmpty(Settings.Network.UserName))
-                            Client.Credentials = new NetworkCredential(Settings.Network.UserName, Settings.Network.Password);
-                        if (Message.From == null && !string.IsNullOrEmpty(Settings.From))
-                            Message.From = new MailAddress(Settings.From);
-                        if (Settings.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
-                            Client.PickupDirectoryLocation = Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Settings.SpecifiedPickupDirectory.PickupDirectoryLocation)).FullName;
+                        Client.DeliveryMethod = (SmtpDeliveryMethod)Enum.Parse(typeof(SmtpDeliveryMethod), (string)Smtp.Attribute("deliveryMethod") ?? "Network", true);
+                        if (Smtp.Element("network") is XElement Network)
+                        {
+                            Client.Host = (string)Network.Attribute("host");
+                            Client.Port = (int?)Network.Attribute("port") ?? 25;
+                            Client.EnableSsl = (bool?)Network.Attribute("enableSsl") ?? false;
+                            if (Network.Attribute("userName") != null)
+                                Client.Credentials = new NetworkCredential((string)Network.Attribute("userName"), (string)Network.Attribute("password"));
+                        }
+                        if (Message.From == null && Smtp.Attribute("from") != null)
+                            Message.From = new MailAddress((string)Smtp.Attribute("from"));
+                        if (Client.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+                            Client.PickupDirectoryLocation = Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)Smtp.Element("specifiedPickupDirectory")?.Attribute("pickupDirectoryLocation") ?? string.Empty)).FullName;
                     }
                     Message.To.Add(Address.Replace(';', ','));
                     if (Attachment != null)
