@@ -28,41 +28,10 @@ namespace PriviTro
             {
                 Trace.Tracing.HtmlParser.LogDictionary(Level.Verbose, "QueueController::HtmlParser:QueueActiveCallsList:Query", Query);
 
-                var Filter = "All";
-                var QueueIdKeyName = "QueueAllActiveCallsList";
-                if (Tagging.StartsWith("QueueActiveCallsList", StringComparison.OrdinalIgnoreCase))
-                {
-                    Filter = Query["QueueID"];
-                    QueueIdKeyName = "QueueActiveCallsList";
-                }
-                Trace.Tracing.HtmlParser.LogString(Level.Message, "QueueController::HtmlParser:QueueActiveCallsList:FilterValue", Filter);
-
-                string CallsListFilter;
-                if (!Query.TryGetValue(QueueIdKeyName + "Filter", out CallsListFilter)) CallsListFilter = string.Empty;
-                string CallsListColumns;
-                if (!Query.TryGetValue(QueueIdKeyName + "Columns", out CallsListColumns)) CallsListColumns = string.Empty;
-                string CallsListSorter;
-                if (!Query.TryGetValue(QueueIdKeyName + "Sorter", out CallsListSorter)) CallsListSorter = string.Empty;
-                CallsListFilter = "Status IN ('Connected', 'Destination script')" + ((CallsListFilter != string.Empty) ? " AND (" + CallsListFilter + ")" : string.Empty);
-
-                if ((Query["IsJSON"] == "1") && (Query.ContainsKey("ReturnHeaders")) && (Query["ReturnHeaders"] == "1"))
-                    Query[Tagging] = QueueInfo.GetCallsHeaders(Filter, QueueCallType.Active, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"]);
-                if ((Query["IsJSON"] == "1") && (!Query.ContainsKey("ReturnHeaders")))
-                    Query[Tagging] = (LicenseInfo.BaseMode >= LicenseType.Standard || LicenseInfo.IsAdminCenterModuleLicensed)
-                                      ? QueueInfo.GetCalls(Filter, QueueCallType.Active, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"])
-                                      : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
-                if (Query["IsJSON"] == "1") return;
-
+                var Settings = CallsListSettings("ActiveCallsList", Tagging, QueueCallType.Active, "Status IN ('Connected', 'Destination script')", Query, ParametersQuery);
+                if (Settings == null) return;
+                var (Filter, QueueIdKeyName, CallsListFilter, CallsListColumns, CallsListSorter, QueueCallDetailsURL, OwnName) = Settings.Value;
                 var HtmlTable = new HtmlBuilder();
-                string QueueCallDetailsURL;
-                if (!Query.TryGetValue("QueueCallDetailsURL", out QueueCallDetailsURL) || !IsQueueListLink(QueueCallDetailsURL)) QueueCallDetailsURL = "/QueueController/QueueCallDetails.html";
-                string OwnName;
-                if (!Query.TryGetValue("OwnName", out OwnName)) OwnName = string.Empty;
-
-                ParametersQuery.Remove("Action");
-                ParametersQuery.Remove("QueueID");
-                ParametersQuery.Remove("CallID");
-                BuildParameters(Query, ParametersQuery);
 
                 var ActionsCount = 0;
                 var HideAddInfo = false;
@@ -147,41 +116,10 @@ namespace PriviTro
             {
                 Trace.Tracing.HtmlParser.LogDictionary(Level.Verbose, "QueueController::HtmlParser:QueueVoicemailsList:Query", Query);
 
-                var Filter = "All";
-                var QueueIdKeyName = "QueueAllVoicemailsList";
-                if (Tagging.StartsWith("QueueVoicemailsList", StringComparison.OrdinalIgnoreCase))
-                {
-                    Filter = Query["QueueID"];
-                    QueueIdKeyName = "QueueVoicemailsList";
-                }
-                Trace.Tracing.HtmlParser.LogString(Level.Message, "QueueController::HtmlParser:QueueVoicemailsList:FilterValue", Filter);
-
-                string CallsListFilter;
-                if (!Query.TryGetValue(QueueIdKeyName + "Filter", out CallsListFilter)) CallsListFilter = string.Empty;
-                string CallsListColumns;
-                if (!Query.TryGetValue(QueueIdKeyName + "Columns", out CallsListColumns)) CallsListColumns = string.Empty;
-                string CallsListSorter;
-                if (!Query.TryGetValue(QueueIdKeyName + "Sorter", out CallsListSorter)) CallsListSorter = string.Empty;
-                CallsListFilter = "Status IN ('Voicemail', 'VoicemailFinished')" + ((CallsListFilter != string.Empty) ? " AND (" + CallsListFilter + ")" : string.Empty);
-
-                if ((Query["IsJSON"] == "1") && (Query.ContainsKey("ReturnHeaders")) && (Query["ReturnHeaders"] == "1"))
-                    Query[Tagging] = QueueInfo.GetCallsHeaders(Filter, QueueCallType.Voicemail | QueueCallType.VoicemailFinished, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"]);
-                if ((Query["IsJSON"] == "1") && (!Query.ContainsKey("ReturnHeaders")))
-                    Query[Tagging] = (LicenseInfo.BaseMode >= LicenseType.Standard || LicenseInfo.IsAdminCenterModuleLicensed)
-                                      ? QueueInfo.GetCalls(Filter, QueueCallType.Voicemail | QueueCallType.VoicemailFinished, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"])
-                                      : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
-                if (Query["IsJSON"] == "1") return;
-
+                var Settings = CallsListSettings("VoicemailsList", Tagging, QueueCallType.Voicemail | QueueCallType.VoicemailFinished, "Status IN ('Voicemail', 'VoicemailFinished')", Query, ParametersQuery);
+                if (Settings == null) return;
+                var (Filter, QueueIdKeyName, CallsListFilter, CallsListColumns, CallsListSorter, QueueCallDetailsURL, OwnName) = Settings.Value;
                 var HtmlTable = new HtmlBuilder();
-                string QueueCallDetailsURL;
-                if (!Query.TryGetValue("QueueCallDetailsURL", out QueueCallDetailsURL) || !IsQueueListLink(QueueCallDetailsURL)) QueueCallDetailsURL = "/QueueController/QueueCallDetails.html";
-                string OwnName;
-                if (!Query.TryGetValue("OwnName", out OwnName)) OwnName = string.Empty;
-
-                ParametersQuery.Remove("Action");
-                ParametersQuery.Remove("QueueID");
-                ParametersQuery.Remove("CallID");
-                BuildParameters(Query, ParametersQuery);
 
                 var ActionsCount = 0;
                 var HidePlay = false;
@@ -274,41 +212,10 @@ namespace PriviTro
             {
                 Trace.Tracing.HtmlParser.LogDictionary(Level.Verbose, "QueueController::HtmlParser:QueueLostCallsList:Query", Query);
 
-                var Filter = "All";
-                var QueueIdKeyName = "QueueAllLostCallsList";
-                if (Tagging.StartsWith("QueueLostCallsList", StringComparison.OrdinalIgnoreCase))
-                {
-                    Filter = Query["QueueID"];
-                    QueueIdKeyName = "QueueLostCallsList";
-                }
-                Trace.Tracing.HtmlParser.LogString(Level.Message, "QueueController::HtmlParser:QueueLostCallsList:FilterValue", Filter);
-
-                string CallsListFilter;
-                if (!Query.TryGetValue(QueueIdKeyName + "Filter", out CallsListFilter)) CallsListFilter = string.Empty;
-                string CallsListColumns;
-                if (!Query.TryGetValue(QueueIdKeyName + "Columns", out CallsListColumns)) CallsListColumns = string.Empty;
-                string CallsListSorter;
-                if (!Query.TryGetValue(QueueIdKeyName + "Sorter", out CallsListSorter)) CallsListSorter = string.Empty;
-                CallsListFilter = "Status = 'Lost'" + ((CallsListFilter != string.Empty) ? " AND (" + CallsListFilter + ")" : string.Empty);
-
-                if ((Query["IsJSON"] == "1") && (Query.ContainsKey("ReturnHeaders")) && (Query["ReturnHeaders"] == "1"))
-                    Query[Tagging] = QueueInfo.GetCallsHeaders(Filter, QueueCallType.Lost, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"]);
-                if ((Query["IsJSON"] == "1") && (!Query.ContainsKey("ReturnHeaders")))
-                    Query[Tagging] = (LicenseInfo.BaseMode >= LicenseType.Standard || LicenseInfo.IsAdminCenterModuleLicensed)
-                                      ? QueueInfo.GetCalls(Filter, QueueCallType.Lost, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"])
-                                      : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
-                if (Query["IsJSON"] == "1") return;
-
+                var Settings = CallsListSettings("LostCallsList", Tagging, QueueCallType.Lost, "Status = 'Lost'", Query, ParametersQuery);
+                if (Settings == null) return;
+                var (Filter, QueueIdKeyName, CallsListFilter, CallsListColumns, CallsListSorter, QueueCallDetailsURL, OwnName) = Settings.Value;
                 var HtmlTable = new HtmlBuilder();
-                string QueueCallDetailsURL;
-                if (!Query.TryGetValue("QueueCallDetailsURL", out QueueCallDetailsURL) || !IsQueueListLink(QueueCallDetailsURL)) QueueCallDetailsURL = "/QueueController/QueueCallDetails.html";
-                string OwnName;
-                if (!Query.TryGetValue("OwnName", out OwnName)) OwnName = string.Empty;
-
-                ParametersQuery.Remove("Action");
-                ParametersQuery.Remove("QueueID");
-                ParametersQuery.Remove("CallID");
-                BuildParameters(Query, ParametersQuery);
 
                 var ActionsCount = 0;
                 var HideAddInfo = false;
@@ -386,41 +293,10 @@ namespace PriviTro
             {
                 Trace.Tracing.HtmlParser.LogDictionary(Level.Verbose, "QueueController::HtmlParser:QueueCallbackCallsList:Query", Query);
 
-                var Filter = "All";
-                var QueueIdKeyName = "QueueAllCallbackCallsList";
-                if (Tagging.StartsWith("QueueCallbackCallsList", StringComparison.OrdinalIgnoreCase))
-                {
-                    Filter = Query["QueueID"];
-                    QueueIdKeyName = "QueueCallbackCallsList";
-                }
-                Trace.Tracing.HtmlParser.LogString(Level.Message, "QueueController::HtmlParser:QueueCallbackCallsList:FilterValue", Filter);
-
-                string CallsListFilter;
-                if (!Query.TryGetValue(QueueIdKeyName + "Filter", out CallsListFilter)) CallsListFilter = string.Empty;
-                string CallsListColumns;
-                if (!Query.TryGetValue(QueueIdKeyName + "Columns", out CallsListColumns)) CallsListColumns = string.Empty;
-                string CallsListSorter;
-                if (!Query.TryGetValue(QueueIdKeyName + "Sorter", out CallsListSorter)) CallsListSorter = string.Empty;
-                CallsListFilter = "Status IN ('Callback', 'Callback requested', 'Custom callback')" + ((CallsListFilter != string.Empty) ? " AND (" + CallsListFilter + ")" : string.Empty);
-
-                if ((Query["IsJSON"] == "1") && (Query.ContainsKey("ReturnHeaders")) && (Query["ReturnHeaders"] == "1"))
-                    Query[Tagging] = QueueInfo.GetCallsHeaders(Filter, QueueCallType.Callback, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"]);
-                if ((Query["IsJSON"] == "1") && (!Query.ContainsKey("ReturnHeaders")))
-                    Query[Tagging] = (LicenseInfo.BaseMode >= LicenseType.Standard || LicenseInfo.IsAdminCenterModuleLicensed)
-                                      ? QueueInfo.GetCalls(Filter, QueueCallType.Callback, CallsListFilter, string.Empty, CallsListColumns, CallsListSorter).ToJSON(Query["Callback"], Query["ResultType"])
-                                      : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
-                if (Query["IsJSON"] == "1") return;
-
+                var Settings = CallsListSettings("CallbackCallsList", Tagging, QueueCallType.Callback, "Status IN ('Callback', 'Callback requested', 'Custom callback')", Query, ParametersQuery);
+                if (Settings == null) return;
+                var (Filter, QueueIdKeyName, CallsListFilter, CallsListColumns, CallsListSorter, QueueCallDetailsURL, OwnName) = Settings.Value;
                 var HtmlTable = new HtmlBuilder();
-                string QueueCallDetailsURL;
-                if (!Query.TryGetValue("QueueCallDetailsURL", out QueueCallDetailsURL) || !IsQueueListLink(QueueCallDetailsURL)) QueueCallDetailsURL = "/QueueController/QueueCallDetails.html";
-                string OwnName;
-                if (!Query.TryGetValue("OwnName", out OwnName)) OwnName = string.Empty;
-
-                ParametersQuery.Remove("Action");
-                ParametersQuery.Remove("QueueID");
-                ParametersQuery.Remove("CallID");
-                BuildParameters(Query, ParametersQuery);
 
                 var ActionsCount = 0;
                 var HideCallback = false;
@@ -823,6 +699,48 @@ namespace PriviTro
         }
 
         /// <summary>A column is hidden when the key &lt;KeyName&gt;HiddenColumns&lt;Column&gt; holds anything but "0".</summary>
+        /// <summary>
+        /// The settings of a list of the calls in the statuses given, of the queue QueueID, or of
+        /// every queue in the "QueueAll" form of the tag: the queue ("All"), the list's key (the
+        /// tag's name, which prefixes its parameters), its filter (the statuses, then the page's
+        /// own), columns and sorter, the call details page and OwnName. In JSON the list, or its
+        /// headers, goes to Query[Tagging] and there are none; otherwise the page's parameters are
+        /// built without Action, QueueID and CallID.
+        /// </summary>
+        private static (string Queue, string Key, string Filter, string Columns, string Sorter, string DetailsURL, string OwnName)? CallsListSettings(string Name, string Tagging, QueueCallType Type, string Statuses, Dictionary<string, string> Query, Dictionary<string, string> ParametersQuery)
+        {
+            var Queue = "All";
+            var Key = "QueueAll" + Name;
+            if (Tagging.StartsWith("Queue" + Name, StringComparison.OrdinalIgnoreCase))
+            {
+                Queue = Query["QueueID"];
+                Key = "Queue" + Name;
+            }
+            Trace.Tracing.HtmlParser.LogString(Level.Message, "QueueController::HtmlParser:Queue" + Name + ":FilterValue", Queue);
+
+            if (!Query.TryGetValue(Key + "Filter", out var Filter)) Filter = string.Empty;
+            if (!Query.TryGetValue(Key + "Columns", out var Columns)) Columns = string.Empty;
+            if (!Query.TryGetValue(Key + "Sorter", out var Sorter)) Sorter = string.Empty;
+            Filter = Statuses + ((Filter != string.Empty) ? " AND (" + Filter + ")" : string.Empty);
+
+            if ((Query["IsJSON"] == "1") && (Query.ContainsKey("ReturnHeaders")) && (Query["ReturnHeaders"] == "1"))
+                Query[Tagging] = QueueInfo.GetCallsHeaders(Queue, Type, Filter, string.Empty, Columns, Sorter).ToJSON(Query["Callback"], Query["ResultType"]);
+            if ((Query["IsJSON"] == "1") && (!Query.ContainsKey("ReturnHeaders")))
+                Query[Tagging] = (LicenseInfo.BaseMode >= LicenseType.Standard || LicenseInfo.IsAdminCenterModuleLicensed)
+                                  ? QueueInfo.GetCalls(Queue, Type, Filter, string.Empty, Columns, Sorter).ToJSON(Query["Callback"], Query["ResultType"])
+                                  : LicenseInfo.BaseMode.ToJSON(Query["Callback"], Query["ResultType"]);
+            if (Query["IsJSON"] == "1") return null;
+
+            if (!Query.TryGetValue("QueueCallDetailsURL", out var DetailsURL) || !IsQueueListLink(DetailsURL)) DetailsURL = "/QueueController/QueueCallDetails.html";
+            if (!Query.TryGetValue("OwnName", out var OwnName)) OwnName = string.Empty;
+
+            ParametersQuery.Remove("Action");
+            ParametersQuery.Remove("QueueID");
+            ParametersQuery.Remove("CallID");
+            BuildParameters(Query, ParametersQuery);
+            return (Queue, Key, Filter, Columns, Sorter, DetailsURL, OwnName);
+        }
+
         private static bool IsColumnHidden(Dictionary<string, string> Query, string KeyName, int Column)
         {
             string Value;

@@ -85,15 +85,18 @@ namespace PriviTro
                 Tracing.WebServer.LogMessage("QueueController::WebServer:Answer:{0} {1} from {2}", Request.HttpMethod, Request.Url, Request.RemoteEndPoint);
                 if (RemoteCalls.Contains(Path, StringComparer.OrdinalIgnoreCase))
                 {
-                    Send(Response, "text/xml", Encoding.UTF8.GetBytes(AnswerRemoteCall(Path, (SerializableDictionary<string, string>)Encoding.UTF8.GetBytes(PostData).ToObject(typeof(SerializableDictionary<string, string>)))));
+                    Reply(Response, "text/xml", Encoding.UTF8.GetBytes(AnswerRemoteCall(Path, (SerializableDictionary<string, string>)Encoding.UTF8.GetBytes(PostData).ToObject(typeof(SerializableDictionary<string, string>)))));
                     return;
                 }
 
                 var ParametersQuery = Request.QueryString.AllKeys.Where(Key => Key != null).ToDictionary(Key => Key, Key => Request.QueryString[Key], StringComparer.OrdinalIgnoreCase);
                 var Query = new Dictionary<string, string>(ParametersQuery, StringComparer.OrdinalIgnoreCase);
                 if ((Request.ContentType ?? string.Empty).StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
-                    foreach (var Field in HttpUtility.ParseQueryString(PostData).AllKeys.Where(Key => Key != null))
-                        Query[Field] = HttpUtility.ParseQueryString(PostData)[Field];
+                {
+                    var Form = HttpUtility.ParseQueryString(PostData);
+                    foreach (var Field in Form.AllKeys.Where(Key => Key != null))
+                        Query[Field] = Form[Field];
+                }
                 Query["PostData"] = PostData;
                 Query["ClientIPAddress"] = Request.RemoteEndPoint?.Address.ToString() ?? string.Empty;
                 Query["ClientUserName"] = Context.User?.Identity.Name ?? string.Empty;
@@ -116,7 +119,7 @@ namespace PriviTro
                 }
                 if (!TemplateExtensions.Contains(System.IO.Path.GetExtension(File), StringComparer.OrdinalIgnoreCase))
                 {
-                    Send(Response, MimeMapping.GetMimeMapping(File), System.IO.File.ReadAllBytes(File));
+                    Reply(Response, MimeMapping.GetMimeMapping(File), System.IO.File.ReadAllBytes(File));
                     return;
                 }
 
@@ -131,11 +134,11 @@ namespace PriviTro
                 var Result = HtmlParser.GetPage(Matches, Query, ParametersQuery);
                 if (Result != null)
                 {
-                    Send(Response, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(Result));
+                    Reply(Response, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(Result));
                     return;
                 }
                 var Page = TagExpression.Replace(Template, Match => Match.Groups["Set"].Success ? string.Empty : Query.TryGetValue(Match.Value.Substring(2, Match.Value.Length - 4), out var Value) ? Value : string.Empty);
-                Send(Response, MimeMapping.GetMimeMapping(File) + "; charset=utf-8", Encoding.UTF8.GetBytes(Page));
+                Reply(Response, MimeMapping.GetMimeMapping(File) + "; charset=utf-8", Encoding.UTF8.GetBytes(Page));
             }
             catch (UnauthorizedAccessException)
             {
@@ -170,7 +173,7 @@ namespace PriviTro
             return null;
         }
 
-        private static void Send(HttpListenerResponse Response, string ContentType, byte[] Content)
+        private static void Reply(HttpListenerResponse Response, string ContentType, byte[] Content)
         {
             Response.ContentType = ContentType;
             Response.ContentLength64 = Content.Length;
@@ -195,7 +198,7 @@ namespace PriviTro
                 Response.Close();
                 return;
             }
-            Send(Response, Svg ? "image/svg+xml" : "image/jpeg", Image);
+            Reply(Response, Svg ? "image/svg+xml" : "image/jpeg", Image);
         }
 
         /// <summary>
