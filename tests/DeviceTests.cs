@@ -156,7 +156,7 @@ namespace PriviTro.Tests
 
             var Groups = (Dictionary<string, List<string>>)PlugIn.Pbx.GetType().GetField("Groups").GetValue(PlugIn.Pbx);
             GroupInfo.Groups_Changed(new MembershipEventArgs { GroupName = "Sales", Action = GroupAction.CreateVirtual, PlugIn = PlugIn }, true);
-            Assert.True(Eventually(() => GroupInfo.GetGroups($"VirtualIdentifier = '{Token}'").Rows.Count == 1));
+            Assert.True(Eventually(() => (Guid)GroupInfo.GetGroupProperty("Sales", GroupType.Normal, "VirtualIdentifier", Guid.Empty, true, PlugIn) == Token));
             GroupInfo.Groups_Changed(new MembershipEventArgs { GroupName = "Sales", UserName = "Frida Gerber", Action = GroupAction.AddVirtual, PlugIn = PlugIn }, true);
             Assert.True(Eventually(() => { lock (Groups) return Groups.TryGetValue("Sales", out var Members) && Members.Contains("Frida Gerber"); }));
             DeviceInfo.TryGetDeviceByQuery($"Token = '{Token}'", out var Device);

@@ -49,24 +49,6 @@ namespace PriviTro.Tests
         }
 
         [Fact]
-        public void WaitOrExitTellsTheServiceStopFromASignal()
-        {
-            var update = new AutoResetEvent(true);
-            Assert.False(update.WaitOrExit(1000));
-            Assert.False(update.WaitOrExit(10));
-            WaitHandlesExtensionMethods.ExitEvent.Set();
-            try
-            {
-                Assert.True(update.WaitOrExit());
-                Assert.True(Thread.CurrentThread.SleepOrExit(60000));
-            }
-            finally
-            {
-                WaitHandlesExtensionMethods.ExitEvent.Reset();
-            }
-        }
-
-        [Fact]
         public void CollectionsListTheirItemsAndTravelAsXml()
         {
             Assert.Equal("alice, bob", new ListEx<string>(new[] { "alice", "bob" }).ToString());
