@@ -40,18 +40,7 @@ namespace PriviTro
                 if (Query.TryGetValue(QueueIdKeyName + "HideAddInfo", out HtmlTableValue) && (HtmlTableValue == "1")) HideAddInfo = true; else ActionsCount++;
                 if (Query.TryGetValue(QueueIdKeyName + "HideCancel", out HtmlTableValue) && (HtmlTableValue == "1")) HideCancel = true; else ActionsCount++;
 
-                // With "All" the queue column comes first, and the numbers of the hidden columns
-                // that follow it are one higher.
-                var Offset = (Filter == "All") ? 1 : 0;
-                HtmlTable.SetTableName(QueueIdKeyName, Query);
-                if ((Filter == "All") && !IsColumnHidden(Query, QueueIdKeyName, 1)) HtmlTable.AddTableHeader(Language.HeaderQueueID);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 1)) HtmlTable.AddTableHeader(Language.HeaderTag);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 2)) HtmlTable.AddTableHeader(Language.HeaderCaller);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 3)) HtmlTable.AddTableHeader(Language.HeaderStarted);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 4)) HtmlTable.AddTableHeader(Language.HeaderDuration);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 5)) HtmlTable.AddTableHeader(Language.HeaderStatus);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 6) && (ActionsCount != 0)) HtmlTable.AddTableHeader(Language.HeaderActions, ActionsCount);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 7)) HtmlTable.AddTableHeader(Language.HeaderDetails);
+                AddCallsListHeaders(HtmlTable, Query, QueueIdKeyName, Filter, ActionsCount, Language.HeaderTag, Language.HeaderCaller, Language.HeaderStarted, Language.HeaderDuration, Language.HeaderStatus, Language.HeaderActions, Language.HeaderDetails);
 
                 if (!HtmlTable.RenderTableHeader(Query, Tagging)) return;
 
@@ -59,12 +48,8 @@ namespace PriviTro
                 {
                     var QueueID = (string)Row["QueueID"];
                     var CallID = (string)Row["CallID"];
-                    var QueueName = (string)Row["QueueName"];
-                    var IsDefault = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsDefault", false);
-                    var IsUser = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsUser", false);
                     var IsRecordingRestricted = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsRecordingRestricted", false);
                     var StartTime = (DateTime)QueueInfo.GetCallProperty(Row, QueueID, CallID, "StartTime", DateTime.Now);
-                    var Tag = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "Tag", string.Empty);
                     var CallerName = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerName", string.Empty);
                     var CallerNameSuffix = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerNameSuffix", string.Empty);
                     var CallerNumber = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerNumber", string.Empty);
@@ -75,11 +60,7 @@ namespace PriviTro
                     var IsCallInfoAdded = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsCallInfoAdded", false);
                     if (IsRecordingRestricted) StyleSheet = StyleSheet + " RecordingRestricted";
 
-                    HtmlTable.SetRowId(CallID);
-                    HtmlTable.AddTableText(Language.HeaderQueueID, StyleSheet, string.Empty, string.Empty, HttpUtility.HtmlEncode((IsDefault || IsUser) ? QueueName.Ellipsis(15, false) : QueueID));
-                    HtmlTable.AddTableText(Language.HeaderTag, StyleSheet, string.Empty, string.Empty, Tag);
-                    AddCallsListCaller(HtmlTable, Language.HeaderCaller, StyleSheet, CallerName, CallerNumber, CallerNameSuffix);
-                    HtmlTable.AddTableText(Language.HeaderStarted, StyleSheet, string.Empty, string.Empty, string.Format("{0:T}", StartTime));
+                    AddCallsListCallCells(HtmlTable, Row, StyleSheet, CallerName, CallerNumber, CallerNameSuffix);
                     HtmlTable.AddTableText(Language.HeaderDuration, StyleSheet, string.Empty, string.Empty, string.Format(new TimeSpanFormatter(), "{0:c7}", DateTime.Now.Subtract(StartTime)));
                     // The agent or destination the call is connected to goes below the status.
                     HtmlTable.AddTableText(Language.HeaderStatus, StyleSheet, string.Empty, string.Empty, StatusDisplay, HttpUtility.HtmlEncode(ConnectedName), string.Empty, ConnectedNameSuffix);
@@ -130,16 +111,7 @@ namespace PriviTro
                 if (Query.TryGetValue(QueueIdKeyName + "HideAddInfo", out HtmlTableValue) && (HtmlTableValue == "1")) HideAddInfo = true; else ActionsCount++;
                 if (Query.TryGetValue(QueueIdKeyName + "HideCancel", out HtmlTableValue) && (HtmlTableValue == "1")) HideCancel = true; else ActionsCount++;
 
-                var Offset = (Filter == "All") ? 1 : 0;
-                HtmlTable.SetTableName(QueueIdKeyName, Query);
-                if ((Filter == "All") && !IsColumnHidden(Query, QueueIdKeyName, 1)) HtmlTable.AddTableHeader(Language.HeaderQueueID);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 1)) HtmlTable.AddTableHeader(Language.HeaderTag);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 2)) HtmlTable.AddTableHeader(Language.HeaderCaller);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 3)) HtmlTable.AddTableHeader(Language.HeaderStarted);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 4)) HtmlTable.AddTableHeader(Language.HeaderDuration);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 5)) HtmlTable.AddTableHeader(Language.HeaderStatus);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 6) && (ActionsCount != 0)) HtmlTable.AddTableHeader(Language.HeaderActions, ActionsCount);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 7)) HtmlTable.AddTableHeader(Language.HeaderDetails);
+                AddCallsListHeaders(HtmlTable, Query, QueueIdKeyName, Filter, ActionsCount, Language.HeaderTag, Language.HeaderCaller, Language.HeaderStarted, Language.HeaderDuration, Language.HeaderStatus, Language.HeaderActions, Language.HeaderDetails);
 
                 if (!HtmlTable.RenderTableHeader(Query, Tagging)) return;
 
@@ -147,12 +119,7 @@ namespace PriviTro
                 {
                     var QueueID = (string)Row["QueueID"];
                     var CallID = (string)Row["CallID"];
-                    var QueueName = (string)Row["QueueName"];
-                    var IsDefault = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsDefault", false);
-                    var IsUser = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsUser", false);
                     var Status = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "Status", string.Empty);
-                    var StartTime = (DateTime)QueueInfo.GetCallProperty(Row, QueueID, CallID, "StartTime", DateTime.Now);
-                    var Tag = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "Tag", string.Empty);
                     var CallerName = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerName", string.Empty);
                     var CallerNameSuffix = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerNameSuffix", string.Empty);
                     var CallerNumber = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerNumber", string.Empty);
@@ -162,11 +129,7 @@ namespace PriviTro
                     var StyleSheet = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "StyleSheet", "ColorSetDefault");
                     var IsCallInfoAdded = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsCallInfoAdded", false);
 
-                    HtmlTable.SetRowId(CallID);
-                    HtmlTable.AddTableText(Language.HeaderQueueID, StyleSheet, string.Empty, string.Empty, HttpUtility.HtmlEncode((IsDefault || IsUser) ? QueueName.Ellipsis(15, false) : QueueID));
-                    HtmlTable.AddTableText(Language.HeaderTag, StyleSheet, string.Empty, string.Empty, Tag);
-                    AddCallsListCaller(HtmlTable, Language.HeaderCaller, StyleSheet, CallerName, CallerNumber, CallerNameSuffix);
-                    HtmlTable.AddTableText(Language.HeaderStarted, StyleSheet, string.Empty, string.Empty, string.Format("{0:T}", StartTime));
+                    AddCallsListCallCells(HtmlTable, Row, StyleSheet, CallerName, CallerNumber, CallerNameSuffix);
                     // The length of the recorded message, in seconds.
                     HtmlTable.AddTableText(Language.HeaderDuration, StyleSheet, string.Empty, string.Empty, string.Format(new TimeSpanFormatter(), "{0:c7}", TimeSpan.FromSeconds(VoicemailDuration)));
                     HtmlTable.AddTableText(Language.HeaderStatus, StyleSheet, string.Empty, string.Empty, VoicemailStatusDisplay, VoicemailStatusSuffix);
@@ -224,15 +187,7 @@ namespace PriviTro
                 if (Query.TryGetValue(QueueIdKeyName + "HideAddInfo", out HtmlTableValue) && (HtmlTableValue == "1")) HideAddInfo = true; else ActionsCount++;
                 if (Query.TryGetValue(QueueIdKeyName + "HideCancel", out HtmlTableValue) && (HtmlTableValue == "1")) HideCancel = true; else ActionsCount++;
 
-                var Offset = (Filter == "All") ? 1 : 0;
-                HtmlTable.SetTableName(QueueIdKeyName, Query);
-                if ((Filter == "All") && !IsColumnHidden(Query, QueueIdKeyName, 1)) HtmlTable.AddTableHeader(Language.HeaderQueueID);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 1)) HtmlTable.AddTableHeader(Language.HeaderTag);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 2)) HtmlTable.AddTableHeader(Language.HeaderCaller);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 3)) HtmlTable.AddTableHeader(Language.HeaderStarted);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 4)) HtmlTable.AddTableHeader(Language.HeaderStatus);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 5) && (ActionsCount != 0)) HtmlTable.AddTableHeader(Language.HeaderActions, ActionsCount);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 6)) HtmlTable.AddTableHeader(Language.HeaderDetails);
+                AddCallsListHeaders(HtmlTable, Query, QueueIdKeyName, Filter, ActionsCount, Language.HeaderTag, Language.HeaderCaller, Language.HeaderStarted, Language.HeaderStatus, Language.HeaderActions, Language.HeaderDetails);
 
                 if (!HtmlTable.RenderTableHeader(Query, Tagging)) return;
 
@@ -240,11 +195,6 @@ namespace PriviTro
                 {
                     var QueueID = (string)Row["QueueID"];
                     var CallID = (string)Row["CallID"];
-                    var QueueName = (string)Row["QueueName"];
-                    var IsDefault = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsDefault", false);
-                    var IsUser = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsUser", false);
-                    var StartTime = (DateTime)QueueInfo.GetCallProperty(Row, QueueID, CallID, "StartTime", DateTime.Now);
-                    var Tag = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "Tag", string.Empty);
                     var CallerName = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerName", string.Empty);
                     var CallerNameSuffix = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerNameSuffix", string.Empty);
                     var CallerNumber = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerNumber", string.Empty);
@@ -253,11 +203,7 @@ namespace PriviTro
                     var StyleSheet = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "StyleSheet", "ColorSetDefault");
                     var IsCallInfoAdded = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsCallInfoAdded", false);
 
-                    HtmlTable.SetRowId(CallID);
-                    HtmlTable.AddTableText(Language.HeaderQueueID, StyleSheet, string.Empty, string.Empty, HttpUtility.HtmlEncode((IsDefault || IsUser) ? QueueName.Ellipsis(15, false) : QueueID));
-                    HtmlTable.AddTableText(Language.HeaderTag, StyleSheet, string.Empty, string.Empty, Tag);
-                    AddCallsListCaller(HtmlTable, Language.HeaderCaller, StyleSheet, CallerName, CallerNumber, CallerNameSuffix);
-                    HtmlTable.AddTableText(Language.HeaderStarted, StyleSheet, string.Empty, string.Empty, string.Format("{0:T}", StartTime));
+                    AddCallsListCallCells(HtmlTable, Row, StyleSheet, CallerName, CallerNumber, CallerNameSuffix);
                     HtmlTable.AddTableText(Language.HeaderStatus, StyleSheet, string.Empty, string.Empty, StatusDisplay, StatusSuffix);
 
                     if (!HideAddInfo)
@@ -307,15 +253,7 @@ namespace PriviTro
                 if (Query.TryGetValue(QueueIdKeyName + "HideAddInfo", out HtmlTableValue) && (HtmlTableValue == "1")) HideAddInfo = true; else ActionsCount++;
                 if (Query.TryGetValue(QueueIdKeyName + "HideCancel", out HtmlTableValue) && (HtmlTableValue == "1")) HideCancel = true; else ActionsCount++;
 
-                var Offset = (Filter == "All") ? 1 : 0;
-                HtmlTable.SetTableName(QueueIdKeyName, Query);
-                if ((Filter == "All") && !IsColumnHidden(Query, QueueIdKeyName, 1)) HtmlTable.AddTableHeader(Language.HeaderQueueID);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 1)) HtmlTable.AddTableHeader(Language.HeaderTag);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 2)) HtmlTable.AddTableHeader(Language.HeaderCaller);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 3)) HtmlTable.AddTableHeader(Language.HeaderStarted);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 4)) HtmlTable.AddTableHeader(Language.HeaderStatus);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 5) && (ActionsCount != 0)) HtmlTable.AddTableHeader(Language.HeaderActions, ActionsCount);
-                if (!IsColumnHidden(Query, QueueIdKeyName, Offset + 6)) HtmlTable.AddTableHeader(Language.HeaderDetails);
+                AddCallsListHeaders(HtmlTable, Query, QueueIdKeyName, Filter, ActionsCount, Language.HeaderTag, Language.HeaderCaller, Language.HeaderStarted, Language.HeaderStatus, Language.HeaderActions, Language.HeaderDetails);
 
                 if (!HtmlTable.RenderTableHeader(Query, Tagging)) return;
 
@@ -323,11 +261,6 @@ namespace PriviTro
                 {
                     var QueueID = (string)Row["QueueID"];
                     var CallID = (string)Row["CallID"];
-                    var QueueName = (string)Row["QueueName"];
-                    var IsDefault = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsDefault", false);
-                    var IsUser = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsUser", false);
-                    var StartTime = (DateTime)QueueInfo.GetCallProperty(Row, QueueID, CallID, "StartTime", DateTime.Now);
-                    var Tag = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "Tag", string.Empty);
                     var CallerName = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerName", string.Empty);
                     var CallerNumber = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallerNumber", string.Empty);
                     var CallbackCallerName = (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "CallbackCallerName", CallerName);
@@ -342,11 +275,7 @@ namespace PriviTro
                     // The number to call back, else the number the call came from.
                     if (CallbackCallerNumber == string.Empty) CallbackCallerNumber = CallerNumber;
 
-                    HtmlTable.SetRowId(CallID);
-                    HtmlTable.AddTableText(Language.HeaderQueueID, CallbackStyleSheet, string.Empty, string.Empty, HttpUtility.HtmlEncode((IsDefault || IsUser) ? QueueName.Ellipsis(15, false) : QueueID));
-                    HtmlTable.AddTableText(Language.HeaderTag, CallbackStyleSheet, string.Empty, string.Empty, Tag);
-                    AddCallsListCaller(HtmlTable, Language.HeaderCaller, CallbackStyleSheet, CallbackCallerName, CallbackCallerNumber, string.Empty);
-                    HtmlTable.AddTableText(Language.HeaderStarted, CallbackStyleSheet, string.Empty, string.Empty, string.Format("{0:T}", StartTime));
+                    AddCallsListCallCells(HtmlTable, Row, CallbackStyleSheet, CallbackCallerName, CallbackCallerNumber, string.Empty);
                     HtmlTable.AddTableText(Language.HeaderStatus, CallbackStyleSheet, string.Empty, string.Empty, CallbackStatusDisplay, CallbackStatusSuffix);
 
                     // A callback is taken by one user at a time; GetPage executes it only with a
@@ -698,7 +627,6 @@ namespace PriviTro
             }
         }
 
-        /// <summary>A column is hidden when the key &lt;KeyName&gt;HiddenColumns&lt;Column&gt; holds anything but "0".</summary>
         /// <summary>
         /// The settings of a list of the calls in the statuses given, of the queue QueueID, or of
         /// every queue in the "QueueAll" form of the tag: the queue ("All"), the list's key (the
@@ -741,10 +669,45 @@ namespace PriviTro
             return (Queue, Key, Filter, Columns, Sorter, DetailsURL, OwnName);
         }
 
+        /// <summary>A column is hidden when the key &lt;KeyName&gt;HiddenColumns&lt;Column&gt; holds anything but "0".</summary>
         private static bool IsColumnHidden(Dictionary<string, string> Query, string KeyName, int Column)
         {
             string Value;
             return Query.TryGetValue(KeyName + "HiddenColumns" + Column.ToString(CultureInfo.InvariantCulture), out Value) && (Value != "0");
+        }
+
+        /// <summary>
+        /// The headers of a queue calls list that are not hidden, the actions spanning their
+        /// count and left out without any. With "All" the queue column comes first, and the numbers
+        /// of the hidden columns that follow it are one higher.
+        /// </summary>
+        private static void AddCallsListHeaders(HtmlBuilder HtmlTable, Dictionary<string, string> Query, string Key, string Queue, int ActionsCount, params string[] Headers)
+        {
+            var Offset = (Queue == "All") ? 1 : 0;
+            HtmlTable.SetTableName(Key, Query);
+            if ((Queue == "All") && !IsColumnHidden(Query, Key, 1)) HtmlTable.AddTableHeader(Language.HeaderQueueID);
+            for (var Column = 0; Column < Headers.Length; Column++)
+            {
+                var IsActions = Headers[Column] == Language.HeaderActions;
+                if (!IsColumnHidden(Query, Key, Offset + Column + 1) && (!IsActions || (ActionsCount != 0))) HtmlTable.AddTableHeader(Headers[Column], IsActions ? ActionsCount : 1);
+            }
+        }
+
+        /// <summary>
+        /// The row of a queue call and its first cells: the queue (its name for a default or user
+        /// queue), the tag, the caller and the start time.
+        /// </summary>
+        private static void AddCallsListCallCells(HtmlBuilder HtmlTable, DataRow Row, string StyleSheet, string CallerName, string CallerNumber, string CallerNameSuffix)
+        {
+            var QueueID = (string)Row["QueueID"];
+            var CallID = (string)Row["CallID"];
+            var IsNamed = (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsDefault", false) || (bool)QueueInfo.GetCallProperty(Row, QueueID, CallID, "IsUser", false);
+
+            HtmlTable.SetRowId(CallID);
+            HtmlTable.AddTableText(Language.HeaderQueueID, StyleSheet, string.Empty, string.Empty, HttpUtility.HtmlEncode(IsNamed ? ((string)Row["QueueName"]).Ellipsis(15, false) : QueueID));
+            HtmlTable.AddTableText(Language.HeaderTag, StyleSheet, string.Empty, string.Empty, (string)QueueInfo.GetCallProperty(Row, QueueID, CallID, "Tag", string.Empty));
+            AddCallsListCaller(HtmlTable, Language.HeaderCaller, StyleSheet, CallerName, CallerNumber, CallerNameSuffix);
+            HtmlTable.AddTableText(Language.HeaderStarted, StyleSheet, string.Empty, string.Empty, string.Format("{0:T}", (DateTime)QueueInfo.GetCallProperty(Row, QueueID, CallID, "StartTime", DateTime.Now)));
         }
 
         /// <summary>The caller's name and number, the number dialable and copyable, with the suffix below.</summary>
