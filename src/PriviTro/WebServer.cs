@@ -243,6 +243,7 @@ namespace PriviTro
             Table.WriteXml(Writer, XmlWriteMode.IgnoreSchema);
             return Writer.ToString();
         }
+
         /// <summary>
         /// Sends the web request of a device, found by Key or else by DeviceVendor and DeviceType
         /// (a wallboard by UserName, a trigger by Alias, its name):
