@@ -109,16 +109,59 @@ namespace PriviTro
         return RESULT.NotFound;
       if (PropertyName.StartsWith("CDR", StringComparison.Ordinal))
         CDRInfo.SetCDRProperty(CallID, CallIDType.Queue, PropertyName, PropertyValue);
+      bool StateChanged;
       using (new Lock(LockQueues, LockType.Writer))
       {
         if (FindCall(Call, QueueID, CallID) == null)
           return RESULT.NotFound;
+        StateChanged = PropertyName == "CDRState" && !Equals(GetValue(Call, PropertyName, null), PropertyValue);
         Call["TriggerTime"] = DateTime.Now;
         SetValue(Call, PropertyName, PropertyValue);
         if (PropertyName.IsOneOf("Status", "IsDeleted", "Priority"))
           UpdatePositions((string)Call["QueueID"]);
       }
+      if (StateChanged)
+        CountCallState(Call, PropertyValue.ToString());
       return RESULT.OK;
+    }
+
+    /// <summary>The queue statistic field that counts a call reaching each CDR state.</summary>
+    private static readonly Dictionary<string, string> StateCounters = new Dictionary<string, string>
+    {
+      ["Queued"] = StatisticInfoFields.CountCalls, ["Connected"] = StatisticInfoFields.CountConnected, ["Busy"] = StatisticInfoFields.CountBusy,
+      ["Rejected"] = StatisticInfoFields.CountRejected, ["Lost"] = StatisticInfoFields.CountLost, ["Aborted"] = StatisticInfoFields.CountAborted,
+      ["Voicemail"] = StatisticInfoFields.CountVoicemail, ["Offline"] = StatisticInfoFields.CountLoggedOff, ["Timeout"] = StatisticInfoFields.CountTimeout,
+      ["CallTimeout"] = StatisticInfoFields.CountTimeout, ["EscalationTimeout"] = StatisticInfoFields.CountTimeout,
+      ["SimpleCallbackRequested"] = StatisticInfoFields.CountCallback, ["AdvancedCallbackRequested"] = StatisticInfoFields.CountCallback,
+      ["Deflected"] = StatisticInfoFields.CountTransferred, ["Pickup"] = StatisticInfoFields.CountTransferred
+    };
+
+    /// <summary>
+    /// Counts a call's new CDR state in its queue's statistics, and a connection also for the
+    /// answering agent. The waiting time runs from the call's start until it is connected or
+    /// ends, the calling time from its connection until it ends.
+    /// </summary>
+    private static void CountCallState(DataRow Call, string State)
+    {
+      string QueueID = (string)GetValue(Call, "QueueID", string.Empty);
+      DateTime StartTime = (DateTime)GetValue(Call, "StartTime", DateTime.Now);
+      if (StateCounters.TryGetValue(State, out string Counter))
+        StatisticInfo.SetStatisticalValue(StatisticType.Queue, QueueID, Counter, StatisticAction.Increment);
+      if (State == "Connected")
+      {
+        using (new Lock(LockQueues, LockType.Writer))
+          SetValue(Call, "ConnectTime", DateTime.Now);
+        StatisticInfo.SetStatisticalValue(StatisticType.Agent, UserInfo.GetUserName((string)Call["ConnectedName"], (string)Call["ConnectedPlugIn"]), StatisticInfoFields.CountConnected, StatisticAction.Increment);
+        StatisticInfo.SetStatisticalValue(StatisticType.Queue, QueueID, StatisticInfoFields.WaitingTime, StatisticAction.Recalculate, StartTime, DateTime.Now);
+      }
+      else if (State == "Disconnected")
+      {
+        DateTime EndTime = (DateTime)GetValue(Call, "CDREndDate", DateTime.Now);
+        if (GetValue(Call, "ConnectTime", null) is DateTime ConnectTime)
+          StatisticInfo.SetStatisticalValue(StatisticType.Queue, QueueID, StatisticInfoFields.CallingTime, StatisticAction.Recalculate, ConnectTime, EndTime);
+        else
+          StatisticInfo.SetStatisticalValue(StatisticType.Queue, QueueID, StatisticInfoFields.WaitingTime, StatisticAction.Recalculate, StartTime, EndTime);
+      }
     }
 
     /// <summary>SetCallProperty that returns Error instead of throwing.</summary>
