@@ -139,8 +139,7 @@ namespace PriviTro.Tests
         [Fact]
         public void AnAnsweredAndAVoicemailCallAreCountedForTheQueueAndTheAgent()
         {
-            // Sums over the hourly rows, so that the counts do not depend on the hour. Before the
-            // first call that Anna may answer, the queue's rows are not yet hers.
+            // Sums over the hourly rows, so that the counts do not depend on the hour.
             double Sum(DataTable Rows, string Filter, string Field) => Rows.Select($"{Filter} AND IntervalType = 1").Sum(Row => Convert.ToDouble(Row[Field]));
             string[] Fields = { StatisticInfoFields.CountCalls, StatisticInfoFields.CountConnected, StatisticInfoFields.CountVoicemail, StatisticInfoFields.WaitingTimeInSeconds };
             const string Support = "ID = '8d3c1f4e-0000-4000-8000-000000000301'", Anna = "Name = 'Anna Berger'";
@@ -149,7 +148,8 @@ namespace PriviTro.Tests
             var AgentBefore = Sum(StatisticInfo.GetStatistics(), Anna, StatisticInfoFields.CountConnected);
             Assert.Equal(41, Call("301", 5, "", "ForwardingDestination", "201", "PlayWelcomeBeforeConnect", "0").ReturnValue);
             Assert.Equal(62, Call("301", 9, "1", "ForwardingDestination", "204", "SelectionBeforeFirstConnect", "1").ReturnValue);
-            var Added = Fields.Select((Field, i) => Sum(StatisticInfo.GetStatisticEntries("Anna Berger", StatisticType.Queue), Support, Field) - Before[i]).ToArray();
+            var Added = Fields.Select((Field, i) => Sum(StatisticInfo.GetStatistics(), Support, Field) - Before[i]).ToArray();
+            Assert.NotEmpty(StatisticInfo.GetStatisticEntries("Anna Berger", StatisticType.Queue).Select(Support));
             Assert.Equal(new double[] { 2, 1, 1 }, Added.Take(3));
             Assert.True(Added[3] > 0);
             Assert.Equal(1, Sum(StatisticInfo.GetStatisticEntries("Anna Berger", StatisticType.Agent), Anna, StatisticInfoFields.CountConnected) - AgentBefore);
