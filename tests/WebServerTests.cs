@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using IpPbxSrv;
+using PriviTro.ExternalDevicesInterop;
 using PlugInInterface.Enums;
 using Xunit;
 
@@ -55,12 +56,12 @@ namespace PriviTro.Tests
         }
 
         /// <summary>The page's status code and text, fetched with the user's password.</summary>
-        static (HttpStatusCode Status, string Text) Get(string PathAndQuery, string Password = "anna-201")
+        static (HttpStatusCode Status, string Text) Get(string PathAndQuery, string Password = "anna-201", string User = "Anna Berger")
         {
             var Request = (HttpWebRequest)WebRequest.Create($"http://localhost:{WebServer.Port}{PathAndQuery}");
             Request.UserAgent = "Mozilla/5.0";
             if (Password != null)
-                Request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("Anna Berger:" + Password));
+                Request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(User + ":" + Password));
             try
             {
                 using (var Response = (HttpWebResponse)Request.GetResponse())
@@ -87,6 +88,47 @@ namespace PriviTro.Tests
             Assert.Equal(HttpStatusCode.Unauthorized, Get("/QueueList.html", "wrong").Status);
             Assert.Equal(HttpStatusCode.Unauthorized, Get("/", null).Status);
             Assert.Equal(HttpStatusCode.NotFound, Get("/../schema.sql").Status);
+        }
+
+        [Fact]
+        public void AnAgentLogsOnWithHisPasswordAndTheGroupsAreListedAsJson()
+        {
+            // Ben Carter is in no administrators' group, only an agent of Sales (sorted).
+            Assert.Equal(HttpStatusCode.OK, Get("/", "ben-202", "Ben Carter").Status);
+            Assert.Equal(HttpStatusCode.Unauthorized, Get("/", "wrong", "Ben Carter").Status);
+            var Groups = Get("/Javascripts/JSON/GroupList.json", "ben-202", "Ben Carter").Text;
+            Assert.Contains("\"Name\":\"Sales\"", Groups);
+            Assert.Contains("\"Name\":\"Support\"", Groups);
+        }
+
+        [Fact]
+        public void TheDevicesPageShowsTheDevicesReadBackFromTheirFile()
+        {
+            DeviceInfo.SetDeviceProperties("IFTTT", "Trigger", "http://localhost:9/trigger", "read-back", new Dictionary<string, string> { { "Name", "Read back" } });
+            DeviceInfo.TryGetDeviceByQuery("ID = 'read-back'", out var Device);
+            var (Devices, Key) = (Device.Table, (int)Device["Key"]);
+            var Kept = Devices.Copy();
+            var File = Path.Combine(Application.StartupPath, "Config", "Devices", "Devices.xml");
+            try
+            {
+                // The file as DeviceInfo saves it: without the live objects and the reachability.
+                var Saved = Devices.Copy();
+                foreach (var Column in new[] { "MasterObject", "SlaveObject", "Reachable" })
+                    Saved.Columns.Remove(Column);
+                Saved.WriteXml(File);
+                Devices.Clear();
+                DeviceInfo.Init();
+                var Page = Get("/DevicesList.html");
+                Assert.Equal(HttpStatusCode.OK, Page.Status);
+                Assert.Contains("<td>Read back</td>", Page.Text);
+            }
+            finally
+            {
+                System.IO.File.Delete(File);
+                Devices.Clear();
+                Devices.Merge(Kept);
+                DeviceInfo.DeleteDevice(Key);
+            }
         }
 
         [Fact]

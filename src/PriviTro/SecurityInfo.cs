@@ -155,7 +155,7 @@ namespace PriviTro
                         PossibleMembers = GroupInfo.GetAllAgents();
                     if (Name.Equals(GroupInfo.ViewOnly.Key))
                         PossibleMembers = GroupInfo.GetAllViewers();
-                    foreach (DataRow User in PossibleMembers.SelectMany(Entry => UserInfo.GetUsers(Entry, FilterType.Name).Rows.Cast<DataRow>()))
+                    foreach (DataRow User in PossibleMembers.SelectMany(Entry => UserInfo.GetUsers(Entry, FilterType.User).Rows.Cast<DataRow>()))
                     {
                         if (User["Object"] == DBNull.Value)
                             continue;

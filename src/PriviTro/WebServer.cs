@@ -101,7 +101,14 @@ namespace PriviTro
                 Query["ClientIPAddress"] = Request.RemoteEndPoint?.Address.ToString() ?? string.Empty;
                 Query["ClientUserName"] = Context.User?.Identity.Name ?? string.Empty;
                 Query["IsLocal"] = Request.IsLocal ? "1" : "0";
-                if (SecurityInfo.GlobalAuthenticationEnabled && !SecurityInfo.CheckAccess(Context, Query, ParametersQuery, GroupInfo.SystemAdministrator.Key, GroupInfo.ConferenceAdministrator.Key, GroupInfo.Operators.Key, GroupInfo.Supervisor.Key, GroupInfo.Agent.Key, GroupInfo.ViewOnly.Key))
+                // CheckAccess throws for a user whom a profile refuses, so each profile is asked on
+                // its own and a refusal leaves the next one to decide.
+                bool Allows(string Profile)
+                {
+                    try { return SecurityInfo.CheckAccess(Context, Query, ParametersQuery, Profile); }
+                    catch (UnauthorizedAccessException) { return false; }
+                }
+                if (SecurityInfo.GlobalAuthenticationEnabled && !new[] { GroupInfo.SystemAdministrator.Key, GroupInfo.ConferenceAdministrator.Key, GroupInfo.Operators.Key, GroupInfo.Supervisor.Key, GroupInfo.Agent.Key, GroupInfo.ViewOnly.Key }.Any(Allows))
                     throw new UnauthorizedAccessException();
 
                 if (Path.StartsWith("/UserImage.", StringComparison.OrdinalIgnoreCase))
@@ -111,6 +118,9 @@ namespace PriviTro
                 }
 
                 var File = HtmlFile(Path == "/" ? "/Index.html" : Path);
+                // A request with an Action is answered by the action, whatever its path names.
+                if (Query.ContainsKey("Action") && (File == null || !TemplateExtensions.Contains(System.IO.Path.GetExtension(File), StringComparer.OrdinalIgnoreCase)))
+                    File = HtmlFile("/Actions.html");
                 if (File == null)
                 {
                     Response.StatusCode = 404;

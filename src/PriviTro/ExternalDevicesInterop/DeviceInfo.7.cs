@@ -68,6 +68,9 @@ namespace PriviTro.ExternalDevicesInterop
                 if (File.Exists(Path.Combine(DevicesFolder, "Devices.xml")) && DevicesTable.Rows.Count == 0)
                 {
                     DevicesTable.TryReadXml(Path.Combine(DevicesFolder, "Devices.xml"), "QueueController::DeviceInfo:Init");
+                    // The reachability is not saved; ReadXml under Mono leaves it DBNull.
+                    foreach (DataRow Device in DevicesTable.Rows)
+                        Device["Reachable"] = TriState.NotSet;
                     DevicesTable.Columns["Key"].AutoIncrementSeed = DevicesTable.Rows.Cast<DataRow>().Select(Device => (int)Device["Key"]).DefaultIfEmpty(0).Max() + 1;
                 }
             }
