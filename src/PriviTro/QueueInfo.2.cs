@@ -143,20 +143,20 @@ namespace PriviTro
     /// </summary>
     private static void CountCallState(DataRow Call, string State)
     {
-      string QueueID = (string)GetValue(Call, "QueueID", string.Empty);
-      DateTime StartTime = (DateTime)GetValue(Call, "StartTime", DateTime.Now);
+      string QueueID = (string)Call["QueueID"];
+      DateTime StartTime = (DateTime)Call["StartTime"], Now = DateTime.Now;
       if (StateCounters.TryGetValue(State, out string Counter))
         StatisticInfo.SetStatisticalValue(StatisticType.Queue, QueueID, Counter, StatisticAction.Increment);
       if (State == "Connected")
       {
         using (new Lock(LockQueues, LockType.Writer))
-          SetValue(Call, "ConnectTime", DateTime.Now);
+          SetValue(Call, "ConnectTime", Now);
         StatisticInfo.SetStatisticalValue(StatisticType.Agent, UserInfo.GetUserName((string)Call["ConnectedName"], (string)Call["ConnectedPlugIn"]), StatisticInfoFields.CountConnected, StatisticAction.Increment);
-        StatisticInfo.SetStatisticalValue(StatisticType.Queue, QueueID, StatisticInfoFields.WaitingTime, StatisticAction.Recalculate, StartTime, DateTime.Now);
+        StatisticInfo.SetStatisticalValue(StatisticType.Queue, QueueID, StatisticInfoFields.WaitingTime, StatisticAction.Recalculate, StartTime, Now);
       }
       else if (State == "Disconnected")
       {
-        DateTime EndTime = (DateTime)GetValue(Call, "CDREndDate", DateTime.Now);
+        DateTime EndTime = (DateTime)GetValue(Call, "CDREndDate", Now);
         if (GetValue(Call, "ConnectTime", null) is DateTime ConnectTime)
           StatisticInfo.SetStatisticalValue(StatisticType.Queue, QueueID, StatisticInfoFields.CallingTime, StatisticAction.Recalculate, ConnectTime, EndTime);
         else
