@@ -552,10 +552,11 @@ namespace SharedExtensions
         {
             var ind = source.IndexOf(oldString, comp);
             var found = (ind >= 0);
-            if (found)
+            while (found)
             {
                 source = source.Remove(ind, oldString.Length);
                 source = source.Insert(ind, newString);
+                found = oldString.Length > 0 && (ind = source.IndexOf(oldString, ind + newString.Length, comp)) >= 0;
             }
             return source;
         }
