@@ -89,7 +89,7 @@ namespace Extensions
                 // is serialized as an empty string.
                 return
                     !string.IsNullOrEmpty(FunctionName)
-                        ? string.Format("{0}({1}{2}{1})", FunctionName, ResultType == "Object" ? string.Empty : "'", JSON.ToJSON(value ?? string.Empty))
+                        ? string.Format("{0}({1}{2}{1})", FunctionName, ResultType == "Object" ? string.Empty : "'", ResultType == "Object" ? JSON.ToJSON(value ?? string.Empty) : JSON.ToJSON(value ?? string.Empty).Replace("'", "\\'"))
                         : JSON.ToJSON(value ?? string.Empty);
             }
             catch (NullReferenceException)
