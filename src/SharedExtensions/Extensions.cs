@@ -29,7 +29,7 @@ namespace SharedExtensions
 				return string.Format("{0}", arg);
 			
 			if (!format.StartsWith("c") || !(arg is TimeSpan))
-				return ((IFormattable)arg).ToString(format, provider);
+				return arg is IFormattable ? ((IFormattable)arg).ToString(format, provider) : string.Format("{0}", arg);
 			
 			// "c" alone never shows a dash; "c2" shows one for spans of two or more days.
 			int dCount = format.Length == 1 ? int.MaxValue : int.Parse(format.TrimStart('c'));
