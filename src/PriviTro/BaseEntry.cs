@@ -76,7 +76,6 @@ namespace PriviTro
                 var result = Name.GetHashCode();
                 result = result * 397 ^ Number.GetHashCode();
                 result = result * 397 ^ NumberType.GetHashCode();
-                result = result * 397 ^ StateCheckingMode.GetHashCode();
                 result = result * 397 ^ (RemoteServer != null ? RemoteServer.GetHashCode() : 0);
                 return result;
             }
@@ -107,7 +106,7 @@ namespace PriviTro
                     ((DestinationEntry)this).Destination.DeliveryTimeoutRecalculated = true;
                 }
 
-                if (((DestinationEntry)this).Destination.DestinationSet.DestinationSets != null)
+                if ((((DestinationEntry)this).Destination != null) && (((DestinationEntry)this).Destination.DestinationSet.DestinationSets != null))
                     ((DestinationEntry)this).Destination.DestinationSet.DestinationSets.DeadCallTriggerTimeout =
                         Math.Max(((DestinationEntry)this).Destination.DestinationSet.DestinationSets.DeadCallTriggerTimeout, ((DestinationEntry)this).Destination.DeliveryTimeout + 10);
             }
@@ -122,7 +121,7 @@ namespace PriviTro
                     ((DestinationEntry)this).Destination.DeliveryTimeoutRecalculated = true;
                 }
 
-                if (((DestinationEntry)this).Destination.DestinationSet.DestinationSets != null)
+                if ((((DestinationEntry)this).Destination != null) && (((DestinationEntry)this).Destination.DestinationSet.DestinationSets != null))
                     ((DestinationEntry)this).Destination.DestinationSet.DestinationSets.DeadCallTriggerTimeout =
                         Math.Max(((DestinationEntry)this).Destination.DestinationSet.DestinationSets.DeadCallTriggerTimeout, ((DestinationEntry)this).Destination.DeliveryTimeout + 10);
             }
