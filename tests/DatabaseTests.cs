@@ -85,6 +85,10 @@ namespace PriviTro.Tests
             CallInfo.SetCallProperty(C, "State", "Disconnected");
             Assert.Equal(new[] { "Connected", "Disconnected" }, Rows("SELECT cdrstate FROM cdr WHERE cdrcallid = @p AND cdrtypecdr AND cdroriginationnumber = '123' ORDER BY id", C));
             Assert.Empty(Database.GetCallInfoEntries(C, "Tester", "CallInfo"));
+            // A call first seen when it has ended still gets its end date.
+            var Ended = Guid.NewGuid().ToString("N");
+            CallInfo.SetVirtualCallProperty(Ended, "Agent", "State", "Disconnected", true, null);
+            Assert.Equal(new[] { "Disconnected" }, Rows("SELECT cdrstate FROM cdr WHERE cdrcallid = @p AND cdrenddate IS NOT NULL", Ended));
         }
     }
 }

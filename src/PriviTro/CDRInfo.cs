@@ -317,6 +317,8 @@ namespace PriviTro
             SetCDRPropertyInternal(Table, "CDRTimeStamp", DateTime.Now);
             if (Disconnected)
             {
+              // requery all entries, the row may have been added in this call
+              TryGetCDRTable(PropertyKey, out Entries);
               // update all CDR entries with the latest value, ignore missing columns
               foreach (DataRow Entry in Entries)
               {
