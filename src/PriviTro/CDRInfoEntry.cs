@@ -281,9 +281,17 @@ namespace PriviTro
 
                 if (CallEntry.CallStatus.ToString() != (string)CDRFieldsCollection["CDRState"] && CallEntry.CallStatus.ToString() == "Connected") 
                 {
-                    CDRFieldsCollection["CDRConnectedName"] = CallEntry.DestinationName;
-                    CDRFieldsCollection["CDRConnectedNumber"] = CallEntry.DestinationNumber;
-                    CDRFieldsCollection["CDRConnectDate"] = DateTime.Now;
+                    try
+                    {
+                        CDRLock.EnterWriteLock();
+                        CDRFieldsCollection["CDRConnectedName"] = CallEntry.DestinationName;
+                        CDRFieldsCollection["CDRConnectedNumber"] = CallEntry.DestinationNumber;
+                        CDRFieldsCollection["CDRConnectDate"] = DateTime.Now;
+                    }
+                    finally
+                    {
+                        CDRLock.TryExitWriteLock();
+                    }
                 }
 
                 // Check if the call is disconnected...
@@ -291,7 +299,15 @@ namespace PriviTro
                 if (Disconnected)
                 {
                     // Set before the final row is built so the last row shows Disconnected.
-                    CDRFieldsCollection["CDRState"] = "Disconnected";
+                    try
+                    {
+                        CDRLock.EnterWriteLock();
+                        CDRFieldsCollection["CDRState"] = "Disconnected";
+                    }
+                    finally
+                    {
+                        CDRLock.TryExitWriteLock();
+                    }
 
                     DataRow Row = CDRDataTable.NewRow();
 
@@ -304,9 +320,9 @@ namespace PriviTro
                     CDRDataTable.Rows.Add(Row);
 
                     string PreviousState = "Initialized";
-                    // Unlike the other overload, the first row is measured from now, so its offset
-                    // is negative. Example: a first row at 10:00:00 ending at 10:02:00 gives -120.
-                    DateTime PreviousTimeStamp = DateTime.Now;
+                    // As in the other overload, offsets are seconds since the previous row, with
+                    // the first row at 0.
+                    DateTime PreviousTimeStamp = DateTime.MinValue;
 
                     foreach (DataRow DataRow in CDRDataTable.Rows)
                     {
@@ -315,7 +331,7 @@ namespace PriviTro
                         DataRow["CDRConnectDate"] = CDRFieldsCollection["CDRConnectDate"] ?? DBNull.Value;
                         DataRow["CDREndDate"] = DateTime.Now;
                         DataRow["CDRPreviousState"] = PreviousState;
-                        DataRow["CDRTimeOffset"] = ((DateTime)DataRow["CDRTimeStamp"]).Subtract(PreviousTimeStamp).TotalSeconds;
+                        DataRow["CDRTimeOffset"] = PreviousTimeStamp == DateTime.MinValue ? 0.0 : ((DateTime)DataRow["CDRTimeStamp"]).Subtract(PreviousTimeStamp).TotalSeconds;
 
                         PreviousState = (string)DataRow["CDRState"];
                         PreviousTimeStamp = (DateTime)DataRow["CDRTimeStamp"];
