@@ -420,8 +420,9 @@ namespace PriviTro
 						continue;
 					}
 
-					// If reading or parsing the stored data fails, the settings keep their
-					// defaults and only the name and line keys set below are written back.
+					// If reading the stored data fails, this run is skipped. If parsing it fails,
+					// the settings keep their defaults and only the name and line keys set below
+					// are written back.
 					IpPbxBLOB.UserSettings us = new UserSettings();
 					byte[] dUserBlobData = new byte[0];
 
@@ -432,6 +433,8 @@ namespace PriviTro
 					catch (Exception ex)
 					{
 						Tracing.Controller.TryLogException("QueueController::CDSCache:UpdateUserNameKeys:Error reading user config data", ex);
+
+						continue;
 					}
 
 					try
