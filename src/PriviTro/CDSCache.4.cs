@@ -410,6 +410,15 @@ namespace PriviTro
                                             }
                                             continue;
                                         }
+                                        if (GroupNormal.MembershipEntryCollection.ContainsObjectByPrimaryKey(UserID, GroupNormal.GroupID))
+                                        {
+                                            Tracing.Controller.LogMessage("QueueController::CDSCache:UpdateGroups:Not allowed, member to be logged on is already in logged on group");
+                                            lock (UpdateGroupsExecutionQueue)
+                                            {
+                                                UpdateGroupsExecutionQueue.Dequeue(GroupChangedEvent, RESULT.NotAllowed, true);
+                                            }
+                                            continue;
+                                        }
                                         SWConfigDataClientLib.Proxies.Groups.MembershipEntry NewMembership;
                                         Tracing.Controller.LogString(Level.Message, "QueueController::CDSCache:UpdateGroups:Moving member from logged off to logged on group", GroupChangedEvent.UserName);
                                         // If the user is not in the logged-off group, a new
@@ -619,9 +628,14 @@ namespace PriviTro
                                 ReloadConfiguration();
                                 continue;
                             }
-                            // Any other failure is logged and the request is still dequeued with
-                            // OK below.
+                            // Any other failure is logged and the request is dequeued with
+                            // NotSuccessful.
                             Tracing.Controller.TryLogException("QueueController::CDSCache:UpdateGroups", e);
+                            lock (UpdateGroupsExecutionQueue)
+                            {
+                                UpdateGroupsExecutionQueue.Dequeue(GroupChangedEvent, RESULT.NotSuccessful, true);
+                            }
+                            continue;
                         }
                         lock (UpdateGroupsExecutionQueue)
                         {
