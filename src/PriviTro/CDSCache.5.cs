@@ -64,11 +64,12 @@ namespace PriviTro
                 }
                 else
                 {
-                  // A NotSuccessful result leaves the event at the head, so this loop retries the
-                  // same file once a second until it succeeds. The Set re-arms the outer wait for
-                  // the later pass.
+                  // A NotSuccessful result leaves the event at the head and ends this drain after a
+                  // one-second pause, so the lock is released. The Set re-arms the outer wait, and
+                  // the later pass retries the same file.
                   Thread.Sleep(1000);
                   Globals.UploadFilesThreadEvent.Set();                  
+                  break;
                 }
               }
               else if (FileChangedEventArgs.ChangeType == WatcherChangeTypes.Deleted)
@@ -661,7 +662,7 @@ namespace PriviTro
       {
         Tracing.Controller.TryLogException("QueueController::CDSCache:Replication", Ex);
       }
-      return RESULT.OK;
+      return RESULT.NotOK;
     }
 
     /// <summary>
@@ -803,7 +804,7 @@ namespace PriviTro
       {
         Tracing.Controller.TryLogException("QueueController::CDSCache:Replication", Ex);
       }
-      return RESULT.OK;
+      return RESULT.NotOK;
     }
 
     /// <summary>
