@@ -1179,19 +1179,24 @@ namespace PriviTro
             // at most that long per number.
             serviceRequest.Timeout = 5000;
             serviceRequest.ContentLength = postDataBytes.Length;
-            serviceRequest.GetRequestStream().Write(postDataBytes, 0, postDataBytes.Length);
-            Tracing.Controller.LogObject(Level.Verbose, "QueueController::CachedCalls:ResolveNumbers:Get search result", serviceRequest);
-            var serviceResponse = serviceRequest.GetResponse();
-            Tracing.Controller.LogObject(Level.Verbose, "QueueController::CachedCalls:ResolveNumbers:Get search response", serviceResponse);
-            if (serviceResponse != null)
+            using (var requestStream = serviceRequest.GetRequestStream())
             {
-                // An empty body means no hit, and the name passed in is kept.
-                if (serviceResponse.ContentLength == 0)
+                requestStream.Write(postDataBytes, 0, postDataBytes.Length);
+            }
+            Tracing.Controller.LogObject(Level.Verbose, "QueueController::CachedCalls:ResolveNumbers:Get search result", serviceRequest);
+            using (var serviceResponse = serviceRequest.GetResponse())
+            {
+                Tracing.Controller.LogObject(Level.Verbose, "QueueController::CachedCalls:ResolveNumbers:Get search response", serviceResponse);
+                if (serviceResponse != null)
                 {
-                    Tracing.Controller.LogMessage("QueueController::CachedCalls:ResolveNumbers:No search result found");
-                    return;
+                    // An empty body means no hit, and the name passed in is kept.
+                    if (serviceResponse.ContentLength == 0)
+                    {
+                        Tracing.Controller.LogMessage("QueueController::CachedCalls:ResolveNumbers:No search result found");
+                        return;
+                    }
+                    NumberResolutionEventArgs.Name = (string)serviceResponse.GetResponseStream().ToObject(typeof(string));
                 }
-                NumberResolutionEventArgs.Name = (string)serviceResponse.GetResponseStream().ToObject(typeof(string));
             }
             Tracing.Controller.LogString(Level.Message, "QueueController::CachedCalls:ResolveNumbers:Number search result", NumberResolutionEventArgs.Name);
         }
