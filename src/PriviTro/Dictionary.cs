@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Caching;
+using System.Runtime.Serialization;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -49,6 +50,12 @@ namespace PriviTro
 
         public SerializableDictionary(int capacity, IEqualityComparer<TKey> comparer)
             : base(capacity, comparer)
+        {
+
+        }
+
+        protected SerializableDictionary(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
 
         }
@@ -172,6 +179,12 @@ namespace PriviTro
 
         public DictionaryEx(int capacity, IEqualityComparer<TKey> comparer)
             : base(capacity, comparer)
+        {
+
+        }
+
+        protected DictionaryEx(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
 
         }
