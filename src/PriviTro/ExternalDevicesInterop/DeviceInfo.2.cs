@@ -190,11 +190,12 @@ public static partial class DeviceInfo
                             args["DeviceVendor"] = (string)rWallboard["Vendor"];
                             args["DeviceType"] = "Wallboard-Image";
                             // Only the first image source in the returned page is taken. When
-                            // there is none, the URL is empty and the image request and its later
-                            // replacement work on an empty string.
+                            // there is none, the URL is empty, the image request works on an empty
+                            // string and the later replacement is skipped.
                             args["Url"] = Regex.Match((string)result, @"<img\s[^>]*?src\s*=\s*['\""]([^'\""]+)['\""]").Groups[1].Value;
                             // An image that fails to load is not treated as an error. The page is
                             // still written and the entry still counts as reachable.
+                            Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard", "Images"));
                             if (WebServer.ExecuteWebRequest(args, out html, out object fileContent, out ex, false) == RESULT.OK)
                                 File.WriteAllBytes(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard", "Images", args["ID"] + Path.GetExtension(args["Url"])), (byte[])fileContent);
 
@@ -202,10 +203,8 @@ public static partial class DeviceInfo
 
                             #region Update wallboard files ...
 
-                            // The folders are created just before the page is written. On the
-                            // first run, the image written above can therefore fail when its
-                            // folder does not exist yet, and that failure only surfaces through
-                            // the outer catch.
+                            // The folders are created just before the page is written. The images
+                            // folder is also created before the image above is written.
                             Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard"));
                             Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard", "CSS"));
                             Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard", "Images"));
@@ -217,7 +216,8 @@ public static partial class DeviceInfo
                             // The image URL is replaced by the local copy's relative path, which
                             // keeps the extension of the remote URL, so the link matches the file
                             // written above.
-                            result = ((string)result).Replace(args["Url"], "Images/" + args["ID"] + Path.GetExtension(args["Url"]));
+                            if (!string.IsNullOrEmpty(args["Url"]))
+                                result = ((string)result).Replace(args["Url"], "Images/" + args["ID"] + Path.GetExtension(args["Url"]));
                             File.WriteAllText(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard", args["ID"] + ".htmlx"), (string)result);
                             using (new Lock(LockDevices, LockType.Writer))
                                 SetDevicePropertyInternal(rWallboard, "SlaveObject", $"/QueueController/Options/Wallboard/wallboard.html?mid={Uri.EscapeDataString((string)rDevice["UserName"])}&sid={Uri.EscapeDataString(args["ID"])}");
