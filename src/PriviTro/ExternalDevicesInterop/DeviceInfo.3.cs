@@ -67,13 +67,13 @@ namespace PriviTro.ExternalDevicesInterop
                                 {
                                     SetDevicePropertyInternal(Server, "Reachable", TriState.False);
                                 }
-                                ErrorInfo.AddError("ERR:00215", null, 0, string.Empty, Server);
+                                ErrorInfo.AddError(String.Format("ERR:00215-{0}", (int)Server["Key"]), null, 0, string.Empty, Server);
                                 continue;
                             }
                         }
                         catch (Exception Exception)
                         {
-                            ErrorInfo.AddError("ERR:00215", null, 0, string.Empty, Server);
+                            ErrorInfo.AddError(String.Format("ERR:00215-{0}", (int)Server["Key"]), null, 0, string.Empty, Server);
                             using (new Lock(LockDevices, LockType.Writer))
                             {
                                 SetDevicePropertyInternal(Server, "Reachable", TriState.False);
@@ -129,13 +129,13 @@ namespace PriviTro.ExternalDevicesInterop
                                 {
                                     SetDevicePropertyInternal(Server, "Reachable", TriState.False);
                                 }
-                                ErrorInfo.AddError("ERR:00216", Exception, 0, string.Empty, Server);
+                                ErrorInfo.AddError(String.Format("ERR:00216-{0}", (int)Server["Key"]), Exception, 0, string.Empty, Server);
                                 Tracing.Default.TryLogException("QueueController::DeviceInfo:UpdateExchangeServer:Error initializing new Exchange service", Exception);
                             }
                         }
                         // Only servers with a working client object get their resources refreshed.
-                        // A server whose client failed to build still falls through to the
-                        // Reachable = True step after this block.
+                        // A server whose client failed to build skips this block and is not
+                        // marked reachable after it.
                         if (Server["MasterObject"] is ExchangeService || Server["MasterObject"] is GraphServiceClient)
                         {
                             Tracing.Default.LogMessage("QueueController::DeviceInfo:UpdateExchangeServer:Updating resources for Exchange server with host: {0}", (string)Server["Host"]);
@@ -235,6 +235,7 @@ namespace PriviTro.ExternalDevicesInterop
                                                 {
                                                     // $count=true is set on the users query.
                                                     RequestConfiguration.QueryParameters.Count = true;
+                                                    RequestConfiguration.Headers.Add("ConsistencyLevel", "eventual");
                                                     RequestConfiguration.QueryParameters.Filter = Filter;
                                                 }).GetAwaiter().GetResult();
                                             }
@@ -305,12 +306,20 @@ namespace PriviTro.ExternalDevicesInterop
                                                         // 14 days. Start and end are sent as UTC values in
                                                         // sortable "s" format, for example
                                                         // 2024-01-01T08:00:00, without an offset.
-                                                        Appointments = GraphService.Users[ResourceUsers.Value.First().Id].CalendarView.GetAsync((RequestConfiguration) =>
+                                                        EventCollectionResponse AppointmentsPage = GraphService.Users[ResourceUsers.Value.First().Id].CalendarView.GetAsync((RequestConfiguration) =>
                                                         {
                                                             RequestConfiguration.QueryParameters.Count = true;
                                                             RequestConfiguration.QueryParameters.StartDateTime = DateTime.UtcNow.ToString("s");
                                                             RequestConfiguration.QueryParameters.EndDateTime = DateTime.UtcNow.AddDays(14).ToString("s");
-                                                        }).GetAwaiter().GetResult().Value;
+                                                            RequestConfiguration.QueryParameters.Orderby = new string[] { "start/dateTime" };
+                                                        }).GetAwaiter().GetResult();
+                                                        List<Event> GraphAppointments = new List<Event>(AppointmentsPage.Value ?? new List<Event>());
+                                                        while (!string.IsNullOrEmpty(AppointmentsPage.OdataNextLink))
+                                                        {
+                                                            AppointmentsPage = GraphService.Users[ResourceUsers.Value.First().Id].CalendarView.WithUrl(AppointmentsPage.OdataNextLink).GetAsync().GetAwaiter().GetResult();
+                                                            GraphAppointments.AddRange(AppointmentsPage.Value ?? new List<Event>());
+                                                        }
+                                                        Appointments = GraphAppointments;
                                                     }
                                                     Int32 MatchingAppointments = 0;
                                                     // EWS needs a second call to load body, attendees
@@ -454,10 +463,10 @@ namespace PriviTro.ExternalDevicesInterop
                                                                 Tracing.Default.LogCollection(Level.Verbose, "QueueController::DeviceInfo:UpdateExchangeServer:OptionalAttendees", ((IEnumerable<Microsoft.Graph.Models.Attendee>)AppointmentOptionalAttendees).Select(Entry => Entry.EmailAddress.Name + " " + Entry.EmailAddress.Address).ToList());
                                                                 // Graph matching requires a PIN. The room is then
                                                                 // found through a resource attendee whose address
-                                                                // equals the entry that resolved, or whose name
+                                                                // equals the resolved mailbox address, or whose name
                                                                 // equals the device name, or through the location
                                                                 // containing the device name.
-                                                                if (!string.IsNullOrWhiteSpace(AppointmentPIN) && (((IEnumerable<Microsoft.Graph.Models.Attendee>)AppointmentResourceAttendees).Any(Entry => Entry.EmailAddress.Address.Equals(ResolvableEntry, StringComparison.OrdinalIgnoreCase) || Entry.EmailAddress.Name.Equals((string)Device["Name"], StringComparison.OrdinalIgnoreCase)) || AppointmentLocation.Contains((string)Device["Name"], StringComparison.OrdinalIgnoreCase)))
+                                                                if (!string.IsNullOrWhiteSpace(AppointmentPIN) && (((IEnumerable<Microsoft.Graph.Models.Attendee>)AppointmentResourceAttendees).Any(Entry => Entry.EmailAddress.Address.Equals(ResourceUsers.Value.First().Mail, StringComparison.OrdinalIgnoreCase) || Entry.EmailAddress.Name.Equals((string)Device["Name"], StringComparison.OrdinalIgnoreCase)) || AppointmentLocation.Contains((string)Device["Name"], StringComparison.OrdinalIgnoreCase)))
                                                                     IsMatchingAppointment = true;
                                                             }
                                                             if (IsMatchingAppointment)
@@ -575,9 +584,9 @@ namespace PriviTro.ExternalDevicesInterop
                                                                                         String FilterAddress = ((string)Attendee.EmailAddress.Address)?.Replace("'", "''");
                                                                                         var ResolvedUser = GraphService.Contacts.GetAsync((RequestConfiguration) =>
                                                                                         {
-                                                                                            // The org-contact query uses the same filter fields
-                                                                                            // as the user query.
-                                                                                            RequestConfiguration.QueryParameters.Filter = String.Format("UserPrincipalName eq '{0}' or Mail eq '{1}'", FilterAddress, FilterAddress);
+                                                                                            // The org-contact query filters on Mail only, since
+                                                                                            // org contacts have no UserPrincipalName.
+                                                                                            RequestConfiguration.QueryParameters.Filter = String.Format("Mail eq '{0}'", FilterAddress);
                                                                                         }).GetAwaiter().GetResult();
                                                                                         if (((IEnumerable<Microsoft.Graph.Models.OrgContact>)ResolvedUser.Value).Any())
                                                                                         {
@@ -741,14 +750,17 @@ namespace PriviTro.ExternalDevicesInterop
                                 SetDevicePropertyInternal(Server, "Info", String.Format("{0} {1}", ConferenceRooms.Count, VelvodexResources.InfoResources));
                             }
                         }
-                        // Reachable is set and ERR:00215 and ERR:00216 are cleared once the server
-                        // passes the ping, even if creating its client failed on this pass.
-                        using (new Lock(LockDevices, LockType.Writer))
+                        // ERR:00215 is cleared for this server once it passes the ping. Reachable
+                        // is set and ERR:00216 is cleared only when its client object exists.
+                        ErrorInfo.RemoveError(String.Format("ERR:00215-{0}", (int)Server["Key"]));
+                        if (Server["MasterObject"] is ExchangeService || Server["MasterObject"] is GraphServiceClient)
                         {
-                            SetDevicePropertyInternal(Server, "Reachable", TriState.True);
+                            using (new Lock(LockDevices, LockType.Writer))
+                            {
+                                SetDevicePropertyInternal(Server, "Reachable", TriState.True);
+                            }
+                            ErrorInfo.RemoveError(String.Format("ERR:00216-{0}", (int)Server["Key"]));
                         }
-                        ErrorInfo.RemoveError("ERR:00215");
-                        ErrorInfo.RemoveError("ERR:00216");
                     }
                     // Sweeps every Microsoft resource device still flagged after all servers are
                     // handled. This covers rooms that are no longer managed and servers whose
