@@ -455,7 +455,7 @@ namespace PriviTro.ExternalDevicesInterop
 
                         // Check connection, check if registered within 2 seconds
                         Task<bool> Connected = Client.CheckConnection();
-                        if (!Connected.Wait(2000))
+                        if (!Connected.Wait(2000) || !Connected.Result)
                         {
                             using (new Lock(LockDevices, LockType.Writer, true))
                             {
