@@ -85,9 +85,9 @@ namespace PriviTro.ExternalDevicesInterop
 				// Speed is a percentage, so the clamped range of 25 to 400 becomes a speaking rate
 				// of 0.25 to 4.0; the default of 100 gives 1.0.
 				request.AudioConfig.SpeakingRate = Speed / 100;
-				// VolumeGainDb is Volume / 100, so the clamped range of -10 to 10 reaches the
-				// service as -0.1 to 0.1 dB.
-				request.AudioConfig.VolumeGainDb = Volume / 100; // -96.0 to 16.0
+				// VolumeGainDb is Volume, so the clamped range of -10 to 10 reaches the
+				// service as -10 to 10 dB.
+				request.AudioConfig.VolumeGainDb = Volume; // -96.0 to 16.0
 				request.AudioConfig.Pitch = Pitch;
 				// Audio comes back as 16-bit linear PCM at 16000 Hz whatever the voice's natural
 				// sample rate.
