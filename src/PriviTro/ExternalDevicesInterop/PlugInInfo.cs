@@ -97,7 +97,7 @@ namespace PriviTro.ExternalDevicesInterop
         {
             foreach (KeyValuePair<Guid, PlugInEntry> PlugInEntry in PbxPlugIns)
             {
-                MethodInfo DisposeMethod = PlugInEntry.GetType().GetMethod("Dispose");
+                MethodInfo DisposeMethod = PlugInEntry.Value.GetType().GetMethod("Dispose");
 
                 if (DisposeMethod == null)
                 {
@@ -108,12 +108,12 @@ namespace PriviTro.ExternalDevicesInterop
                     Tracing.Default.LogObject(Level.Message, "QueueController::PlugInInfo:Dispose:Disposing plug-in entry", PlugInEntry);
                 }
 
-                DisposeMethod?.Invoke(PlugInEntry, new object[] { });
+                DisposeMethod?.Invoke(PlugInEntry.Value, new object[] { });
             }
 
             foreach (KeyValuePair<Guid, PlugInEntry> PlugInEntry in StatusPlugIns)
             {
-                MethodInfo DisposeMethod = PlugInEntry.GetType().GetMethod("Dispose");
+                MethodInfo DisposeMethod = PlugInEntry.Value.GetType().GetMethod("Dispose");
 
                 if (DisposeMethod == null)
                 {
@@ -124,7 +124,7 @@ namespace PriviTro.ExternalDevicesInterop
                     Tracing.Default.LogObject(Level.Message, "QueueController::PlugInInfo:Dispose:Disposing plug-in entry", PlugInEntry);
                 }
 
-                DisposeMethod?.Invoke(PlugInEntry, new object[] { });
+                DisposeMethod?.Invoke(PlugInEntry.Value, new object[] { });
             }
 
             // Dispose each distinct PBX once.
