@@ -332,7 +332,8 @@ namespace PriviTro
                                                            ((String)Group["IDSorted"] != "-1") ||
                                                            ((String)Group["IDLogonControl"] != "-1") ||
                                                            ((String)Group["IDSupervisor"] != "-1") ||
-                                                           ((String)Group["IDViewOnly"] != "-1"));
+                                                           ((String)Group["IDViewOnly"] != "-1") ||
+                                                           ((String)Group["IDViewRestricted"] != "-1"));
 
                     // The ID-to-name map is keyed by the converted ID, and the name-to-ID and
                     // name-to-add-on maps are keyed by the filter-specific name.
