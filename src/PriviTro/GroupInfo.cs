@@ -109,7 +109,7 @@ namespace PriviTro
 
                 // Virtual actions call into the plug-in's phone system, so an entry without a
                 // plug-in cannot be carried out and is dropped with NotOK.
-                if (Entry.Action.IsOneOf(GroupAction.SyncCheckVirtual, GroupAction.CreateVirtual, GroupAction.AddVirtual, GroupAction.DeleteVirtual) && (Entry.PlugIn == null))
+                if (Entry.Action.IsOneOf(GroupAction.SyncCheckVirtual, GroupAction.CreateVirtual, GroupAction.AddVirtual, GroupAction.RemoveVirtual, GroupAction.DeleteVirtual) && (Entry.PlugIn == null))
                   {
                   Trace.Tracing.Default.LogMessage("QueueController::GroupInfo:UpdateGroups:Plug-in not yet ready, removing from queue...");
 
@@ -1058,9 +1058,14 @@ namespace PriviTro
                   CDSInfo.ReloadConfiguration();
                   continue;
                   }
-                // Any other exception is only logged. Execution then falls through to the Dequeue
-                // with RESULT.OK, so a failed entry is reported as OK and never retried.
+                // Any other exception is logged and the entry is dequeued with RESULT.NotOK, so a
+                // failed entry is reported as failed and not retried.
                 TracingExtensionMethods.TryLogException(Trace.Tracing.Default, "QueueController::GroupInfo:UpdateGroups", Ex);
+
+                if (IsPriorityUpdate) { UpdatePriorityGroupsExecutionQueue.Dequeue(Entry, PlugInInterface.Enums.RESULT.NotOK, true); }
+                else { UpdateGroupsExecutionQueue.Dequeue(Entry, PlugInInterface.Enums.RESULT.NotOK, true); }
+
+                continue;
                 }
               // This is reached by every entry that did not continue earlier. That includes
               // entries with an action none of the branches handle, which are dequeued as OK
