@@ -118,6 +118,9 @@ namespace PriviTro
               string FilePath = Path.Combine(ReportsPath, "Reports", Description + ".csv/.html");
               string FileNameCsv = Path.Combine(ReportsPath, "Reports", Description + ".csv");
               string FileNameHtml = Path.Combine(ReportsPath, "Reports", Description + ".html");
+              string ReportsFolder = Path.GetFullPath(Path.Combine(ReportsPath, "Reports")) + Path.DirectorySeparatorChar;
+              if (!Path.GetFullPath(FileNameCsv).StartsWith(ReportsFolder, StringComparison.OrdinalIgnoreCase))
+                throw new IOException("Report description is not valid");
               var Html = new HtmlBuilder();
               Html.SetTableName("QueueReport", Query);
               if (File.Exists(FileNameHtml)) {
@@ -138,7 +141,7 @@ namespace PriviTro
                 else {
                   Query[Tagging] = File.ReadAllText(FileNameHtml, Encoding.UTF8);
                   Html.Dispose();
-                  var CachePolicy = new CacheItemPolicy { AbsoluteExpiration = DateTime.MaxValue };
+                  var CachePolicy = new CacheItemPolicy { AbsoluteExpiration = ObjectCache.InfiniteAbsoluteExpiration };
                   CachePolicy.ChangeMonitors.Add((new HostFileChangeMonitor(new List<string> { FileNameHtml })));
                   lock (Globals.ReportsCache)
                     Globals.ReportsCache.Add(Name + Description, new KeyValuePair<string, string>(Query[Tagging], Query["ReportDate"]), CachePolicy);
@@ -178,7 +181,7 @@ namespace PriviTro
                   Html.Render();
                   Query[Tagging] = Html.Html;
                   Html.Dispose();
-                  var CachePolicy = new CacheItemPolicy { AbsoluteExpiration = DateTime.MaxValue };
+                  var CachePolicy = new CacheItemPolicy { AbsoluteExpiration = ObjectCache.InfiniteAbsoluteExpiration };
                   CachePolicy.ChangeMonitors.Add((new HostFileChangeMonitor(new List<string> { FileNameCsv })));
                   lock (Globals.ReportsCache)
                     Globals.ReportsCache.Add(Name + Description, new KeyValuePair<string, string>(Html.Html, Query["ReportDate"]), CachePolicy);
