@@ -233,9 +233,9 @@ namespace PriviTro
                         else { HtmlBuilder.AddTableText(Language.HeaderID, QueueColorSet, string.Empty, string.Empty, Language.StringCallback, string.Empty, string.Empty, string.Empty, 3); }
                         // QueueCallsLink is attribute-encoded once. The ID and name are
                         // data-escaped into the query string, and the visible name is
-                        // HTML-encoded. Only the states Open and Pause add a Name cell.
+                        // HTML-encoded. Only the states Open and Paused add a Name cell.
                         if(QueueState == "Open") { HtmlBuilder.AddTableText(Language.HeaderName, QueueColorSet, string.Empty, string.Empty, $"<a href=\"{QueueCallsLink}?QueueID={Uri.EscapeDataString(QueueQueueID)}&QueueName={Uri.EscapeDataString(QueueQueueName)}\">{QueueQueueNameHtml}</a>", string.Empty, string.Empty, string.Empty, 0); }
-                        else if(QueueState == "Pause") { HtmlBuilder.AddTableText(Language.HeaderName, QueueColorSet, string.Empty, string.Empty, $"<a href=\"{QueueCallsLink}?QueueID={Uri.EscapeDataString(QueueQueueID)}&QueueName={Uri.EscapeDataString(QueueQueueName)}\">{QueueQueueNameHtml} ({Language.StatusQueuePaused})</a>", string.Empty, string.Empty, string.Empty, 0); }
+                        else if(QueueState == "Paused") { HtmlBuilder.AddTableText(Language.HeaderName, QueueColorSet, string.Empty, string.Empty, $"<a href=\"{QueueCallsLink}?QueueID={Uri.EscapeDataString(QueueQueueID)}&QueueName={Uri.EscapeDataString(QueueQueueName)}\">{QueueQueueNameHtml} ({Language.StatusQueuePaused})</a>", string.Empty, string.Empty, string.Empty, 0); }
                         // Callback queues have no numbers. The empty cell keeps the row aligned
                         // with the Numbers header.
                         HtmlBuilder.AddTableText(Language.HeaderNumbers, QueueColorSet, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, 0);
@@ -262,7 +262,7 @@ namespace PriviTro
                         if(QueueIsInvalid) { HtmlBuilder.AddTableText(Language.HeaderID, QueueColorSet, string.Empty, string.Empty, Language.StringInvalid, string.Empty, string.Empty, string.Empty, 3); }
                         else { HtmlBuilder.AddTableText(Language.HeaderID, QueueColorSet, string.Empty, string.Empty, Language.StringCallback, string.Empty, string.Empty, string.Empty, 3); }
                         if(QueueState == "Open") { HtmlBuilder.AddTableText(Language.HeaderName, QueueColorSet, string.Empty, string.Empty, $"<a href=\"{QueueCallsLink}?QueueID={Uri.EscapeDataString(QueueQueueID)}&QueueName={Uri.EscapeDataString(QueueQueueName)}\">{QueueQueueNameHtml}</a>", string.Empty, string.Empty, string.Empty, 0); }
-                        else if(QueueState == "Pause") { HtmlBuilder.AddTableText(Language.HeaderName, QueueColorSet, string.Empty, string.Empty, $"<a href=\"{QueueCallsLink}?QueueID={Uri.EscapeDataString(QueueQueueID)}&QueueName={Uri.EscapeDataString(QueueQueueName)}\">{QueueQueueNameHtml} ({Language.StatusQueuePaused})</a>", string.Empty, string.Empty, string.Empty, 0); }
+                        else if(QueueState == "Paused") { HtmlBuilder.AddTableText(Language.HeaderName, QueueColorSet, string.Empty, string.Empty, $"<a href=\"{QueueCallsLink}?QueueID={Uri.EscapeDataString(QueueQueueID)}&QueueName={Uri.EscapeDataString(QueueQueueName)}\">{QueueQueueNameHtml} ({Language.StatusQueuePaused})</a>", string.Empty, string.Empty, string.Empty, 0); }
                         // Campaign queues show no numbers. Unlike regular queues, the size here is
                         // not checked for int.MaxValue before the count/size form is used.
                         HtmlBuilder.AddTableText(Language.HeaderNumbers, QueueColorSet, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, 0);
