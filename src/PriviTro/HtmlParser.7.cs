@@ -27,10 +27,10 @@ namespace PriviTro
             try
             {
                 Trace.Tracing.HtmlParser.LogDictionary(Level.Verbose, "QueueController::HtmlParser:PersistentProperty:Query", Query);
-                // RemoveEmptyEntries drops empty segments, so later fields shift left. For
-                // example, "G::K" yields Group "G" and Key "K" rather than an empty Key. Any
-                // segment that is absent becomes String.Empty.
-                var SplitValues = SingleMatch.Groups["Filter"].Value.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+                // Empty segments are kept, so every field stays at its position. For example,
+                // "G::K" yields Group "G", an empty Key and AssociatedGroup "K". Any segment that
+                // is absent or empty becomes String.Empty.
+                var SplitValues = SingleMatch.Groups["Filter"].Value.Split(new char[] { ':' }, StringSplitOptions.None);
                 var Group = SplitValues.Length > 0 ? SplitValues[0] : String.Empty;
                 var Key = SplitValues.Length > 1 ? SplitValues[1] : String.Empty;
                 var AssociatedGroup = SplitValues.Length > 2 ? SplitValues[2] : String.Empty;
