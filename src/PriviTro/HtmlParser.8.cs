@@ -78,7 +78,7 @@ namespace PriviTro
                         if (!htmlBuilder.RenderTableHeader(Query, Tagging, true))
                             return;
 
-                        htmlBuilder.AddTableText("Summary", string.Empty, string.Empty, string.Empty, Description);
+                        htmlBuilder.AddTableText("Summary", string.Empty, string.Empty, string.Empty, WebUtility.HtmlEncode(Description));
 
                         htmlBuilder.RenderTableBodyLine();
                         htmlBuilder.Render();
