@@ -548,7 +548,7 @@ namespace PriviTro
                 Trace.Tracing.HtmlParser.LogDictionary(Level.Verbose, "QueueController::HtmlParser:LanguagesList:Query", Query);
 
                 GoogleTranslateLanguages Languages; DataRow DeviceRow;
-                if (DeviceInfo.TryGetDeviceByVendorAndType("Google", "Translation-Service", string.Empty, string.Empty, string.Empty, out DeviceRow, true) && !DeviceRow.IsOneOf(null, DBNull.Value)) Languages = (GoogleTranslateLanguages)DeviceRow["MasterObject"];
+                if (DeviceInfo.TryGetDeviceByVendorAndType("Google", "Translation-Service", string.Empty, string.Empty, string.Empty, out DeviceRow, true) && !DeviceRow.IsOneOf(null, DBNull.Value) && !DeviceRow["MasterObject"].IsOneOf(null, DBNull.Value)) Languages = (GoogleTranslateLanguages)DeviceRow["MasterObject"];
                 else Languages = null;
                 Query[Tagging] = Languages.IsOneOf(null, DBNull.Value) ? new List<GoogleLanguage>().ToJSON(Query["Callback"], Query["ResultType"]) : Languages.ToJSON(Query["Callback"], Query["ResultType"]);
             }
