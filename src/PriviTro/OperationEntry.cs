@@ -14,7 +14,10 @@ namespace PriviTro
         // copy constructor
         public OperationEntry(OperationEntry destinationEntry)
             : base(destinationEntry)
-        { }
+        {
+            Operations = destinationEntry.Operations;
+            Operator = destinationEntry.Operator;
+        }
 
         #endregion
 
