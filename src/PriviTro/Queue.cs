@@ -195,12 +195,17 @@ namespace PriviTro
         }
 
         /// <summary>
-        /// Unlike the concurrent version, this always removes the head, even on Timeout, ignores
-        /// setNotifier and signals no one. Queue.Dequeue throws when the queue is empty.
+        /// Unlike the concurrent version, this always removes the head, even on Timeout.
+        /// Queue.Dequeue throws when the queue is empty.
         /// </summary>
         public void Dequeue(DatabaseEventArgs item, RESULT result, bool setNotifier = true)
         {
             item.Result = result;
+
+            item.DataReader?.Parameters.Clear();
+            item.DataWriter?.Parameters.Clear();
+
+            if (setNotifier) item.Notifier?.TrySet(string.Empty);
 
             base.Dequeue();
         }
