@@ -98,6 +98,10 @@ namespace PriviTro.Tests
             var Mail = Directory.GetFiles(Mails, "*.eml").Select(File.ReadAllText).Single(Text => Text.Contains("Voicemail from " + Caller));
             Assert.Contains("support@example.com", Mail);
             Assert.Contains("attachment; filename=Call", Mail);
+            // Without a voicemail file of its own, the selection leads to the queue's voicemail,
+            // which mails that the call was not connected.
+            Call("301", 9, "1", "ForwardingDestination", "204", "SelectionBeforeFirstConnect", "1", "SelectionVoicemailFile", "");
+            Assert.Contains(Directory.GetFiles(Mails, "*.eml").Select(File.ReadAllText), Text => Text.Contains($"Call from {Caller} to queue Support not connected"));
         }
 
         [Fact]

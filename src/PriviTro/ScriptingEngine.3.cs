@@ -161,7 +161,6 @@ namespace PriviTro
                 else
                 {
                     NextAction = Action.DefaultVoicemail;
-                    NextAction = Action.Clear;
 
                     if (CheckSituationAndSendMail(true, MailNotifications.None, null))
                         NextAction = Action.Clear;
