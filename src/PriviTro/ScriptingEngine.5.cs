@@ -1109,24 +1109,24 @@ namespace PriviTro
                                 DestinationSet.AddBase(CurrentDestination);
                                 CurrentDestination.AddBase(DestinationEntry);
 
-                                if (UserInfo.TryGetUserNumberFromUserName(AgentName, out string InternalNumber, out string AlternativeNumber, AgentPlugIn))
+                                if (UserInfo.TryGetUserNumberFromUserName(Entry.Item1, out string InternalNumber, out string AlternativeNumber, Entry.Item3))
                                 {
-                                    CurrentDestination.InternalNumber = NumberInfo.GetBaseNumber(InternalNumber, AgentPlugIn);
-                                    CurrentDestination.AlternativeNumber = NumberInfo.GetBaseNumber(AlternativeNumber, AgentPlugIn);
-                                    CurrentDestination.DialedNumber = DestinationSets.RecordingMode == RecordingModes.Recording ? NumberInfo.GetBaseNumber(InternalNumber, AgentPlugIn) : NumberInfo.GetBaseNumber(AlternativeNumber, AgentPlugIn);
+                                    CurrentDestination.InternalNumber = NumberInfo.GetBaseNumber(InternalNumber, Entry.Item3);
+                                    CurrentDestination.AlternativeNumber = NumberInfo.GetBaseNumber(AlternativeNumber, Entry.Item3);
+                                    CurrentDestination.DialedNumber = DestinationSets.RecordingMode == RecordingModes.Recording ? NumberInfo.GetBaseNumber(InternalNumber, Entry.Item3) : NumberInfo.GetBaseNumber(AlternativeNumber, Entry.Item3);
                                     // Now for caller in DestinationEntry too (instead of Resolve())
-                                    DestinationEntry.InternalNumber = NumberInfo.GetBaseNumber(InternalNumber, AgentPlugIn);
-                                    DestinationEntry.AlternativeNumber = NumberInfo.GetBaseNumber(AlternativeNumber, AgentPlugIn);
-                                    DestinationEntry.DialedNumber = DestinationSets.RecordingMode == RecordingModes.Recording ? NumberInfo.GetBaseNumber(InternalNumber, AgentPlugIn) : NumberInfo.GetBaseNumber(AlternativeNumber, AgentPlugIn);
+                                    DestinationEntry.InternalNumber = NumberInfo.GetBaseNumber(InternalNumber, Entry.Item3);
+                                    DestinationEntry.AlternativeNumber = NumberInfo.GetBaseNumber(AlternativeNumber, Entry.Item3);
+                                    DestinationEntry.DialedNumber = DestinationSets.RecordingMode == RecordingModes.Recording ? NumberInfo.GetBaseNumber(InternalNumber, Entry.Item3) : NumberInfo.GetBaseNumber(AlternativeNumber, Entry.Item3);
                                 }
-                                else if (GroupInfo.TryGetGroupNumberFromGroupName(AgentName, out InternalNumber, out AlternativeNumber, AgentPlugIn))
+                                else if (GroupInfo.TryGetGroupNumberFromGroupName(Entry.Item1, out InternalNumber, out AlternativeNumber, Entry.Item3))
                                 {
-                                    CurrentDestination.InternalNumber = NumberInfo.GetBaseNumber(InternalNumber, AgentPlugIn);
-                                    CurrentDestination.AlternativeNumber = NumberInfo.GetBaseNumber(AlternativeNumber, AgentPlugIn);
-                                    CurrentDestination.DialedNumber = DestinationSets.RecordingMode == RecordingModes.Recording ? NumberInfo.GetBaseNumber(InternalNumber, AgentPlugIn) : NumberInfo.GetBaseNumber(AlternativeNumber, AgentPlugIn);
-                                    DestinationEntry.InternalNumber = NumberInfo.GetBaseNumber(InternalNumber, AgentPlugIn);
-                                    DestinationEntry.AlternativeNumber = NumberInfo.GetBaseNumber(AlternativeNumber, AgentPlugIn);
-                                    DestinationEntry.DialedNumber = DestinationSets.RecordingMode == RecordingModes.Recording ? NumberInfo.GetBaseNumber(InternalNumber, AgentPlugIn) : NumberInfo.GetBaseNumber(AlternativeNumber, AgentPlugIn);
+                                    CurrentDestination.InternalNumber = NumberInfo.GetBaseNumber(InternalNumber, Entry.Item3);
+                                    CurrentDestination.AlternativeNumber = NumberInfo.GetBaseNumber(AlternativeNumber, Entry.Item3);
+                                    CurrentDestination.DialedNumber = DestinationSets.RecordingMode == RecordingModes.Recording ? NumberInfo.GetBaseNumber(InternalNumber, Entry.Item3) : NumberInfo.GetBaseNumber(AlternativeNumber, Entry.Item3);
+                                    DestinationEntry.InternalNumber = NumberInfo.GetBaseNumber(InternalNumber, Entry.Item3);
+                                    DestinationEntry.AlternativeNumber = NumberInfo.GetBaseNumber(AlternativeNumber, Entry.Item3);
+                                    DestinationEntry.DialedNumber = DestinationSets.RecordingMode == RecordingModes.Recording ? NumberInfo.GetBaseNumber(InternalNumber, Entry.Item3) : NumberInfo.GetBaseNumber(AlternativeNumber, Entry.Item3);
                                 }
 
                                 // Handle destination
