@@ -67,7 +67,7 @@ namespace PriviTro
             do
             {
                 Trace.Tracing.Default.EnterThreadEx(Level.Message, "QueueController::SecurityInfo:UpdateProfiles");
-                if (!CDSInfo.IsInitialized)
+                while (!CDSInfo.IsInitialized)
                 {
                     Trace.Tracing.Default.LogMessage("QueueController::SecurityInfo:UpdateProfiles:Velvodex lib manager not initialized, waiting...");
                     Thread.Sleep(1000);
@@ -204,7 +204,7 @@ namespace PriviTro
         {
             try
             {
-                return Profiles.Any(Profile => CheckAccessInternal(null, Request, Profile.ToString()));
+                return CheckAnyProfile(Profiles, Profile => CheckAccessInternal(null, Request, Profile));
             }
             catch (Exception)
             {
@@ -214,7 +214,27 @@ namespace PriviTro
 
         public static bool CheckAccess(HttpListenerContext Context, Dictionary<string, string> Query, Dictionary<string, string> ParametersQuery, params object[] Profiles)
         {
-            return Profiles.Any(Profile => CheckAccessInternal(Context, null, Profile.ToString(), Query, ParametersQuery));
+            return CheckAnyProfile(Profiles, Profile => CheckAccessInternal(Context, null, Profile, Query, ParametersQuery));
+        }
+
+        private static bool CheckAnyProfile(object[] ProfileList, Func<string, bool> Check)
+        {
+            UnauthorizedAccessException Denied = null;
+            foreach (object Entry in ProfileList)
+            {
+                try
+                {
+                    if (Check(Entry.ToString()))
+                        return true;
+                }
+                catch (UnauthorizedAccessException Ex)
+                {
+                    Denied = Ex;
+                }
+            }
+            if (Denied != null)
+                throw Denied;
+            return false;
         }
         private static bool CheckAccessInternal(HttpListenerContext Context, HttpListenerRequest Request, string ProfileName, Dictionary<string, string> Query = null, Dictionary<string, string> ParametersQuery = null)
         {
