@@ -154,6 +154,7 @@ namespace PriviTro.Tests
             Assert.Equal(62, Call("301", 9, "1", "ForwardingDestination", "204", "SelectionBeforeFirstConnect", "1").ReturnValue);
             var Added = Fields.Select((Field, i) => Sum(StatisticInfo.GetStatistics(), Support, Field) - Before[i]).ToArray();
             Assert.NotEmpty(StatisticInfo.GetStatisticEntries("Anna Berger", StatisticType.Queue).Select(Support));
+            Assert.Empty(StatisticInfo.GetStatisticEntries("Anna", StatisticType.Queue).Select(Support));
             Assert.Equal(new double[] { 2, 1, 1 }, Added.Take(3));
             Assert.True(Added[3] > 0);
             Assert.Equal(1, Sum(StatisticInfo.GetStatisticEntries("Anna Berger", StatisticType.Agent), Anna, StatisticInfoFields.CountConnected) - AgentBefore);

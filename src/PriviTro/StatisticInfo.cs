@@ -189,8 +189,8 @@ namespace PriviTro
 
                         if (QueueStatisticRow["IntervalInMs"] == DBNull.Value || !(QueueStatisticRow["IntervalInMs"] is double))
                             QueueStatisticRow["IntervalInMs"] = 0;
-                        // Values that are not boxed as int fall back to the day interval.
-                        if (QueueStatisticRow["IntervalType"] == DBNull.Value || !(QueueStatisticRow["IntervalType"] is int))
+                        // Values that are not of the interval enum type fall back to the day interval.
+                        if (QueueStatisticRow["IntervalType"] == DBNull.Value || !(QueueStatisticRow["IntervalType"] is StatisticInterval))
                             QueueStatisticRow["IntervalType"] = StatisticInterval.Day;
 
                         if (QueueStatisticRow["CountCalls"] == DBNull.Value || !(QueueStatisticRow["CountCalls"] is int))
@@ -429,7 +429,7 @@ namespace PriviTro
             // Check if statistics are queue or agent statistics
             if (Type == StatisticType.Queue)
                 // Select all queue statistic entries the user is assigned to
-                return GetStatistics("AssignedUsersAsString LIKE '%" + EscapedUserName + "%'", string.Empty, "ID ASC, IntervalType ASC, IntervalInMs ASC");
+                return GetStatistics("AssignedUsersAsString = '" + EscapedUserName + "' OR AssignedUsersAsString LIKE '" + EscapedUserName + "|%' OR AssignedUsersAsString LIKE '%|" + EscapedUserName + "' OR AssignedUsersAsString LIKE '%|" + EscapedUserName + "|%'", string.Empty, "ID ASC, IntervalType ASC, IntervalInMs ASC");
             else if (Type == StatisticType.Agent)
                 // Select all agent statistic entries of the user
                 return GetStatistics("Name = '" + EscapedUserName + "'", string.Empty, "Name ASC, IntervalType ASC, IntervalInMs ASC");
