@@ -117,7 +117,14 @@ namespace PriviTro.TelephonyInterop
                         Trace.Tracing.Default.TryLogException("QueueController::ExternalTelephonyInfo:LoadPlugIns:Error loading plug-in", Exception);
                         // Each file's failure is also written to the Windows event log, and the
                         // loop moves on so one bad plug-in does not stop the others from loading.
-                        System.Diagnostics.EventLog.WriteEntry(Application.ProductName, Exception.RemoveExceptionPath(), System.Diagnostics.EventLogEntryType.Error, 0);
+                        try
+                        {
+                            System.Diagnostics.EventLog.WriteEntry(Application.ProductName, Exception.RemoveExceptionPath(), System.Diagnostics.EventLogEntryType.Error, 0);
+                        }
+                        catch (Exception EventLogException)
+                        {
+                            Trace.Tracing.Default.TryLogException("QueueController::ExternalTelephonyInfo:LoadPlugIns:Error writing event log entry", EventLogException);
+                        }
                     }
                 }
             }
