@@ -232,10 +232,23 @@ namespace Trace
             try
             {
                 // CreateSubKey opens an existing key or creates a new one. The OpenSubKey calls
-                // are tried only if it returns null, first for write access and then read-only.
-                RegistryKey vRegistry = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\valdaNo\Call Queue Controller for SwyxWare\Tracing")
-                    ?? Registry.LocalMachine.OpenSubKey(@"SOFTWARE\valdaNo\Call Queue Controller for SwyxWare\Tracing", true)
-                    ?? Registry.LocalMachine.OpenSubKey(@"SOFTWARE\valdaNo\Call Queue Controller for SwyxWare\Tracing");
+                // are tried only if it returns null or is denied, first for write access and then
+                // read-only.
+                RegistryKey vRegistry;
+                try
+                {
+                    vRegistry = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\valdaNo\Call Queue Controller for SwyxWare\Tracing")
+                        ?? Registry.LocalMachine.OpenSubKey(@"SOFTWARE\valdaNo\Call Queue Controller for SwyxWare\Tracing", true);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    vRegistry = null;
+                }
+                catch (System.Security.SecurityException)
+                {
+                    vRegistry = null;
+                }
+                vRegistry = vRegistry ?? Registry.LocalMachine.OpenSubKey(@"SOFTWARE\valdaNo\Call Queue Controller for SwyxWare\Tracing");
                 if (vRegistry != null)
                 {
                     vTracingController = vRegistry.GetValue("QueueController", "1").ToString();
@@ -289,15 +302,24 @@ namespace Trace
                     // including defaults filled in above.
                     if (vRegistry != null)
                     {
-                        vRegistry.SetValue("QueueController", TracingController, RegistryValueKind.DWord);
-                        vRegistry.SetValue("QueueWebserver", TracingWebserver, RegistryValueKind.DWord);
-                        vRegistry.SetValue("QueueScripting", TracingScripting, RegistryValueKind.DWord);
-                        vRegistry.SetValue("QueueScriptingEngine", TracingScriptingEngine, RegistryValueKind.DWord);
-                        vRegistry.SetValue("QueueCallbackEngine", TracingCallbackEngine, RegistryValueKind.DWord);
-                        vRegistry.SetValue("LogPipe", TracingPipe, RegistryValueKind.DWord);
-                        vRegistry.SetValue("LogFile", TracingFile, RegistryValueKind.DWord);
-                        vRegistry.SetValue("LogLevel", TracingLevel, RegistryValueKind.DWord);
-                        vRegistry.SetValue("LogPath", TracingPath, RegistryValueKind.String);
+                        try
+                        {
+                            vRegistry.SetValue("QueueController", TracingController, RegistryValueKind.DWord);
+                            vRegistry.SetValue("QueueWebserver", TracingWebserver, RegistryValueKind.DWord);
+                            vRegistry.SetValue("QueueScripting", TracingScripting, RegistryValueKind.DWord);
+                            vRegistry.SetValue("QueueScriptingEngine", TracingScriptingEngine, RegistryValueKind.DWord);
+                            vRegistry.SetValue("QueueCallbackEngine", TracingCallbackEngine, RegistryValueKind.DWord);
+                            vRegistry.SetValue("LogPipe", TracingPipe, RegistryValueKind.DWord);
+                            vRegistry.SetValue("LogFile", TracingFile, RegistryValueKind.DWord);
+                            vRegistry.SetValue("LogLevel", TracingLevel, RegistryValueKind.DWord);
+                            vRegistry.SetValue("LogPath", TracingPath, RegistryValueKind.String);
+                        }
+                        catch (UnauthorizedAccessException)
+                        {
+                        }
+                        catch (System.Security.SecurityException)
+                        {
+                        }
                     }
 
                     // A value outside "0" to "6" matches no case and keeps the level already set.
