@@ -167,10 +167,10 @@ namespace PriviTro
                 case "ResultingCallType":
                     {
                         // The event is built before the new value is stored, so its CallType
-                        // carries the previous call type.
+                        // is taken from the new value.
                         if ((CallType)User["ResultingCallType"] != (CallType)PropertyValue)
                         {
-                            var Args = new DeviceStatusEventArgs { EventType = EventType.User, UserName = (string)User["Name"], UserID = (string)User["ID"], CallType = (CallType)User["ResultingCallType"], PostProcessingCause = (PostProcessingCause)User["PostProcessingCause"] };
+                            var Args = new DeviceStatusEventArgs { EventType = EventType.User, UserName = (string)User["Name"], UserID = (string)User["ID"], CallType = (CallType)PropertyValue, PostProcessingCause = (PostProcessingCause)User["PostProcessingCause"] };
                             Args.UserState = UserInfo.GetResultingState((string)User["VirtualName"], out var StatusPlugIn, false);
                             Args.Color = !PlugInEntry.IsNullOrDefault(StatusPlugIn) ? StatusPlugIn.HueColor : string.Empty;
                             ExternalDevicesInterop.DeviceInfo.Devices_StatusEntryAdded(Args);
@@ -629,6 +629,8 @@ namespace PriviTro
                         if (!PlugInEntry.IsNullOrDefault(PlugIn) && PlugIn.Type == PlugInType.Status)
                         {
                             UserInfo.TryGetUser((string)User["VirtualName"], out User);
+                            if (User is null)
+                                break;
                             Trace.Tracing.Default.LogString(Gurock.SmartInspect.Level.Message, "QueueController::UserInfo:SetUserPropertyInternal:Upload avatar for user", (string)User["Name"]);
                             string ImageName = (string)User["VirtualName"] + ".jpg";
                             byte[] bytes = (byte[])PropertyValue ?? new byte[0];
