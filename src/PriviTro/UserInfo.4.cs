@@ -326,6 +326,8 @@ namespace PriviTro
 				{
 					CallInfo.SetVirtualCallProperty($"{PlugIn.Identifier}-{VirtualName}", VirtualName, "IsActive", true, true, PlugIn);
 				}
+
+				Error = RESULT.OK;
 			}
 			catch (Exception ex)
 			{
