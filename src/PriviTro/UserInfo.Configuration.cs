@@ -407,10 +407,10 @@ namespace PriviTro
 
         public static string GetUserBaseName(string UserName, PlugInInterface.Definitions.PlugInEntry PlugIn = null)
         {
-            // With no plug-in, any "_{GUID}" suffix is stripped along with everything before it.
+            // With no plug-in, any "_{GUID}" suffix is stripped and the name before it is kept.
             // With a plug-in, only that plug-in's own "_{GUID}" suffix is removed. For example,
             // "Anna_{…}" with a matching plug-in becomes "Anna".
-            return PlugInInterface.Definitions.PlugInEntry.IsNullOrDefault(PlugIn) ? System.Text.RegularExpressions.Regex.Replace(UserName, ".*_{\\b[A-F0-9]{8}(?:-[A-F0-9]{4}){3}-[A-F0-9]{12}\\b}", string.Empty, System.Text.RegularExpressions.RegexOptions.IgnoreCase) : UserName.Replace("_" + PlugIn?.Identifier.ToString("B"), string.Empty);
+            return PlugInInterface.Definitions.PlugInEntry.IsNullOrDefault(PlugIn) ? System.Text.RegularExpressions.Regex.Replace(UserName, "_{\\b[A-F0-9]{8}(?:-[A-F0-9]{4}){3}-[A-F0-9]{12}\\b}", string.Empty, System.Text.RegularExpressions.RegexOptions.IgnoreCase) : UserName.Replace("_" + PlugIn?.Identifier.ToString("B"), string.Empty);
         }
 
         public static string GetUserName(string VirtualName, PlugInInterface.Definitions.PlugInEntry PlugIn = null)
