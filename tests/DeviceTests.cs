@@ -162,6 +162,7 @@ namespace PriviTro.Tests
             DeviceInfo.TryGetDeviceByQuery($"Token = '{Token}'", out var Device);
             DeviceInfo.DeleteDevice((int)Device["Key"]);
             Assert.False(PlugInInfo.PbxPlugIns.ContainsKey(Token));
+            Assert.False(UserInfo.ContainsUserName("Frida Gerber", PlugIn));
         }
 
         static void ManageRoom(string Number, string Name, string SMTPAddress)

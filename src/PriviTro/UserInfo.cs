@@ -247,9 +247,9 @@ namespace PriviTro
                     {
                     // Each add-on user is deleted while this method holds the writer lock, so
                     // DeleteUser is called with Lock false to avoid taking the lock twice. The
-                    // add-on is not passed on, so those deletes look up and key by the plain name.
+                    // virtual name and add-on are passed on, as the user was added with them.
                     foreach (var UserRow in UserInfo.UsersTable.Select (String.Format ("VirtualIdentifier = '{0}'", PlugIn.Identifier)))
-                        UserInfo.DeleteUser ((String)UserRow["Name"], false /* To avoid deadlock */);
+                        UserInfo.DeleteUser ((String)UserRow["VirtualName"], false /* To avoid deadlock */, PlugIn);
 
                     Tracing.Default.LogDataTable(Level.Message, "QueueController::UserInfo:RemovePlugIn:Users", UserInfo.UsersTable);
 
