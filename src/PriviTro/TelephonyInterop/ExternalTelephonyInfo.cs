@@ -215,7 +215,7 @@ namespace PriviTro.TelephonyInterop
         {
             foreach (KeyValuePair<Guid, PlugInEntry> KeyValuePair in PlugIns)
             {
-                MethodInfo DisposeMethod = KeyValuePair.GetType().GetMethod("Dispose");
+                MethodInfo DisposeMethod = KeyValuePair.Value.GetType().GetMethod("Dispose");
                 if (DisposeMethod == null)
                 {
                     Trace.Tracing.Default.LogObject(SmartInspect.Level.Message, "QueueController::ExternalTelephonyInfo:Dispose:No disposing method found in plug-in in entry", KeyValuePair);
@@ -225,7 +225,7 @@ namespace PriviTro.TelephonyInterop
                     Trace.Tracing.Default.LogObject(SmartInspect.Level.Message, "QueueController::ExternalTelephonyInfo:Dispose:Disposing plug-in entry", KeyValuePair);
                 }
 
-                DisposeMethod?.Invoke(KeyValuePair, new object[] { });
+                DisposeMethod?.Invoke(KeyValuePair.Value, new object[] { });
             }
 
             // Several entries can share one Pbx, so grouping by Pbx makes sure each is disposed
