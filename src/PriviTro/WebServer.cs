@@ -101,14 +101,7 @@ namespace PriviTro
                 Query["ClientIPAddress"] = Request.RemoteEndPoint?.Address.ToString() ?? string.Empty;
                 Query["ClientUserName"] = Context.User?.Identity.Name ?? string.Empty;
                 Query["IsLocal"] = Request.IsLocal ? "1" : "0";
-                // CheckAccess throws for a user whom a profile refuses, so each profile is asked on
-                // its own and a refusal leaves the next one to decide.
-                bool Allows(string Profile)
-                {
-                    try { return SecurityInfo.CheckAccess(Context, Query, ParametersQuery, Profile); }
-                    catch (UnauthorizedAccessException) { return false; }
-                }
-                if (SecurityInfo.GlobalAuthenticationEnabled && !new[] { GroupInfo.SystemAdministrator.Key, GroupInfo.ConferenceAdministrator.Key, GroupInfo.Operators.Key, GroupInfo.Supervisor.Key, GroupInfo.Agent.Key, GroupInfo.ViewOnly.Key }.Any(Allows))
+                if (SecurityInfo.GlobalAuthenticationEnabled && !SecurityInfo.CheckAccess(Context, Query, ParametersQuery, GroupInfo.SystemAdministrator.Key, GroupInfo.ConferenceAdministrator.Key, GroupInfo.Operators.Key, GroupInfo.Supervisor.Key, GroupInfo.Agent.Key, GroupInfo.ViewOnly.Key))
                     throw new UnauthorizedAccessException();
 
                 if (Path.StartsWith("/UserImage.", StringComparison.OrdinalIgnoreCase))
