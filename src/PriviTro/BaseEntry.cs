@@ -131,15 +131,15 @@ namespace PriviTro
             ///////////////////////////////////////////
             if (StateCheckingMode.IsBetween(StateCheckingModes.Remote1, StateCheckingModes.Remote19, true))
             {
-                var s = this as DestinationEntry;
-                var t = this as OperationEntry;
-                if (s != null)
+                var DestinationEntry = this as DestinationEntry;
+                var OperationEntry = this as OperationEntry;
+                if (DestinationEntry != null)
                 {
-                    RemoteServer = RemoteInfo.GetRemoteServer(s.Destination.DestinationSet.DestinationSets.RemoteServers, StateCheckingMode);
+                    RemoteServer = RemoteInfo.GetRemoteServer(DestinationEntry.Destination.DestinationSet.DestinationSets.RemoteServers, StateCheckingMode);
                 }
-                else if (t != null)
+                else if (OperationEntry != null)
                 {
-                    RemoteServer = RemoteInfo.GetRemoteServer(t.Operations.DestinationEntry.Destination.DestinationSet.DestinationSets.RemoteServers, StateCheckingMode);
+                    RemoteServer = RemoteInfo.GetRemoteServer(OperationEntry.Operations.DestinationEntry.Destination.DestinationSet.DestinationSets.RemoteServers, StateCheckingMode);
                 }
             }
         }
