@@ -62,7 +62,7 @@ namespace PriviTro
 
         /// <summary>
         /// The user of the queue controller itself, under whose name its hotline announcements and
-        /// numbers are kept; the older code knew it by this name (CDSCache.2.cs:101).
+        /// numbers are kept; the older code knew it by this name (CDSCache.Users.cs).
         /// </summary>
         public static string QueueControllerHotlinesUserName = "QueueController";
 
