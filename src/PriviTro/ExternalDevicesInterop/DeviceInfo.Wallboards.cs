@@ -203,11 +203,10 @@ public static partial class DeviceInfo
 
                             #region Update wallboard files ...
 
-                            // The folders are created just before the page is written. The images
-                            // folder is also created before the image above is written.
+                            // The other folders are created just before the page is written; the
+                            // images folder was created before the image above.
                             Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard"));
                             Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard", "CSS"));
-                            Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard", "Images"));
                             Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Html", "Custom", "Options", "Wallboard", "Javascripts"));
                             // The stylesheet reference to the designer's hosted copy is rewritten
                             // to a relative path, so the page uses a local CSS file from the CSS
