@@ -10,13 +10,25 @@ namespace PriviTro.Tests
 {
     public class TracingTests
     {
-        private static void SetAndWaitForReload(params (string Name, object Value)[] values)
+        /// <summary>
+        /// Sets the values and then LogPath to a new folder, and waits until a reload has moved the
+        /// logs there: the debug log is the last one that a reload opens.
+        /// </summary>
+        private static string SetAndWaitForReload(params (string Name, object Value)[] values)
         {
+            var path = Path.Combine(Path.GetTempPath(), "PriviTroTraces" + Guid.NewGuid().ToString("N"));
+            // Tracing reads the registry from its first use on.
+            Tracing.Default.LogMessage(Level.Message, "QueueController::Test:settings change");
             using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\valdaNo\Call Queue Controller for SwyxWare\Tracing"))
+            {
                 foreach (var (name, value) in values)
                     key.SetValue(name, value);
-            // Tracing reads the registry again every 2 seconds.
-            Thread.Sleep(5000);
+                key.SetValue("LogPath", path);
+            }
+            // Tracing reads the registry again every 2 seconds; a busy machine may take longer.
+            for (var waited = 0; waited < 30000 && !File.Exists(Path.Combine(path, "SwyxQueueDebug.sil")); waited += 100)
+                Thread.Sleep(100);
+            return path;
         }
 
         private static string Read(string file)
@@ -29,8 +41,7 @@ namespace PriviTro.Tests
         [Fact]
         public void EntriesReachTheLogFilesAsTheRegistrySettingsSay()
         {
-            var path = Path.Combine(Path.GetTempPath(), "PriviTroTraces" + Guid.NewGuid().ToString("N"));
-            SetAndWaitForReload(("LogPath", path), ("LogLevel", "4"), ("LogFile", "1"), ("LogPipe", "0"), ("QueueController", "1"), ("QueueWebserver", "1"));
+            var path = SetAndWaitForReload(("LogLevel", "4"), ("LogFile", "1"), ("LogPipe", "0"), ("QueueController", "1"), ("QueueWebserver", "1"));
             var controllerLog = Path.Combine(path, "PriviTro.sil");
             var webserverLog = Path.Combine(path, "SwyxQueueWebserver.sil");
 
@@ -44,10 +55,11 @@ namespace PriviTro.Tests
             // Error entries of the controller are copied into the exceptions log.
             Assert.Contains("QueueController::Test:failure", Read(Path.Combine(path, "SwyxQueueExceptions.sil")));
 
-            SetAndWaitForReload(("LogLevel", "5"), ("QueueWebserver", "0"));
+            path = SetAndWaitForReload(("LogLevel", "5"), ("QueueWebserver", "0"));
             Tracing.Default.LogVerbose("QueueController::Test:verbose at level 5");
             Tracing.HtmlParser.LogMessage(Level.Message, "QueueController::HtmlParser:Test:switched off");
-            Assert.Contains("verbose at level 5", Read(controllerLog));
+            Assert.Contains("verbose at level 5", Read(Path.Combine(path, "PriviTro.sil")));
+            Assert.False(File.Exists(Path.Combine(path, "SwyxQueueWebserver.sil")));
             Assert.DoesNotContain("switched off", Read(webserverLog));
         }
     }
