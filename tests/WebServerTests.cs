@@ -56,10 +56,10 @@ namespace PriviTro.Tests
         }
 
         /// <summary>The page's status code and text, fetched with the user's password.</summary>
-        static (HttpStatusCode Status, string Text) Get(string PathAndQuery, string Password = "anna-201", string User = "Anna Berger")
+        static (HttpStatusCode Status, string Text) Get(string PathAndQuery, string Password = "anna-201", string User = "Anna Berger", string UserAgent = "Mozilla/5.0")
         {
             var Request = (HttpWebRequest)WebRequest.Create($"http://localhost:{WebServer.Port}{PathAndQuery}");
-            Request.UserAgent = "Mozilla/5.0";
+            Request.UserAgent = UserAgent;
             if (Password != null)
                 Request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(User + ":" + Password));
             try
@@ -99,6 +99,36 @@ namespace PriviTro.Tests
             var Groups = Get("/Javascripts/JSON/GroupList.json", "ben-202", "Ben Carter").Text;
             Assert.Contains("\"Name\":\"Sales\"", Groups);
             Assert.Contains("\"Name\":\"Support\"", Groups);
+        }
+
+        [Fact]
+        public void AClientNamingItsOwnUserIsLetInOnlyForAUserOfAProfile()
+        {
+            Assert.Equal(HttpStatusCode.OK, Get("/?OwnName=Ben%20Carter", null, UserAgent: "Teams/1.0").Status);
+            // Queue Sales is a PBX user, but of no access profile.
+            Assert.Equal(HttpStatusCode.Unauthorized, Get("/?OwnName=Queue%20Sales", null, UserAgent: "Teams/1.0").Status);
+        }
+
+        [Fact]
+        public void TheAgentsPageEncodesTheParametersAndTheTextsItPutsIntoItsLinks()
+        {
+            UserInfo.SetUserProperty("David Evans", "IsDefaultForwarding", true);
+            UserInfo.SetUserProperty("David Evans", "DefaultForwardingNumber", "202");
+            UserInfo.SetFreeStatusText("David Evans", "Lunch & \"back\" at 2");
+            try
+            {
+                var Page = Get("/QueueMembers.html?QueueMembersLogging:Everyone=1'&MemberAddFreeStatusText=1").Text;
+                Assert.Contains("&Logging=1%27&Administrative=0'", Page);
+                Assert.Contains("Lunch &amp; &quot;back&quot; at 2", Page);
+                Assert.DoesNotContain("\"back\"", Page);
+                Assert.Contains("<a href=\"tel:202\" title=\"", Page);
+                Assert.Contains("Redirected...</a>", Page);
+            }
+            finally
+            {
+                UserInfo.SetUserProperty("David Evans", "IsDefaultForwarding", false);
+                UserInfo.SetFreeStatusText("David Evans", string.Empty);
+            }
         }
 
         [Fact]

@@ -249,7 +249,7 @@ namespace PriviTro
             {
                 try
                 {
-                    if (!isOwnNameAccess && Context.User == null)
+                    if (!isOwnNameAccess && Context?.User == null)
                     {
                         Trace.Tracing.WebServer.LogColored(Level.Message, System.Drawing.Color.DarkRed, "QueueController::SecurityInfo:CheckAccess:Access denied for unknown user in profile:{0} from IP:{1}:{2}", ProfileName, Req.RemoteEndPoint.Address, Req.RemoteEndPoint.Port);
                         throw new UnauthorizedAccessException();
@@ -268,7 +268,7 @@ namespace PriviTro
                         if (BasicIdentity != null && Profiles.TryGetValue(ProfileName, out Profile))
                         {
                             string UserName = isOwnNameAccess ? BasicIdentity.Name : BasicIdentity.Name.DecodeISO8859();
-                            if (isOwnNameAccess || VersionWrapper.CheckAccess(Profile, UserName, BasicIdentity.Password))
+                            if (isOwnNameAccess ? Profile.Users.Contains(UserName, StringComparer.OrdinalIgnoreCase) : VersionWrapper.CheckAccess(Profile, UserName, BasicIdentity.Password))
                             {
                                 Trace.Tracing.WebServer.LogColored(Level.Message, System.Drawing.Color.DarkGreen, "QueueController::SecurityInfo:CheckAccess:Access granted for user:{0} in profile:{1} from IP:{2}:{3} using basic authentication", UserName, ProfileName, Req.RemoteEndPoint.Address, Req.RemoteEndPoint.Port);
                                 if (Query != null)
@@ -285,7 +285,7 @@ namespace PriviTro
                             throw new UnauthorizedAccessException();
                         }
 
-                        var WindowsIdentity = Context.User?.Identity as WindowsIdentity;
+                        var WindowsIdentity = Context?.User?.Identity as WindowsIdentity;
                         if (WindowsIdentity != null)
                             Trace.Tracing.WebServer.LogObject(Level.Verbose, "QueueController::SecurityInfo:CheckAccess:Windows identity:" + WindowsIdentity.Name, WindowsIdentity);
                         if (WindowsIdentity!=null && Profiles.TryGetValue(ProfileName, out Profile) && WindowsIdentity.User != null)
