@@ -40,6 +40,7 @@ namespace PriviTro
                     // Count is read without the queue lock. Items are only peeked here and removed
                     // after processing, so a request stays visible to the queue until it has a
                     // result.
+                    MembershipEventArgs RetriedEvent = null;
                     while (UpdateGroupsExecutionQueue.Count != 0)
                     {
                         // Until the library manager is initialized, the head item stays queued and
@@ -123,12 +124,11 @@ namespace PriviTro
                                 continue;
                             }
 
-                            // The prefix test ignores case, but Replace is case-sensitive, so a
-                            // name spelled with other casing passes the test and is left
-                            // unchanged.
+                            // The prefix test and Replace both ignore case, so a name spelled
+                            // with other casing is mapped as well.
                             if (GroupChangedEvent.GroupName.StartsWith("EveryOne", StringComparison.OrdinalIgnoreCase))
                             {
-                                GroupChangedEvent.GroupName = GroupChangedEvent.GroupName.Replace("EveryOne", EveryOneGroup);
+                                GroupChangedEvent.GroupName = GroupChangedEvent.GroupName.Replace("EveryOne", EveryOneGroup, StringComparison.OrdinalIgnoreCase);
                             }
 
                             if (GroupChangedEvent.Action == GroupAction.Create)
@@ -602,12 +602,24 @@ namespace PriviTro
                         {
                             Tracing.Controller.TryLogException("QueueController::CDSCache:UpdateGroups", e);
                             ReloadConfiguration();
+                            // The request is tried once more after the reload, then fails.
+                            if (GroupChangedEvent != RetriedEvent) { RetriedEvent = GroupChangedEvent; continue; }
+                            lock (UpdateGroupsExecutionQueue)
+                            {
+                                UpdateGroupsExecutionQueue.Dequeue(GroupChangedEvent, RESULT.NotSuccessful, true);
+                            }
                             continue;
                         }
                         catch (SWConfigDataSharedLib.Exceptions.SBaseException e)
                         {
                             Tracing.Controller.TryLogException("QueueController::CDSCache:UpdateGroups", e);
                             ReloadConfiguration();
+                            // The request is tried once more after the reload, then fails.
+                            if (GroupChangedEvent != RetriedEvent) { RetriedEvent = GroupChangedEvent; continue; }
+                            lock (UpdateGroupsExecutionQueue)
+                            {
+                                UpdateGroupsExecutionQueue.Dequeue(GroupChangedEvent, RESULT.NotSuccessful, true);
+                            }
                             continue;
                         }
                         catch (ThreadAbortException)
@@ -621,15 +633,15 @@ namespace PriviTro
                             if (e.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SDBConcurrencyException"))
                             {
                                 ReloadConfiguration();
-                                continue;
+                                if (GroupChangedEvent != RetriedEvent) { RetriedEvent = GroupChangedEvent; continue; }
                             }
                             if (e.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SBaseException"))
                             {
                                 ReloadConfiguration();
-                                continue;
+                                if (GroupChangedEvent != RetriedEvent) { RetriedEvent = GroupChangedEvent; continue; }
                             }
-                            // Any other failure is logged and the request is dequeued with
-                            // NotSuccessful.
+                            // Any other failure, or one of those failing again after its retry,
+                            // is logged and the request is dequeued with NotSuccessful.
                             Tracing.Controller.TryLogException("QueueController::CDSCache:UpdateGroups", e);
                             lock (UpdateGroupsExecutionQueue)
                             {

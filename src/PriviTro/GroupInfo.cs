@@ -53,12 +53,13 @@ namespace PriviTro
             else { Trace.Tracing.Default.LogCollection(Gurock.SmartInspect.Level.Message, "QueueController::GroupInfo:UpdateGroups:Updating groups", UpdateGroupsExecutionQueue); }
             // Both queues are checked again on every pass. A priority entry queued while a normal
             // entry is being handled is therefore taken next, before the remaining normal entries.
+            MembershipEventArgs RetriedEntry = null;
             while (UpdateGroupsExecutionQueue.Count != 0 || UpdatePriorityGroupsExecutionQueue.Count != 0)
               {
               bool IsPriorityUpdate = UpdatePriorityGroupsExecutionQueue.Count != 0;
               // Peek leaves the entry at the head of its queue. It is removed only by one of the
               // Dequeue calls, so every path below must either dequeue it or deliberately leave it
-              // for a retry. Priority entries are always taken before normal ones.
+              // for one retry. Priority entries are always taken before normal ones.
               MembershipEventArgs Entry = (IsPriorityUpdate) ? UpdatePriorityGroupsExecutionQueue.Peek() : UpdateGroupsExecutionQueue.Peek();
 
               try
@@ -1031,16 +1032,23 @@ namespace PriviTro
                 {
                 TracingExtensionMethods.TryLogException(Trace.Tracing.Default, "QueueController::GroupInfo:UpdateGroups", Ex);
                 CDSInfo.ReloadConfiguration();
-                // The entry is not dequeued here. After the configuration reload the same entry is
-                // still at the head and is processed again on the next pass.
+                // After the configuration reload the same entry is still at the head and is
+                // processed once more. When it fails again, it is dequeued with RESULT.NotOK, so
+                // it does not block the entries behind it.
+                if (Entry != RetriedEntry) { RetriedEntry = Entry; continue; }
+                if (IsPriorityUpdate) { UpdatePriorityGroupsExecutionQueue.Dequeue(Entry, PlugInInterface.Enums.RESULT.NotOK, true); }
+                else { UpdateGroupsExecutionQueue.Dequeue(Entry, PlugInInterface.Enums.RESULT.NotOK, true); }
                 continue;
                 }
               catch (SWConfigDataSharedLib.Exceptions.SBaseException Ex)
                 {
                 TracingExtensionMethods.TryLogException(Trace.Tracing.Default, "QueueController::GroupInfo:UpdateGroups", Ex);
                 CDSInfo.ReloadConfiguration();
-                // Same as the concurrency case: the configuration is reloaded and the entry stays
-                // queued for another attempt.
+                // Same as the concurrency case: the configuration is reloaded and the entry gets
+                // one more attempt.
+                if (Entry != RetriedEntry) { RetriedEntry = Entry; continue; }
+                if (IsPriorityUpdate) { UpdatePriorityGroupsExecutionQueue.Dequeue(Entry, PlugInInterface.Enums.RESULT.NotOK, true); }
+                else { UpdateGroupsExecutionQueue.Dequeue(Entry, PlugInInterface.Enums.RESULT.NotOK, true); }
                 continue;
                 }
               catch (Exception Ex)
@@ -1051,15 +1059,16 @@ namespace PriviTro
                 if (Ex.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SDBConcurrencyException"))
                   {
                   CDSInfo.ReloadConfiguration();
-                  continue;
+                  if (Entry != RetriedEntry) { RetriedEntry = Entry; continue; }
                   }
                 else if (Ex.ToString().StartsWith("SWConfigDataSharedLib.Exceptions.SBaseException"))
                   {
                   CDSInfo.ReloadConfiguration();
-                  continue;
+                  if (Entry != RetriedEntry) { RetriedEntry = Entry; continue; }
                   }
-                // Any other exception is logged and the entry is dequeued with RESULT.NotOK, so a
-                // failed entry is reported as failed and not retried.
+                // Any other exception, or one of those failing again after its retry, is logged
+                // and the entry is dequeued with RESULT.NotOK, so a failed entry is reported as
+                // failed and not retried again.
                 TracingExtensionMethods.TryLogException(Trace.Tracing.Default, "QueueController::GroupInfo:UpdateGroups", Ex);
 
                 if (IsPriorityUpdate) { UpdatePriorityGroupsExecutionQueue.Dequeue(Entry, PlugInInterface.Enums.RESULT.NotOK, true); }
