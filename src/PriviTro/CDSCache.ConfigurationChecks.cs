@@ -19,6 +19,7 @@ using SWConfigDataClientLib.Proxies.AccessProfiles;
 using Gurock.SmartInspect;
 using System.Collections;
 using Trace;
+using SharedExtensions;
 using PlugInInterface.Enums;
 
 namespace PriviTro
@@ -165,7 +166,7 @@ namespace PriviTro
                 {
                     // CDSInfo.EveryOneGroup replaces the "EveryOne" prefix, so the checks below
                     // use the stored name of that group.
-                    GroupName = GroupName.Replace("EveryOne", CDSInfo.EveryOneGroup);
+                    GroupName = GroupName.Replace("EveryOne", CDSInfo.EveryOneGroup, StringComparison.OrdinalIgnoreCase);
                 }
 
                 // Actions are collected first and handed to Groups_Changed in one call, so create

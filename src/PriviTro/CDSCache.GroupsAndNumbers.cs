@@ -273,11 +273,10 @@ namespace PriviTro
                 }
 
                 // A name starting with "EveryOne" in any case gets its "EveryOne" part swapped for
-                // the actual everyone group name. Replace is case-sensitive, so only the exact
-                // spelling "EveryOne" is substituted. A null GroupName throws here.
+                // the actual everyone group name, in any spelling. A null GroupName throws here.
                 if (GroupName.StartsWith("EveryOne", StringComparison.OrdinalIgnoreCase))
                 {
-                    GroupName = GroupName.Replace("EveryOne", EveryOneGroup);
+                    GroupName = GroupName.Replace("EveryOne", EveryOneGroup, StringComparison.OrdinalIgnoreCase);
                 }
 
                 return GroupNameToGroupID.ContainsKey(GroupName);
@@ -303,7 +302,7 @@ namespace PriviTro
                 // Uses the same "EveryOne" substitution as ContainsGroupName.
                 if (GroupName.StartsWith("EveryOne", StringComparison.OrdinalIgnoreCase))
                 {
-                    GroupName = GroupName.Replace("EveryOne", EveryOneGroup);
+                    GroupName = GroupName.Replace("EveryOne", EveryOneGroup, StringComparison.OrdinalIgnoreCase);
                 }
 
                 return GroupNameToGroupID.TryGetValue(GroupName, out GroupID);
@@ -374,7 +373,7 @@ namespace PriviTro
                 // Uses the same "EveryOne" substitution as ContainsGroupName.
                 if (GroupName.StartsWith("EveryOne", StringComparison.OrdinalIgnoreCase))
                 {
-                    GroupName = GroupName.Replace("EveryOne", EveryOneGroup);
+                    GroupName = GroupName.Replace("EveryOne", EveryOneGroup, StringComparison.OrdinalIgnoreCase);
                 }
 
                 List<string> GroupMembersOriginal;

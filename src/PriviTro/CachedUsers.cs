@@ -4,6 +4,7 @@ using System.Linq;
 using Gurock.SmartInspect;
 using PriviTro;
 using Trace;
+using SharedExtensions;
 
 namespace PriviTro
 {
@@ -123,16 +124,15 @@ namespace PriviTro
                     else if (CDSInfo.ContainsGroupName(InputString, true))
                     {
                         ReturnValue = 1;
-                        // The prefix test ignores case but Replace is case-sensitive, so
-                        // "everyone" passes the test yet is left unchanged, and the unchanged name
-                        // is looked up.
+                        // The prefix test and Replace both ignore case, so "everyone" is mapped
+                        // to the everyone group's name too.
                         if (GroupNameOrNumber.StartsWith("EveryOne",
                             StringComparison.OrdinalIgnoreCase))
                         {
                             // Replaces every occurrence of "EveryOne" in the input, not only the
                             // leading one.
                             InputString = GroupNameOrNumber.Replace("EveryOne",
-                                CDSInfo.EveryOneGroup);
+                                CDSInfo.EveryOneGroup, StringComparison.OrdinalIgnoreCase);
                         }
                         Tracing.Controller.LogString(Level.Message,
                             "QueueController::CachedUsers:UpdateUsers:Group name",
